@@ -1,0 +1,9 @@
+using Sfs2X.Util;
+using UnityEngine;
+
+/// <summary>
+/// Declares no members, so attaching it adds no behaviour.
+/// </summary>
+public class GetMessagesHandler : MonoBehaviour
+{
+}

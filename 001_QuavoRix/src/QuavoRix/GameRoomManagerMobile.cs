@@ -1,0 +1,7 @@
+namespace QuavoRix
+{
+    public class GameRoomManagerMobile : GameRoomManager
+    {
+        
+    }
+}
