@@ -1,0 +1,57 @@
+// Stand-in for the Unity engine (UnityEngine.Events): UnityAction delegates and UnityEvent with run-time listeners.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized] internal readonly List<Delegate> listeners = new List<Delegate>();
+        public void RemoveAllListeners() => listeners.Clear();
+        public int GetPersistentEventCount() => 0;
+        internal void Raise(Action<Delegate> call)
+        {
+            foreach (var l in listeners.ToArray())
+                try { call(l); } catch (Exception e) { Debug.LogException(e); }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+        public void Invoke() => Raise(l => ((UnityAction)l)());
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
+        public void Invoke(T0 arg0) => Raise(l => ((UnityAction<T0>)l)(arg0));
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => listeners.Add(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => listeners.Remove(call);
+        public void Invoke(T0 arg0, T1 arg1) => Raise(l => ((UnityAction<T0, T1>)l)(arg0, arg1));
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) => listeners.Add(call);
+        public void RemoveListener(UnityAction<T0, T1, T2> call) => listeners.Remove(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) => Raise(l => ((UnityAction<T0, T1, T2>)l)(arg0, arg1, arg2));
+    }
+}
