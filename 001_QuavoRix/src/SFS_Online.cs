@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
 using Facebook.Unity;
-using Firebase.Messaging;
 using Sfs2X;
 using Sfs2X.Bitswarm;
 using Sfs2X.Core;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Boomlagoon.JSON;
 using UnityEngine;
 using UnityEngine.UI;
 
