@@ -36,6 +36,7 @@ namespace UnityEngine
                 foreach (var b in pending) if (b.onEnabled && !b.started) { b.started = true; b.CallMethod("Start"); }
             }
             var live = behaviours.ToArray();
+            if (Time.frameCount == 1) foreach (var b in live) if (b.onEnabled) b.CallMethod("OnApplicationFocus", true, 1);
             foreach (var b in live) if (b.onEnabled && b.started) b.CallMethod("FixedUpdate");
             foreach (var b in live) if (b.onEnabled && b.started) b.CallMethod("Update");
             foreach (var c in coroutines.ToArray()) if (c.Ready()) c.Advance();
@@ -56,16 +57,16 @@ namespace UnityEngine
 
         public static void Run(float seconds, float deltaTime = 1f / 30f)
         {
-            double end = Time.timeD + seconds - 1e-6;
-            while (Time.timeD < end && !quitRequested) Step(deltaTime);
+            double end = Time.realtimeD + seconds - 1e-6;
+            while (Time.realtimeD < end && !quitRequested) Step(deltaTime);
         }
 
         public static bool RunUntil(Func<bool> condition, float maxSeconds, float deltaTime = 1f / 30f)
         {
-            double end = Time.timeD + maxSeconds - 1e-6;
+            double end = Time.realtimeD + maxSeconds - 1e-6;
             while (!condition())
             {
-                if (Time.timeD >= end || quitRequested) return false;
+                if (Time.realtimeD >= end || quitRequested) return false;
                 Step(deltaTime);
             }
             return true;
@@ -121,8 +122,9 @@ namespace UnityEngine
 
         internal static void QuitNow()
         {
+            if (quitRequested) return;
             quitRequested = true;
-            foreach (var b in behaviours.ToArray()) if (!b.destroyed) b.CallMethod("OnApplicationQuit");
+            foreach (var b in behaviours.ToArray()) if (b.awoken && !b.destroyed) b.CallMethod("OnApplicationQuit");
         }
     }
 }

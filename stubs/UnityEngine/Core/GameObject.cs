@@ -78,15 +78,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => tr.GetComponentInParent<T>();
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => tr.GetComponentsInParent<T>(includeInactive);
         public bool CompareTag(string t) => tag == t;
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var b in GetComponents<MonoBehaviour>()) b.CallMethod(methodName, value);
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var b in GetComponentsInChildren<MonoBehaviour>()) b.CallMethod(methodName, value);
-        }
-
         public static GameObject Find(string name)
         {
             if (name.Contains('/')) return EngineLoop.AllObjects.Where(g => g.activeInHierarchy && g.transform.parent == null)
@@ -96,11 +87,8 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.AllObjects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.AllObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public class Component : Object
     {
@@ -122,8 +110,6 @@ namespace UnityEngine
         public Component GetComponentInParent(Type type) => transform.InParents(type, false).FirstOrDefault();
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
         public bool CompareTag(string t) => go.tag == t;
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component

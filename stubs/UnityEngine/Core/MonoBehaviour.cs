@@ -12,24 +12,24 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, onEnabled, started;
         public bool useGUILayout = true;
 
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        internal static MethodInfo FindMethod(Type type, string name)
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+        internal static MethodInfo FindMethod(Type type, string name, int args = 0)
         {
-            if (methods.TryGetValue((type, name), out var m)) return m;
-            for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            if (methods.TryGetValue((type, name, args), out var m)) return m;
+            for (var t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
-            return methods[(type, name)] = m;
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
+            return methods[(type, name, args)] = m;
         }
-        internal bool HasMethod(string name) => FindMethod(GetType(), name) != null;
 
-        internal object CallMethod(string name, object arg = null)
+        // Calls a message method by name (any visibility), as Unity does; its exceptions are logged.
+        internal object CallMethod(string name, object arg = null, int args = 0)
         {
-            var m = FindMethod(GetType(), name);
+            var m = FindMethod(GetType(), name, args);
             if (m == null) return null;
             try
             {
-                var r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg });
+                var r = m.Invoke(this, args == 0 ? null : new[] { arg });
                 if (r is IEnumerator e && name == "Start") StartCoroutine(e);
                 return r;
             }
@@ -51,7 +51,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            var m = FindMethod(GetType(), methodName);
+            var m = FindMethod(GetType(), methodName, 1) ?? FindMethod(GetType(), methodName);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             return Start((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
         }
@@ -101,7 +101,7 @@ namespace UnityEngine
         double until;
         public float waitTime { get; set; }
         public WaitForSecondsRealtime(float time) { waitTime = time; until = Time.realtimeD + time; }
-        public override bool keepWaiting => Time.realtimeD < until;
+        public override bool keepWaiting => Time.realtimeD < until - 1e-6;
     }
     public sealed class WaitUntil : CustomYieldInstruction
     {
@@ -141,7 +141,7 @@ namespace UnityEngine
                 case CustomYieldInstruction y: return !y.keepWaiting;
                 case AsyncOperation a: return a.isDone;
             }
-            return resumeTime >= 0 ? Time.timeD >= resumeTime - 1e-6 : Time.frameCount >= resumeFrame;
+            return Time.frameCount >= resumeFrame && Time.timeD >= resumeTime - 1e-6;
         }
 
         internal void Advance()

@@ -71,6 +71,7 @@ namespace UnityEngine
                 m_LocalScale = new Vector3(ps.x == 0 ? 0 : sc.x / ps.x, ps.y == 0 ? 0 : sc.y / ps.y, ps.z == 0 ? 0 : sc.z / ps.z);
             }
             if (was != go.activeInHierarchy) go.RefreshActive();
+            foreach (var b in InChildren(typeof(MonoBehaviour), true).ToArray()) ((MonoBehaviour)b).CallMethod("OnTransformParentChanged");
         }
         public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
         public bool IsChildOf(Transform p) => this == p || (parentT != null && parentT.IsChildOf(p));
