@@ -3,8 +3,8 @@ namespace Sfs2X.Util
 {
 	public class ConfigData
 	{
-		public string Host = "127.0.0.1";
-		public int Port = 9933;
+		public string Host;
+		public int Port;
 		public int HttpPort;
 		public int HttpsPort;
 		public string Zone;
