@@ -1,5 +1,4 @@
 using Sfs2X.Entities.Data;
-using Sfs2X.Logging;
 using Sfs2X.Entities;
 using Sfs2X.Requests;
 using UnityEngine;

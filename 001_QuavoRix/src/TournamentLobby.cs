@@ -3,7 +3,6 @@ using Logs;
 using Sfs2X.Entities.Data;
 using Sfs2X.Entities;
 using Sfs2X.Requests;
-using Sfs2X.Requests.Game;
 using Sfs2X;
 
 public class TournamentLobby : MonoBehaviour 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Sfs2X.Entities.Data;
 using Sfs2X.Entities;
-using Sfs2X.Entities.Variables;
 using System;
 using System.Linq;
 using Common.Utility;
