@@ -7,8 +7,6 @@ namespace QuavoRix
 	using Sfs2X.Core;
 	using Sfs2X.Entities;
 	using Sfs2X.Entities.Data;
-	using Sfs2X.Logging;
-    using Sfs2X.Entities.Variables;
 	using Sfs2X.Requests;
 
     public class GamePlayManager : MonoBehaviour
