@@ -126,6 +126,42 @@ namespace UnityEngine
         public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1) { }
     }
 
+    public class RuntimeAnimatorController : Object { }
+    public class AnimationClip : Object { public float length { get; set; } public bool legacy { get; set; } }
+
+    // State only: the parameters set and the state last played.
+    public class Animator : Behaviour
+    {
+        readonly System.Collections.Generic.Dictionary<string, object> parameters = new System.Collections.Generic.Dictionary<string, object>();
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public float speed = 1;
+        public string currentState { get; private set; }
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0) => currentState = stateName;
+        public void SetTrigger(string name) => parameters[name] = true;
+        public void ResetTrigger(string name) => parameters.Remove(name);
+        public void SetBool(string name, bool value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
+        public void SetInteger(string name, int value) => parameters[name] = value;
+        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
+        public void SetFloat(string name, float value) => parameters[name] = value;
+        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
+        public void Rebind() { parameters.Clear(); currentState = null; }
+    }
+
+    // State only: a clip plays for its length in game time.
+    public class Animation : Behaviour
+    {
+        double endTime;
+        public AnimationClip clip;
+        public WrapMode wrapMode;
+        public bool playAutomatically = true;
+        public bool isPlaying => Time.timeD < endTime || (wrapMode == WrapMode.Loop && endTime > 0);
+        public bool Play() { endTime = Time.timeD + (clip == null ? 0 : clip.length); return clip != null; }
+        public bool Play(string animation) => Play();
+        public bool IsPlaying(string name) => isPlaying;
+        public void Stop() => endTime = 0;
+    }
+
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 
     [Serializable]

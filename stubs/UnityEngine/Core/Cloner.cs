@@ -20,7 +20,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (var x in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!x.IsInitOnly && !x.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(x.FieldType)
-                        && (x.IsPublic || x.IsDefined(typeof(SerializeField), false) || (t.Assembly == engine && !x.Name.Contains("k__BackingField")) || x.IsDefined(typeof(SerializeReference), false))
+                        && (x.IsPublic || x.IsDefined(typeof(SerializeField), false) || t.Assembly == engine)
                         && Serializable(x.FieldType))
                         list.Add(x);
             return fieldCache[type] = list.ToArray();

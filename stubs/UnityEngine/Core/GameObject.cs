@@ -72,11 +72,11 @@ namespace UnityEngine
         public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => tr.GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => tr.InChildren(typeof(T), includeInactive).Cast<T>().FirstOrDefault();
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => tr.InChildren(type, includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => tr.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => tr.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => tr.GetComponentsInParent<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => tr.InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        public T GetComponentInParent<T>() => tr.InParents(typeof(T), false).Cast<T>().FirstOrDefault();
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => tr.InParents(typeof(T), includeInactive).Cast<T>().ToArray();
         public bool CompareTag(string t) => tag == t;
         public static GameObject Find(string name)
         {

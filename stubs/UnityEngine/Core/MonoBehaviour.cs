@@ -10,7 +10,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool awoken, onEnabled, started;
-        public bool useGUILayout = true;
 
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static MethodInfo FindMethod(Type type, string name, int args = 0)

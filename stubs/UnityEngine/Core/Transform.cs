@@ -105,9 +105,6 @@ namespace UnityEngine
                 if (includeInactive || t.go.activeInHierarchy)
                     foreach (var c in t.go.components) if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
         }
-        internal new T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        internal new T GetComponentInParent<T>() => InParents(typeof(T), false).Cast<T>().FirstOrDefault();
-        internal new T[] GetComponentsInParent<T>(bool includeInactive) => InParents(typeof(T), includeInactive).Cast<T>().ToArray();
     }
 
     public sealed class RectTransform : Transform
