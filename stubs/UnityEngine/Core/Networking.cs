@@ -57,7 +57,7 @@ namespace UnityEngine
                 using var resp = client.Send(req, cts.Token);
                 var bytes = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
                 var hs = resp.Headers.Concat(resp.Content.Headers).ToDictionary(h => h.Key, h => string.Join(", ", h.Value), StringComparer.OrdinalIgnoreCase);
-                return ((long)resp.StatusCode, bytes, null, hs);
+                return ((long)resp.StatusCode, bytes, (int)resp.StatusCode >= 400 ? (int)resp.StatusCode + " " + resp.ReasonPhrase : null, hs);
             }
             catch (OperationCanceledException) { return (0, new byte[0], "Request timeout", new Dictionary<string, string>()); }
             catch (Exception e) when (e is HttpRequestException || e is InvalidOperationException || e is UriFormatException || e is NotSupportedException)
@@ -83,7 +83,7 @@ namespace UnityEngine
             this.url = url;
             var r = Http.Send(postData == null ? "GET" : "POST", url, postData, contentType, headers, 0);
             body = r.body; responseHeaders = r.headers;
-            error = r.error ?? (r.code >= 400 ? r.code + " " + (System.Net.HttpStatusCode)r.code : null);
+            error = r.error;
         }
         public byte[] bytes => body;
         public string text => Encoding.UTF8.GetString(body);
@@ -184,8 +184,8 @@ namespace UnityEngine.Networking
             var r = Http.Send(method, url, uploadHandler?.data, uploadHandler?.contentType, headers, timeout);
             responseCode = r.code; responseHeaders = r.headers;
             if (downloadHandler != null) downloadHandler.bytes = r.body;
-            result = r.error != null ? Result.ConnectionError : r.code >= 400 ? Result.ProtocolError : Result.Success;
-            error = r.error ?? (r.code >= 400 ? "HTTP/1.1 " + r.code + " " + (System.Net.HttpStatusCode)r.code : null);
+            result = r.code >= 400 ? Result.ProtocolError : r.error != null ? Result.ConnectionError : Result.Success;
+            error = r.code >= 400 ? "HTTP/1.1 " + r.error : r.error;
             isDone = true;
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }
