@@ -44,8 +44,9 @@ namespace UnityEngine
             if (depth > 7) return;
             foreach (var f in Fields(o.GetType()))
             {
-                if (f.GetValue(o) != null) continue;
                 var t = f.FieldType;
+                var cur = f.GetValue(o);
+                if (cur != null) { if (PlainClass(cur.GetType())) FillDefaults(cur, depth + 1); continue; }
                 object v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
                     : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || PlainClass(t) ? New(t) : null;
                 if (v == null) continue;
@@ -82,7 +83,8 @@ namespace UnityEngine
                 rt.SetParent(parent, false);
                 rt.position = at.Value.p; rt.rotation = at.Value.r;
             }
-            else if (parent != null)
+            else if (parent == null) { rt.position = srcGo.transform.position; rt.rotation = srcGo.transform.rotation; }
+            else
             {
                 if (worldStays) { var p = srcGo.transform.position; var r = srcGo.transform.rotation; rt.SetParent(parent, false); rt.position = p; rt.rotation = r; }
                 else rt.SetParent(parent, false);
