@@ -35,8 +35,6 @@ namespace UnityEngine
         public TextureFormat format { get; private set; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { this.width = width; this.height = height; format = textureFormat; }
-        public static Texture2D whiteTexture => new Texture2D(4, 4);
-        public static Texture2D blackTexture => new Texture2D(4, 4);
         // Reads the size from a PNG or JPEG header; the pixels are kept as the encoded bytes.
         public bool LoadImage(byte[] bytes)
         {
@@ -63,10 +61,7 @@ namespace UnityEngine
             return true;
         }
         public byte[] EncodeToPNG() => data;
-        public byte[] EncodeToJPG() => data;
         public void Apply() { }
-        public void SetPixel(int x, int y, Color color) { }
-        public Color GetPixel(int x, int y) => Color.white;
     }
 
     public class Sprite : Object
@@ -75,18 +70,8 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public Rect textureRect => rect;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? "" };
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents => size / 2;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
     }
 
     public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
@@ -96,7 +81,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
     }
 
     public sealed class AudioClip : Object
@@ -123,7 +107,6 @@ namespace UnityEngine
         public void Pause() => endTime = 0;
         public void UnPause() => Play();
         public void PlayOneShot(AudioClip c, float volumeScale = 1) { }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1) { }
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -214,9 +197,6 @@ namespace UnityEngine
             if (isKinematic) return;
             velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : force * Time.deltaTime / (mode == ForceMode.Force ? mass : 1);
         }
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -289,8 +269,6 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
-
     public static class Resources
     {
         public static Object Load(string path) => null;
@@ -307,9 +285,5 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static float value => (float)rng.NextDouble();
-        public static Vector2 insideUnitCircle { get { var a = Range(0, 2 * Mathf.PI); var r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
-        public static Vector3 insideUnitSphere => new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)).normalized * value;
-        public static Quaternion rotation => Quaternion.Euler(Range(0, 360f), Range(0, 360f), Range(0, 360f));
-        public static Color ColorHSV() => new Color(value, value, value);
     }
 }

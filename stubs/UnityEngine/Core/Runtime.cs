@@ -48,9 +48,6 @@ namespace UnityEngine
         public static void LogAssertion(object message) => LogError(message);
         public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
-        public static void Break() { }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
@@ -99,8 +96,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; } = true;
         public float progress => isDone ? 1 : 0;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed { add { value(this); } remove { } }
     }
 
     public static class Input
