@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that offers a count for a counter badge.
+/// </summary>
+public interface ICounterProvider
+{
+    IObservableVariable<int> count { get; }
+}

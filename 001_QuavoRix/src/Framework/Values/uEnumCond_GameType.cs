@@ -1,0 +1,5 @@
+[System.Serializable]
+public class uEnumCond_GameType : uEnumCond<GameStatics.GameType>
+{
+
+}

@@ -1,0 +1,8 @@
+namespace Poker
+{
+	[System.Serializable]
+	public class uEnumCond_TexasHandRank : uEnumCond<TexasHandRank>
+	{
+
+	}
+}

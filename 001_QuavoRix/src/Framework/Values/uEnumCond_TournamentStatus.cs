@@ -1,0 +1,5 @@
+[System.Serializable]
+public class uEnumCond_TournamentStatus : uEnumCond<GameStatics.TournamentStatus>
+{
+
+}
