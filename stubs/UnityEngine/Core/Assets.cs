@@ -269,6 +269,14 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; }
     }
 
+    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
+
+    // No rendering here: the capture is an empty file at the path asked.
+    public static class ScreenCapture
+    {
+        public static void CaptureScreenshot(string filename) => System.IO.File.WriteAllBytes(filename, new byte[0]);
+    }
+
     public static class Resources
     {
         public static Object Load(string path) => null;

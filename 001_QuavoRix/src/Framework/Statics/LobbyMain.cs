@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The lobby's connection step: on enable it brings the SFS client to the lobby room of the lobby zone,
+/// one step per callback (connect, login, room), then sets loggedIn and raises LoggedIn.
+/// </summary>
+public class LobbyMain : MonoBehaviour
+{
+    public static string zone = "Tp_Zn_Registration";
+    public static string room = "Lobby";
+    public static bool loggedIn;
+    public static event Action LoggedIn;
+
+    void OnEnable()
+    {
+        loggedIn = false;
+        Login();
+    }
+
+    void Login()
+    {
+        if (!SFS.connectedToServer)
+        {
+            SFS.Connect(Login, OnFailed);
+        }
+        else if (!SFS.loggedIn)
+        {
+            SFS.Login(string.Empty, string.Empty, zone, Login, OnFailed);
+        }
+        else if (SFS.currentRoom == null || !SFS.currentRoom.Name.Equals(room))
+        {
+            SFS.SwitchRoom(room, Login, () => OnFailed(string.Empty));
+        }
+        else
+        {
+            loggedIn = true;
+            if (LoggedIn != null)
+                LoggedIn();
+        }
+    }
+
+    void OnFailed(string error)
+    {
+        Logs.Add.Error("Lobby login failed: " + error, gameObject);
+        Popup.Show(Localization.CommonStrings.errorTitle, Localization.GetString("connection_lost", "Connection Lost"), Localization.CommonStrings.ok, () => UnityEngine.SceneManagement.SceneManager.LoadScene(GameStatics.loginScene));
+    }
+}
