@@ -12,12 +12,11 @@ namespace UnityEngine
         [NonSerialized] Transform tr;
         public string tag = "Untagged";
         public int layer;
-        public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         public GameObject(string name, params Type[] components) : this(name, true) { foreach (var t in components) AddComponent(t); }
-        internal GameObject(string name, bool register)
+        internal GameObject(string name, bool raw)
         {
             this.name = name;
             tr = (Transform)AddRaw(typeof(RectTransform));
@@ -28,7 +27,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && !destroyed && (tr.parentT == null || tr.parentT.go.activeInHierarchy);
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
 
         public void SetActive(bool value)
         {
@@ -69,7 +67,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => tr.InChildren(typeof(T), includeInactive).Cast<T>().FirstOrDefault();
@@ -99,7 +96,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => go.GetComponent(type);
         public Component GetComponent(string type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public Component[] GetComponents(Type type) => go.GetComponents(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
