@@ -4,13 +4,15 @@ namespace UnityEngine.EventSystems
     public abstract class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive() => isActiveAndEnabled;
+        protected virtual void OnEnable() { }
+        protected virtual void OnDisable() { }
     }
 
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-        void OnEnable() => current = this;
-        void OnDisable() { if (current == this) current = null; }
+        protected override void OnEnable() => current = this;
+        protected override void OnDisable() { if (current == this) current = null; }
     }
 
     public class BaseEventData

@@ -46,8 +46,8 @@ namespace UnityEngine.UI
             set { m_Group?.toggles.Remove(this); m_Group = value; if (value != null && IsActive()) Register(); }
         }
         void Register() { if (!m_Group.toggles.Contains(this)) m_Group.toggles.Add(this); if (m_IsOn) m_Group.NotifyToggleOn(this); }
-        void OnEnable() { if (m_Group != null) Register(); }
-        void OnDisable() => m_Group?.toggles.Remove(this);
+        protected override void OnEnable() { if (m_Group != null) Register(); }
+        protected override void OnDisable() => m_Group?.toggles.Remove(this);
 
         // Turning a toggle on turns the others of its group off; the last one stays on unless the group allows switching off.
         public bool isOn
