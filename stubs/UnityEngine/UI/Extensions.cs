@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.UI.Extensions, the community UI extensions): HorizontalScrollSnap and ExtensionsToggle (state and events).
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
