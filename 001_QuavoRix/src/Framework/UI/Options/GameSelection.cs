@@ -12,7 +12,7 @@ public class GameSelection : DynamicOptions
     {
         var d = new List<DynamicOption>();
         if (addAllOption)
-            d.Add(new GameSelectionOption { id = 0, key = "all", name = Localization.CommonStrings.all });
+            d.Add(new DynamicOption { id = 0, key = "all", name = Localization.CommonStrings.all });
         d.Add(Option(1, GameStatics.GameType.Texas, "Texas Hold'em"));
         d.Add(Option(2, GameStatics.GameType.Badugi, "Badugi"));
         d.Add(Option(3, GameStatics.GameType.SevenStud, "Seven Card Stud"));
@@ -20,10 +20,10 @@ public class GameSelection : DynamicOptions
         return false;
     }
 
-    GameSelectionOption Option(int id, GameStatics.GameType type, string name)
+    DynamicOption Option(int id, GameStatics.GameType type, string name)
     {
         string key = type.ToString();
-        return new GameSelectionOption { id = id, key = key, name = Localization.GetString(key, name), gameType = type };
+        return new DynamicOption { id = id, key = key, name = Localization.GetString(key, name) };
     }
 
     void OnEnable()
