@@ -4,7 +4,7 @@ using UnityEngine;
 /// An in-game test of one component. The target is this object's T, else the scene's; Init runs
 /// at Start and Test whenever it is called.
 /// </summary>
-public abstract class ComponentTestBase<T> : MonoBehaviour where T : Component
+public abstract class ComponentTestBase<T> : MonoBehaviour where T : Object
 {
     public T target;
 
