@@ -29,8 +29,8 @@ public class uSlider
 
     public double Value {
         get {
-            if (targetSlider == null) return 0;
-            double v = targetSlider.normalizedValue;
+            if (targetSlider == null || targetSlider.maxValue <= targetSlider.minValue) return 0;
+            double v = (targetSlider.value - targetSlider.minValue) / (targetSlider.maxValue - targetSlider.minValue);
             return maxDecimal > 0 ? Math.Round(v * maxDecimal) / maxDecimal : v;
         }
     }
