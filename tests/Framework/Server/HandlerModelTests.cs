@@ -1,6 +1,8 @@
 using Sfs2X.Entities.Data;
+using UnityEngine;
 using Xunit;
 
+[Collection("Engine")]
 public class HandlerModelTests
 {
     class Winners : HandlerModel
@@ -16,6 +18,7 @@ public class HandlerModelTests
     [Fact]
     public void ArraysAfterTheLengthReferenceArePaddedToItsLength()
     {
+        EngineLoop.Reset();
         var o = new SFSObject();
         o.PutIntArray("rank", new[] { 1, 2, 3 });
         o.PutUtfStringArray("user", new[] { "a" });

@@ -188,9 +188,9 @@ public class ServerConnection : MonoBehaviour
 		{
 			sfs.Send(request);
 		}
-		else if (request is LoginRequest && zoneFailure != null)
+		else if (request is LoginRequest)
 		{
-			zoneFailure("Not connected");
+			FailZone("Not connected");
 		}
 		else if (request is JoinRoomRequest)
 		{
@@ -251,9 +251,14 @@ public class ServerConnection : MonoBehaviour
 
 	void OnLoginError(BaseEvent evt)
 	{
+		FailZone(Convert.ToString(evt.Params["errorMessage"]));
+	}
+
+	void FailZone(string error)
+	{
 		var failure = zoneFailure;
 		zoneSuccess = zoneFailure = null;
-		if (failure != null) failure(Convert.ToString(evt.Params["errorMessage"]));
+		if (failure != null) failure(error);
 	}
 
 	void OnLogout(BaseEvent evt)
