@@ -39,6 +39,10 @@ public static class CollectionExt
         items[index] = item;
     }
 
+    public static bool Contains<T>(this T[] items, T item) {
+        return items != null && Array.IndexOf(items, item) >= 0;
+    }
+
     public static void ForEachItem<T>(this IEnumerable<T> items, Action<T> action) {
         foreach (T item in items) action(item);
     }
