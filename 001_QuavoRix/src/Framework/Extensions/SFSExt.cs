@@ -34,8 +34,10 @@ public static class SFSExt
         return evt.Type + "\n" + string.Join("\n", evt.Params.Select(p => "\t" + p.Key + ": " + (p.Value is ISFSObject o ? "\n" + o.GetDump() : Convert.ToString(p.Value))));
     }
 
+    /// <summary>The common error message, then the error (in the current language when it is a key).</summary>
     public static string FormattedError(string error) {
-        return string.IsNullOrEmpty(error) ? "Error!" : "Error: " + error;
+        string message = Localization.CommonStrings.errorMessage;
+        return string.IsNullOrEmpty(error) ? message : string.Format("{0}\n{1}", message, Localization.GetString(error, error, false));
     }
 
     static T Get<T>(ISFSObject o, string key, Func<string, T> get, T def) {
