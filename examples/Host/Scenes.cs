@@ -1,0 +1,136 @@
+// The scenes the code loads, built the way Unity loads a scene file: the listed components on their objects, their
+// serialized references filled, then the objects woken in the listed order.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+static class Scenes
+{
+    // Scene name -> the project's component types it holds (names, looked up at run time; woken in this order).
+    static readonly Dictionary<string, string> table = new Dictionary<string, string>
+    {
+        ["Redirect"] = "SceneRedirect",
+        [GameStatics.loginScene] = "SFS_Online LoginManager",
+        [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
+        [GameStatics.signupScene] = "",
+    };
+
+    // Optional setup of a scene: the scene file's own state, set after the references are filled and before the objects wake.
+    static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>
+    {
+        [GameStatics.loginScene] = () => Deactivate("LoginManager.forgotPassPanel"),
+    };
+
+    static readonly Assembly engine = typeof(GameObject).Assembly;
+    static Dictionary<string, Type> types;
+
+    public static void Build(string name)
+    {
+        if (!table.TryGetValue(name, out var list)) { Console.WriteLine("Scene: " + name + " is not in the host's scene table (examples/Host/Scenes.cs)"); return; }
+        var roots = new List<GameObject> { Root("EventSystem") };
+        roots[0].AddComponent<EventSystem>();
+        var scene = new List<Component>();
+        foreach (var n in list.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+        {
+            var t = FindType(n);
+            if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract) { Console.WriteLine("Scene " + name + ": no component type " + n + " in the build"); continue; }
+            var go = Root(n);
+            roots.Add(go);
+            scene.Add(go.AddComponent(t));
+        }
+        var done = new HashSet<object>(ReferenceEqualityComparer.Instance);
+        foreach (var c in scene) Fill(c, scene, c.transform, 0, done);
+        Console.WriteLine("Scene: " + name);
+        if (setups.TryGetValue(name, out var setup)) setup();
+        foreach (var go in roots) if (go) go.SetActive(true);
+    }
+
+    static GameObject Root(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    static void Deactivate(string path)
+    {
+        var v = Paths.Walk(path).value;
+        (v as GameObject ?? ((Component)v).gameObject).SetActive(false);
+    }
+
+    public static Type FindType(string name)
+    {
+        if (types == null)
+        {
+            types = new Dictionary<string, Type>();
+            var game = typeof(GameStatics).Assembly;
+            var refs = game.GetReferencedAssemblies().Concat(typeof(Scenes).Assembly.GetReferencedAssemblies()).Select(Assembly.Load);
+            foreach (var a in new[] { game, engine }.Concat(refs))
+                foreach (var t in Types(a))
+                    if (!t.Name.Contains('<')) { types.TryAdd(t.Name, t); types.TryAdd(t.FullName, t); }
+        }
+        return types.TryGetValue(name, out var r) ? r : null;
+    }
+
+    static Type[] Types(Assembly a)
+    {
+        try { return a.GetTypes(); }
+        catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
+    }
+
+    // Serialized reference fields (public or [SerializeField]) of the project's types: a GameObject or Component left
+    // null gets the scene's component of that type, else a new child object named after the field (with that component).
+    // Serializable plain objects (the u-values) and lists of them are filled the same way.
+    static void Fill(object o, List<Component> scene, Transform parent, int depth, HashSet<object> done)
+    {
+        if (depth > 6 || !done.Add(o)) return;
+        foreach (var f in Fields(o.GetType()))
+        {
+            var t = f.FieldType;
+            var cur = f.GetValue(o);
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            {
+                if (cur is UnityEngine.Object u && u) continue;
+                var v = Reference(t, f.Name, scene, parent, depth, done);
+                if (v != null) f.SetValue(o, v);
+            }
+            else if (cur is IList items) { foreach (var x in items) if (x != null && Plain(x.GetType())) Fill(x, scene, parent, depth + 1, done); }
+            else if (cur != null && Plain(cur.GetType())) Fill(cur, scene, parent, depth + 1, done);
+        }
+    }
+
+    static object Reference(Type t, string name, List<Component> scene, Transform parent, int depth, HashSet<object> done)
+    {
+        if (t == typeof(GameObject)) return Child(parent, name);
+        if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+        var found = scene.FirstOrDefault(c => t.IsInstanceOfType(c));
+        if (found != null) return found;
+        if (t == typeof(Transform) || t == typeof(RectTransform)) return Child(parent, name).transform;
+        if (t.IsAbstract || t.ContainsGenericParameters) return null;
+        var made = Child(parent, name).AddComponent(t);
+        if (t.Assembly != engine) Fill(made, scene, made.transform, depth + 1, done);
+        return made;
+    }
+
+    static GameObject Child(Transform parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static IEnumerable<FieldInfo> Fields(Type type)
+    {
+        for (var t = type; t != null && t != typeof(object) && t.Assembly != engine; t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                    yield return f;
+    }
+
+    static bool Plain(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t != typeof(string) && t.Assembly != engine
+        && !typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
+}
