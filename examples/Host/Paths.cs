@@ -34,7 +34,7 @@ static class Paths
             var all = EngineLoop.AllObjects.SelectMany(g => type == typeof(GameObject) ? new object[] { g } : g.GetComponents(type)).ToList();
             int n = h < 0 ? 0 : (int)Conv(name.Substring(h + 1), typeof(int));
             if (n < all.Count) r = new Ref { value = all[n], type = type };
-            else if (h >= 0 || segs.Length == 1) throw new HostError("no live " + name);
+            else if (h >= 0) throw new HostError("no live " + name);
         }
         r = Index(r, idx, segs[0]);
         for (int i = 1; i < segs.Length; i++)
@@ -54,6 +54,14 @@ static class Paths
             r = Index(r, idx, segs[i]);
         }
         return r;
+    }
+
+    // The object the path reaches (not a type).
+    public static object Value(string path)
+    {
+        var r = Walk(path);
+        if (r.isStatic) throw new HostError(typeof(Component).IsAssignableFrom(r.type) ? "no live " + r.type.Name : path + " is a type");
+        return r.value;
     }
 
     static (string, int[]) Segment(string s)

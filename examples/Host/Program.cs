@@ -18,6 +18,7 @@ static class Program
         string scriptPath = args.Length > 1 && File.Exists(args[1]) ? args[1] : null;
         if (scriptPath == null && args.Length > 1 && !args[1].StartsWith("s_")) { Console.WriteLine("Script not found: " + args[1]); Environment.Exit(1); }
 
+        if (!Scenes.Known(args[0])) { Console.WriteLine("Scene " + args[0] + " is not in the host's scene table (examples/Host/Scenes.cs)"); Environment.Exit(1); }
         GameServer.host = ServerConfig.serverAddress;
         GameServer.port = ServerConfig.serverPort;
         var web = new WebServer(new Uri("http://" + ServerConfig.webServicesAddress).Port);

@@ -28,6 +28,8 @@ static class Scenes
     static readonly Assembly engine = typeof(GameObject).Assembly;
     static Dictionary<string, Type> types;
 
+    public static bool Known(string name) => table.ContainsKey(name);
+
     public static void Build(string name)
     {
         if (!table.TryGetValue(name, out var list)) { Console.WriteLine("Scene: " + name + " is not in the host's scene table (examples/Host/Scenes.cs)"); return; }

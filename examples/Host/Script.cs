@@ -49,7 +49,7 @@ class Script
         catch (Exception e)
         {
             while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            Console.WriteLine("! line " + (next + 1) + ": " + (e is HostError ? e.Message : e.ToString()));
+            Console.WriteLine("! line " + (next + 1) + ": " + (e is HostError || e is JsonException ? e.Message : e.ToString()));
         }
     }
 
@@ -80,11 +80,11 @@ class Script
             }
             case "web": { var (p, body) = Word(rest); web.Answer(p, body); break; }
             case "set": { var (p, v) = Word(rest); Set(p, v == "\"\"" ? "" : v); break; }
-            case "click": Click(Paths.Walk(rest).value, rest); break;
+            case "click": Click(Paths.Value(rest), rest); break;
             case "call": Call(rest); break;
             case "key": EngineLoop.PressKey((KeyCode)Paths.Conv(rest, typeof(KeyCode))); Program.Step(); break;
             case "wait": Program.Wait((double)Paths.Conv(rest, typeof(double))); break;
-            case "show": Console.WriteLine(rest + ": " + Show(Paths.Walk(rest).value)); break;
+            case "show": Console.WriteLine(rest + ": " + Show(Paths.Value(rest))); break;
             case "sent": Sent(); break;
             case "env": { var (n, v) = Word(rest); Environment.SetEnvironmentVariable(n, v == "" ? null : v); break; }
             case "load": SceneManager.LoadScene(rest); break;
@@ -104,6 +104,7 @@ class Script
     static void Set(string path, string value)
     {
         var r = Paths.Walk(path);
+        if (r.isStatic) Paths.Value(path);
         if (r.value is UnityEngine.Object o && o)
         {
             var w = o is Component c && Widget(c) ? c : GameObjectOf(o).GetComponent<InputField>() ?? (HasSetter(o) ? (Component)o : null)
@@ -174,7 +175,7 @@ class Script
             case string s: return Quote(s);
             case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
             case IDictionary d: return "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => Show(k) + ": " + Show(d[k]))) + "}";
-            case IEnumerable e: var items = e.Cast<object>().ToList(); return items.Count + " [" + string.Join(", ", items.Select(Show)) + "]";
+            case IEnumerable e: var items = e.Cast<object>().ToList(); return items.Count + " [" + string.Join(", ", items.Select(x => x is UnityEngine.Object o && o ? o.name : Show(x))) + "]";
         }
         var vp = v.GetType().GetProperty("Value");
         if (vp == null || !vp.CanWrite) return v.ToString();
