@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Sfs2X.Entities.Data;
 using Facebook.Unity;
-using Delayed;
 
 public class TournamentTable : MonoBehaviour
 {

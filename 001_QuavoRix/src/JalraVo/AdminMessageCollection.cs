@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Sfs2X.Entities.Data;
-using JalraVo.SFSHandlers;
+using SFSHandlers;
 
 namespace JalraVo
 {

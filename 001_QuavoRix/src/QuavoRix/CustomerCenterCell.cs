@@ -1,6 +1,6 @@
 namespace QuavoRix
 {
-    using Extensions;
+    using static Extensions;
     using UnityEngine;
     using UnityEngine.UI;
 

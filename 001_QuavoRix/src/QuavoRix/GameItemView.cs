@@ -1,8 +1,8 @@
 namespace QuavoRix {
     using UnityEngine;
     using UnityEngine.UI;
-    using Extensions;
-    using GameStatics = QuavoRix.GameStatics;
+    using static Extensions;
+    using GameStatics = global::GameStatics;
 
     public class GameItemView : UICollectionItemViewBase {
         public string sfsRoomName;

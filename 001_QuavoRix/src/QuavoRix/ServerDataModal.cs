@@ -1,8 +1,8 @@
 namespace QuavoRix
 {
-    using SFSExt;
-    using Extensions;
-    using Res.CollectionExt;
+    using static SFSExt;
+    using static Extensions;
+    using static CollectionExt;
 
     public class WinnerInfoExtData
     {

@@ -1,5 +1,4 @@
 using System;
-using SFSDataObjects;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 

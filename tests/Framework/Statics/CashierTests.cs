@@ -6,12 +6,9 @@ using Xunit;
 [Collection("Engine")]
 public class CashierTests
 {
-    // SFS_Online drives the SFS facade; until its file is in the build these tests have nothing to run on.
     static bool StartSfsOnline()
     {
-        Type online = typeof(SFS).Assembly.GetType("SFS_Online");
-        if (online == null) return false;
-        new GameObject("SFS").AddComponent(online);
+        new GameObject("SFS").AddComponent<SFS_Online>();
         bool loggedIn = false;
         SFS.Login(string.Empty, string.Empty, "Tp_Zn_Registration", () => loggedIn = true, null);
         EngineLoop.RunUntil(() => loggedIn, 5);
@@ -23,7 +20,7 @@ public class CashierTests
     {
         EngineLoop.Reset();
         GameServer.Reset();
-        if (!StartSfsOnline()) return;
+        Assert.True(StartSfsOnline());
         GameServer.Reply("UserCashierInfo", "{\"availableAmount\": 120.5, \"chipsAmount\": 3000, \"totalAmount\": 150, \"XP\": 7}");
         int started = 0, finished = 0;
         string cashUpdate = null;
@@ -46,7 +43,7 @@ public class CashierTests
     {
         EngineLoop.Reset();
         GameServer.Reset();
-        if (!StartSfsOnline()) return;
+        Assert.True(StartSfsOnline());
         SFS.SwitchRoom(LobbyMain.room, null, null);
         EngineLoop.Run(0.5f);
         Assert.Equal("Lobby", SFS.currentRoomName);
