@@ -18,8 +18,7 @@ public class CashierTests
     [Fact]
     public void UpdateInfoReadsTheCashierReplyAndRaisesItsEvents()
     {
-        EngineLoop.Reset();
-        GameServer.Reset();
+        Tests.Client.Reset();
         Assert.True(StartSfsOnline());
         GameServer.Reply("UserCashierInfo", "{\"availableAmount\": 120.5, \"chipsAmount\": 3000, \"totalAmount\": 150, \"XP\": 7}");
         int started = 0, finished = 0;
@@ -41,8 +40,7 @@ public class CashierTests
     [Fact]
     public void CurrentRoomFollowsTheJoinAndIsClearedWhenTheConnectionIsLost()
     {
-        EngineLoop.Reset();
-        GameServer.Reset();
+        Tests.Client.Reset();
         Assert.True(StartSfsOnline());
         SFS.SwitchRoom(LobbyMain.room, null, null);
         EngineLoop.Run(0.5f);

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Sfs2X.Server;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WebServices;
+
+namespace Tests {
+    /// <summary>
+    /// Starts the client as the host example does: the game-server and web-services stand-ins where ServerConfig
+    /// points, a scene built from the host's scene table, and frames driven by the host's script commands.
+    /// </summary>
+    static class Client {
+        static WebServer web;
+
+        [ModuleInitializer]
+        internal static void KeepDataApart() {
+            string dir = Path.Combine(Path.GetTempPath(), "quavorix-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+        }
+
+        public static WebServer Web {
+            get { return web ?? (web = new WebServer(new Uri("http://" + ServerConfig.webServicesAddress).Port)); }
+        }
+
+        // A new start of the program: no objects, no connections, the statics as they begin.
+        public static void Reset() {
+            EngineLoop.Reset();
+            GameServer.Reset();
+            GameServer.host = ServerConfig.serverAddress;
+            GameServer.port = ServerConfig.serverPort;
+            Web.Requests.Clear();
+            PlayerPrefs.DeleteAll();
+            SFS.connectedToServer = SFS.loggedIn = false;
+            SFS.loggedInUsername = SFS.loggedInPassword = SFS.currentZone = string.Empty;
+            UserStatics.ResetData();
+        }
+
+        public static void Start(string scene) {
+            Reset();
+            EngineLoop.sceneLoader = Scenes.Build;
+            SceneManager.LoadScene(scene);
+        }
+
+        // Runs host script lines (reply, push, web, set, click, call, key, wait...).
+        public static void Run(params string[] lines) {
+            new Script(lines, Web).Run();
+        }
+    }
+}
