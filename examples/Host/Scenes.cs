@@ -17,12 +17,14 @@ static class Scenes
         [GameStatics.loginScene] = "SFS_Online LoginManager",
         [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
         [GameStatics.signupScene] = "",
+        [GameStatics.loadingScene] = "AutoUpdate",
     };
 
     // Optional setup of a scene: the scene file's own state, set after the references are filled and before the objects wake.
     static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>
     {
         [GameStatics.loginScene] = () => Deactivate("LoginManager.forgotPassPanel"),
+        [GameStatics.loadingScene] = () => { var u = (AutoUpdate)Paths.Value("AutoUpdate"); u.fileUrl = "http://" + ServerConfig.webServicesAddress + "/apk/QuavoRix.apk"; u.fileName = "QuavoRix.apk"; },
     };
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
