@@ -55,7 +55,7 @@ public class AutoUpdate : MonoBehaviour
         Debug.Log(requestUrl);
         yield return request.SendWebRequest();
 
-        if (request.isNetworkError)
+        if (request.isNetworkError || request.isHttpError)
         {
             Debug.Log(request.error);
             Popup.Show("Oops!", "Connection to server failed.\nPlease check your connection or try again later.", "Retry", () =>

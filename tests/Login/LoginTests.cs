@@ -128,6 +128,16 @@ public class LoginTests
     }
 
     [Fact]
+    public void UpdateCheckWithoutAnAnswerOffersRetry()
+    {
+        Start(GameStatics.loadingScene);
+        Run("wait 1");
+        Assert.Equal("Oops!", Object.FindObjectOfType<Popup>().title.text);
+        Run("web /index.php/Web_service/get_version {\"result\":true,\"apk_version\":\"1.1\"}", "click Popup.button1");
+        Assert.Equal("Update Available!", Object.FindObjectOfType<Popup>().title.text);
+    }
+
+    [Fact]
     public void UnansweredLoginTimesOutIntoTheErrorPopup()
     {
         LogIn();
