@@ -36,7 +36,7 @@ namespace QuavoRix
             number.Value = num;
             if(colorRes != null)
             {
-                color.Value = colorRes.GetColor(isQuavoRix.Value ? BallType.QuavoRix : BallType.NormalBall, (int)number.Value);
+                color.Value = colorRes.GetColor(isQuavoRix.Value ? BallType.Power : BallType.Normal, (int)number.Value);
             }
             // A negative number hides the ball; SetNewNumbers fills empty slots with -1 for this.
             if (num < 0)

@@ -29,7 +29,7 @@ namespace QuavoRix
             betView.betBall = bd.betBall;
             // noBet in the second slot marks a single bet, so only the first type is passed and no
             // empty second type is shown.
-            if(bd.betType2 == BetType.noBet)
+            if(bd.betType2 == BetType.None)
             {
                 betView.betTypes = new BetType[1] { bd.betType1 };
             }

@@ -106,7 +106,7 @@ namespace QuavoRix
             this.serverConnection.SendMessageToServer("GetLanguage", "Lobby",
                 new Sfs2X.Entities.Data.SFSObject ());
             userName.Value = UserStatics.username;
-            userCash.Value = QuavoRix.Cashier.AvailableCashBalance.Value;
+            userCash.Value = Cashier.AvailableCashBalance.Value;
             LoadingIndicator.StaticInstance.RemoveProccess("Lobby");
             LoadingIndicator.StaticInstance.AddProccess("GameData", "HIDDEN");
         }

@@ -27,7 +27,7 @@ namespace QuavoRix {
       betView.betTypes = new BetType[] { itemData.betType1, itemData.betType2 };
       betView.betBall = itemData.betBall;
       betTime.Value = itemData.userBetTime;
-      resultType.value = itemData.userWinResult.Equals("P") ? BetResultType.Mismatch : itemData.userWinResult.Equals("W") ? BetResultType.Win : BetResultType.Lost;
+      resultType.value = itemData.userWinResult.Equals("P") ? BetResultType.Waiting : itemData.userWinResult.Equals("W") ? BetResultType.Win : BetResultType.Lose;
     }
   }
 }

@@ -67,7 +67,7 @@ namespace QuavoRix
         {
             requestedPage = pageNo;
             // Offset is page times 20; page 3 asks for rows 60 to 79.
-            GetData(SFSHandlers.StageHistoryExtData.OutObject(pageNo * requestedEntriesCount, requestedEntriesCount, -1));
+            GetData(StageHistoryExtData.OutObject(pageNo * requestedEntriesCount, requestedEntriesCount, -1));
         }
 
         public void FetchStageRecord(string stageNo)
@@ -83,7 +83,7 @@ namespace QuavoRix
             // The single-stage request is sent 0.1 seconds later.
             new Delayed.Action(() =>
             {
-                GetData(SFSHandlers.StageHistoryExtData.OutObject(0, 1, stageNo));
+                GetData(StageHistoryExtData.OutObject(0, 1, stageNo));
             }, 0.1f);
         }
 
@@ -99,7 +99,7 @@ namespace QuavoRix
         {
             UILogger.Log("OnGetData" + obj.GetDumpFull());
             status.Value = string.Empty;
-            SFSHandlers.StageHistoryExtData data = new SFSHandlers.StageHistoryExtData(obj);
+            StageHistoryExtData data = new StageHistoryExtData(obj);
             UILogger.Log(data.stageNoInfo.Length.ToString());
             for (int i = 0; i < data.stageNoInfo.Length; i++)
             {

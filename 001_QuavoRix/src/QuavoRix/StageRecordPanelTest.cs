@@ -39,8 +39,8 @@ namespace QuavoRix
                     betAmount = Random.Range(0, 100),
                     winAmount = Random.Range(0, 500000),
                     betBall = (BallType)Random.Range((int)BallType.Power, (int)BallType.Normal + 1),
-                    betType1 = (BetType)Random.Range((int)BetType.EVEN, (int)BetType.Range + 1),
-                    betType2 = (BetType)Random.Range((int)BetType.None, (int)BetType.Range + 1)
+                    betType1 = (BetType)Random.Range((int)BetType.Even, (int)BetType.RangeF + 1),
+                    betType2 = (BetType)Random.Range((int)BetType.None, (int)BetType.RangeF + 1)
                 };
             }
             target.SetData(stageNum, nBalls, pBall, bAr);

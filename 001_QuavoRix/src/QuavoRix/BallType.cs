@@ -1,0 +1,7 @@
+namespace QuavoRix
+{
+    public enum BallType
+    {
+        None, Power, Normal
+    }
+}

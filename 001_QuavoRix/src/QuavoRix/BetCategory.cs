@@ -1,0 +1,7 @@
+namespace QuavoRix
+{
+    public enum BetCategory
+    {
+        None, EO, HL, LMS, Range, EOHL, EOLMS
+    }
+}

@@ -1,0 +1,7 @@
+namespace QuavoRix
+{
+    public enum BetResultType
+    {
+        Win, Lose, Waiting
+    }
+}
