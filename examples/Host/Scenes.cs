@@ -17,16 +17,27 @@ static class Scenes
         [GameStatics.loginScene] = "SFS_Online LoginManager",
         [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
         [GameStatics.signupScene] = "",
+        ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel GamesListCollectionTest",
+        ["MobileLobby"] = "ServerConnection LoadingIndicator GameRoomManagerMobile GamePlayManager GamesListCollection",
+        ["MobileLogin"] = "SFS_Online LoginManager",
+        ["QuavoRixGameRoom"] = "ServerConnection LoadingIndicator GameSession BettingPanel MachineAnimationsController StageResultPanel NicknamesCollection LiveBetsPanel LastBetsResultPanel MyBetsPanel BetsPrintout StageRecordCollection StageRecordPanel BettingRecordCollection NicknameBetsCollection ResultMusic SetUserData NetworkObserver BettingPanelTest BettingRecordCollectionTest GameSessionTest LiveBetsPanelTest StageRecordCollectionTest StageRecordPanelTest MachineAnimationsControllerTest",
+        ["QuavoRixBots"] = "ServerConnection LobbyConnection GamesListCollection BotsCollection",
     };
 
     // Optional setup of a scene: the scene file's own state, set after the references are filled and before the objects wake.
     static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>
     {
         [GameStatics.loginScene] = () => Deactivate("LoginManager.forgotPassPanel"),
+        ["QuavoRixLobby"] = () => { View("GamesListCollection", "GamesListItem", "GamesListCollectionFilterLobby"); View("GamesCollection", "GameItemView", "GamesFilter");
+            View("RealtimeWinnersCollection", "BetListItem2"); View("MyBetColletion", "MyBetItemView"); View("MyBetHistoryCollection", "MyBetHistoryItem");
+            None("MyBetHistoryCollection.session"); },
+        ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
+        ["QuavoRixBots"] = () => { Paths.Walk("BotsCollection.games").set(View("GamesListCollection", "GamesListItem")); View("BotsCollection", "Bot"); },
     };
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
     static Dictionary<string, Type> types;
+    static List<Component> building;
 
     public static bool Known(string name) => table.ContainsKey(name);
 
@@ -35,7 +46,7 @@ static class Scenes
         if (!table.TryGetValue(name, out var list)) { Console.WriteLine("Scene: " + name + " is not in the host's scene table (examples/Host/Scenes.cs)"); return; }
         var roots = new List<GameObject> { Root("EventSystem") };
         roots[0].AddComponent<EventSystem>();
-        var scene = new List<Component>();
+        var scene = building = new List<Component>();
         foreach (var n in list.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
             var t = FindType(n);
@@ -49,6 +60,33 @@ static class Scenes
         Console.WriteLine("Scene: " + name);
         if (setups.TryGetValue(name, out var setup)) setup();
         foreach (var go in roots) if (go) go.SetActive(true);
+    }
+
+    // A collection view as a scene holds it: on the collection's object, its item template a child holding the item view,
+    // its filters and sorts beside it.
+    static UICollectionViewBase View(string collection, string item, params string[] extras)
+    {
+        var c = (UICollectionBase)Paths.Walk(collection).value;
+        var v = c.gameObject.AddComponent<UICollectionViewBase>();
+        v.collection = c;
+        v.itemTemplate = (UICollectionItemViewBase)Add(Child(c.transform, item), item);
+        foreach (var e in extras) Add(c.gameObject, e);
+        return v;
+    }
+
+    static Component Add(GameObject go, string type)
+    {
+        var c = go.AddComponent(FindType(type));
+        Fill(c, building, c.transform, 1, new HashSet<object>(ReferenceEqualityComparer.Instance));
+        return c;
+    }
+
+    // A reference the scene leaves empty.
+    static void None(string path)
+    {
+        var r = Paths.Walk(path);
+        if (r.value is Component c) UnityEngine.Object.DestroyImmediate(c.gameObject);
+        r.set(null);
     }
 
     static GameObject Root(string name)
