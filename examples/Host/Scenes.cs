@@ -10,6 +10,8 @@ using UnityEngine.EventSystems;
 
 static class Scenes
 {
+    const string room = "ServerConnection LoadingIndicator GameSession BettingPanel MachineAnimationsController StageResultPanel NicknamesCollection LiveBetsPanel LastBetsResultPanel MyBetsPanel BetsPrintout StageRecordCollection StageRecordPanel BettingRecordCollection NicknameBetsCollection ResultMusic SetUserData NetworkObserver";
+
     // Scene name -> the project's component types it holds (names, looked up at run time; woken in this order).
     static readonly Dictionary<string, string> table = new Dictionary<string, string>
     {
@@ -20,7 +22,8 @@ static class Scenes
         ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel GamesListCollectionTest",
         ["MobileLobby"] = "ServerConnection LoadingIndicator GameRoomManagerMobile GamePlayManager GamesListCollection",
         ["MobileLogin"] = "SFS_Online LoginManager",
-        ["QuavoRixGameRoom"] = "ServerConnection LoadingIndicator GameSession BettingPanel MachineAnimationsController StageResultPanel NicknamesCollection LiveBetsPanel LastBetsResultPanel MyBetsPanel BetsPrintout StageRecordCollection StageRecordPanel BettingRecordCollection NicknameBetsCollection ResultMusic SetUserData NetworkObserver BettingPanelTest BettingRecordCollectionTest GameSessionTest LiveBetsPanelTest StageRecordCollectionTest StageRecordPanelTest MachineAnimationsControllerTest",
+        ["QuavoRixGameRoom"] = room,
+        ["QuavoRixGameRoomTest"] = room + " BettingPanelTest BettingRecordCollectionTest GameSessionTest LiveBetsPanelTest StageRecordCollectionTest StageRecordPanelTest",
         ["QuavoRixBots"] = "ServerConnection LobbyConnection GamesListCollection BotsCollection",
     };
 
@@ -32,6 +35,7 @@ static class Scenes
             View("RealtimeWinnersCollection", "BetListItem2"); View("MyBetColletion", "MyBetItemView"); View("MyBetHistoryCollection", "MyBetHistoryItem");
             None("MyBetHistoryCollection.session"); },
         ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
+        ["QuavoRixGameRoomTest"] = () => Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"),
         ["QuavoRixBots"] = () => { Paths.Walk("BotsCollection.games").set(View("GamesListCollection", "GamesListItem")); View("BotsCollection", "Bot"); },
     };
 

@@ -197,7 +197,7 @@ namespace QuavoRix
             BetListItemsPow.Add(new BetListItemData() { betBall = BallType.Power, betType1 = BetType.RangeC, betType2 = BetType.None, payoutMultiplier = data.cPowRate, isBlocked = (data.cPowRate == 0 ? true : false) });
             BetListItemsPow.Add(new BetListItemData() { betBall = BallType.Power, betType1 = BetType.RangeD, betType2 = BetType.None, payoutMultiplier = data.dPowRate, isBlocked = (data.dPowRate == 0 ? true : false) });
 
-            bettingPanel.Initialize(BetListItems.ToArray(), BetListItemsPow.ToArray(), DateTime.UtcNow.Add(TimeSpan.FromMinutes(5)), data.unitBetAmt, data.maxUnitBetMul);
+            bettingPanel.Initialize(BetListItems.ToArray(), BetListItemsPow.ToArray(), bettingEndTime.Value, data.unitBetAmt, data.maxUnitBetMul);
 
             // This sets the flag without raising BettingStarted or BettingEnded. Only
             // OnBettingAllowed raises them.
