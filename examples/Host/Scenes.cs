@@ -35,7 +35,8 @@ static class Scenes
             View("RealtimeWinnersCollection", "BetListItem2"); View("MyBetColletion", "MyBetItemView"); View("MyBetHistoryCollection", "MyBetHistoryItem");
             None("MyBetHistoryCollection.session"); },
         ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
-        ["QuavoRixGameRoomTest"] = () => Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"),
+        ["QuavoRixGameRoom"] = RoomViews,
+        ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },
         ["QuavoRixBots"] = () => { Paths.Walk("BotsCollection.games").set(View("GamesListCollection", "GamesListItem")); View("BotsCollection", "Bot"); },
     };
 
@@ -81,8 +82,19 @@ static class Scenes
     static Component Add(GameObject go, string type)
     {
         var c = go.AddComponent(FindType(type));
+        foreach (var f in Fields(c.GetType()))
+            if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && go.GetComponent(f.FieldType) is Component own && own != c) f.SetValue(c, own);
         Fill(c, building, c.transform, 1, new HashSet<object>(ReferenceEqualityComparer.Instance));
         return c;
+    }
+
+    // The room's bet boards (each row selectable) and its lists.
+    static void RoomViews()
+    {
+        foreach (var board in new[] { "BettingPanel.availableNBets", "BettingPanel.availablePBets" })
+            Add(View(board, "BetListItem").itemTemplate.gameObject, "BettingPanelBetSelectionButton");
+        View("BettingPanel.savedBets", "BetListItem");
+        View("BettingPanel.unsavedBets", "BetListItem");
     }
 
     // A reference the scene leaves empty.

@@ -657,7 +657,7 @@ namespace QuavoRix
 
 			CalculateAboutWinAmount();
 			totalBetAmount.Value 	= totalBetAmt;
-			remainigUserBalance.Value = Cashier.chipBalance - totalBetAmt;
+			remainigUserBalance.Value = (session.isCashGame.Value ? Cashier.availableCashBalance : Cashier.chipBalance) - totalBetAmt;
 			// While previous-stage bets are shown, the stage label keeps the stage they were
 			// placed in.
 			displayedBetsStage.Value = lastSessionBets.GetItemsCount() > 0 ? lastBetPlacedStage.Value : session.stageId.Value;
