@@ -1,0 +1,112 @@
+using System.Linq;
+using QuavoRix;
+using Sfs2X.Server;
+using Tests;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class QuavoRixJobTests
+{
+    const string Rooms = "push QuavorixGameRooms {\"roomName\":[\"qr1\",\"qr2\"],\"roomDisplayName\":[\"Cash\",\"Chip\"],\"gameType\":[0,1],\"moneyType\":[\"real_money\",\"virtual_money\"],\"gameLogo\":[\"a\",\"b\"],\"buyIn\":[\"1000\",\"500\"],\"maxPlayers\":[50,50],\"locked\":[false,false],\"sessionEndTime\":[\"2030-01-01 12:05:00\",\"2030-01-01 12:10:00\"],\"sessionTime\":[300,300]} Lobby";
+    const string RoomInfo = "push RoomInfo {\"moneyType\":\"real_money\",\"roomDisplayName\":\"Cash\",\"unitBetAmt\":\"1000\",\"maxUnitBetMul\":5,\"stageNo\":120,\"sessionEndTime\":\"2030-01-01 12:05:00\",\"bettingPreclosureSeconds\":30,\"betAllowed\":true,\"eoRate\":\"1.95\",\"hlRate\":\"1.95\",\"rangeARate\":\"5\",\"rangeFRate\":\"0\",\"eoPowerRate\":\"1.95\",\"hlPowerRate\":\"1.95\"} qr1";
+
+    static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+
+    static void Lobby()
+    {
+        Client.Start("QuavoRixLobby");
+        Client.Run("set UserStatics.isGuest false", "set UserStatics.username alice", "set Cashier.availableCashBalance 5000",
+            "call GamesListCollectionFilterLobby.cashSwitch.Set true", "wait 1", Rooms, "wait 1");
+    }
+
+    static void Room()
+    {
+        Lobby();
+        Client.Run("click UICollectionViewBase.items[0].view.joinButton", "wait 1", RoomInfo, "wait 1");
+    }
+
+    [Fact]
+    public void LobbyJoinsLobbyRoomAndFiltersTheRoomListByMoneyType()
+    {
+        Lobby();
+        Assert.Contains("Lobby", Find<ServerConnection>().currentRooms);
+        var view = Find<GamesListCollection>().GetComponent<UICollectionViewBase>();
+        Assert.Equal(new[] { true, false }, view.items.Select(i => i.view.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void JoinGameRoomLaunchesTheRoomSceneWhoseSessionJoinsTheRoom()
+    {
+        Room();
+        var session = Find<GameSession>();
+        Assert.Equal("qr1", session.roomName);
+        Assert.Contains("qr1", session.serverConnection.currentRooms);
+        Assert.Equal("Cash", session.tableName.Value);
+    }
+
+    [Fact]
+    public void RoomInfoGivesBetOptionsAndTheBettingCloseTime()
+    {
+        Room();
+        var panel = Find<BettingPanel>();
+        Assert.Equal(23, panel.availableNBets.GetItemsCount());
+        Assert.Equal(8, panel.availablePBets.GetItemsCount());
+        Assert.Equal(Find<GameSession>().bettingEndTime.Value, panel.bettingCloseTime.Value);
+        Assert.True(panel.availableNBets.list.Cast<BetListItemData>().Single(b => b.betType1 == BetType.RangeF).isBlocked);
+        Assert.Equal(5000, panel.maxBetPerCategory.Value);
+    }
+
+    [Fact]
+    public void SavedBetsArePlacedAndPlayerBetsGiveTotalsAndEstimatedWin()
+    {
+        Room();
+        Client.Run("click UICollectionViewBase#0.items[1].view", "wait 0.1", "click BettingPanel.increaseBetButton", "wait 0.1",
+            "click BettingPanel.increaseBetButton", "wait 0.1", "click BettingPanel.addBetButton", "wait 0.1",
+            "click BettingPanel.saveBetsButton", "wait 0.1",
+            "push PlayerBets {\"userName\":[\"alice\",\"bob\"],\"userBetType\":[\"eb,p_hb\",\"ob\"],\"userBetAmt\":[\"2000,1000\",\"3000\"]} qr1", "wait 0.5");
+        var bet = GameServer.Requests.Single(r => r.Cmd == "PlaceBet");
+        Assert.Equal(new[] { "eb" }, bet.Params.GetUtfStringArray("betType"));
+        var panel = Find<BettingPanel>();
+        Assert.Equal(3000, panel.totalSavedBetAmount.Value);
+        Assert.Equal(3900 + 1950, panel.aboutWinAmount.Value);
+        Assert.Equal(2000, panel.remainigUserBalance.Value);
+    }
+
+    [Theory]
+    [InlineData("500", "Amount should be more than 1,000")]
+    [InlineData("7000", "Amount should be less than 5,000")]
+    [InlineData("2500", "Amount must be in multiple of 1,000")]
+    public void ManualAmountsOutsideTheLimitsAreRefused(string amount, string toast)
+    {
+        Room();
+        Client.Run("click UICollectionViewBase#0.items[1].view", "wait 0.1", "set BettingPanel.manualAmtInputField " + amount);
+        Assert.Equal(toast, Toast.lastMessage);
+        Assert.Equal(0, Find<BettingPanel>().selectedBetAmount.Value);
+    }
+
+    [Fact]
+    public void AmountsAreCappedPerCategoryBlockedOptionsAreNotSelectableAndEmptySelectionIsToasted()
+    {
+        Room();
+        var panel = Find<BettingPanel>();
+        panel.OnUninteractableButtonClicked();
+        Assert.Equal("select_bet_category_first", Toast.lastMessage);
+        Client.Run("click UICollectionViewBase#0.items[1].view", "wait 0.1", "set BettingPanel.selectedBetInputField 9000");
+        Assert.Equal(5000, panel.selectedBetAmount.Value);
+        var board = panel.availableNBets.GetComponent<UICollectionViewBase>();
+        Assert.False(board.items.Single(i => ((BetListItemData)i.data).betType1 == BetType.RangeF).view.IsSelectable());
+    }
+
+    [Theory]
+    [InlineData("eb", BallType.Normal, BetType.Even, BetType.None)]
+    [InlineData("olrb", BallType.Normal, BetType.Odd, BetType.Large)]
+    [InlineData("p_rdb", BallType.Power, BetType.RangeD, BetType.None)]
+    [InlineData("xyz", BallType.None, BetType.None, BetType.None)]
+    public void BetCodesParseAndWriteBack(string code, BallType ball, BetType b1, BetType b2)
+    {
+        QuavoRixStatics.StringToBetType(code, out var t1, out var t2, out var b);
+        Assert.Equal((ball, b1, b2), (b, t1, t2));
+        if (ball != BallType.None) Assert.Equal(code, QuavoRixStatics.BetTypeToString(b, t1, t2));
+    }
+}
