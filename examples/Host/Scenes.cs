@@ -24,7 +24,7 @@ static class Scenes
         ["MobileLogin"] = "SFS_Online LoginManager",
         ["QuavoRixGameRoom"] = room,
         ["QuavoRixGameRoomTest"] = room + " BettingPanelTest BettingRecordCollectionTest GameSessionTest LiveBetsPanelTest StageRecordCollectionTest StageRecordPanelTest",
-        ["QuavoRixBots"] = "ServerConnection LobbyConnection GamesListCollection BotsCollection",
+        ["QuavoRixBots"] = "SFS_Online ServerConnection LobbyConnection GamesListCollection BotsCollection",
     };
 
     // Optional setup of a scene: the scene file's own state, set after the references are filled and before the objects wake.
@@ -37,7 +37,7 @@ static class Scenes
         ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
         ["QuavoRixGameRoom"] = RoomViews,
         ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },
-        ["QuavoRixBots"] = () => { Paths.Walk("BotsCollection.games").set(View("GamesListCollection", "GamesListItem")); View("BotsCollection", "Bot"); },
+        ["QuavoRixBots"] = () => { Paths.Walk("BotsCollection.games").set(View("GamesListCollection", "GamesListItem")); OwnConnection(View("BotsCollection", "Bot").itemTemplate); },
     };
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
@@ -95,6 +95,14 @@ static class Scenes
             Add(View(board, "BetListItem").itemTemplate.gameObject, "BettingPanelBetSelectionButton");
         View("BettingPanel.savedBets", "BetListItem");
         View("BettingPanel.unsavedBets", "BetListItem");
+    }
+
+    // A bot row holds its own connection, shared by its login.
+    static void OwnConnection(Component bot)
+    {
+        var own = bot.gameObject.AddComponent<ServerConnection>();
+        foreach (var c in bot.GetComponentsInChildren<MonoBehaviour>(true))
+            c.GetType().GetField("serverConnection")?.SetValue(c, own);
     }
 
     // A reference the scene leaves empty.

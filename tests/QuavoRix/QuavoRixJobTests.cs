@@ -98,6 +98,18 @@ public class QuavoRixJobTests
         Assert.False(board.items.Single(i => ((BetListItemData)i.data).betType1 == BetType.RangeF).view.IsSelectable());
     }
 
+    [Fact]
+    public void BotsFromNamesTxtLogInJoinTheSelectedRoomAndBetWhileAllowed()
+    {
+        Client.Start("QuavoRixBots");
+        Client.Run("web /index.php/Web_service/pass_encrypt {\"status\":\"true\",\"message\":\"x\"}", "reply UserLogin {\"loginStatus\":true}",
+            "wait 1", Rooms, "wait 1", "call UICollectionViewBase#0.items[0].view.Select", "set BotsCollection.countField 2",
+            "click BotsCollection.addButton", "wait 3", RoomInfo, "wait 12");
+        Assert.Equal(new[] { "bot1", "bot2" }, GameServer.Requests.Where(r => r.Cmd == "UserLogin").Select(r => r.Params.GetUtfString("userName")));
+        Assert.Contains(GameServer.Requests, r => r.Cmd == "PlaceBet" && r.Room == "qr1");
+        Assert.Equal(1, Find<BotsCollection>().availableBotNames.Count);
+    }
+
     [Theory]
     [InlineData("eb", BallType.Normal, BetType.Even, BetType.None)]
     [InlineData("olrb", BallType.Normal, BetType.Odd, BetType.Large)]
