@@ -10,6 +10,8 @@ using UnityEngine.EventSystems;
 
 static class Scenes
 {
+    const string room = "ServerConnection LoadingIndicator GameSession BettingPanel MachineAnimationsController StageResultPanel NicknamesCollection LiveBetsPanel LastBetsResultPanel MyBetsPanel BetsPrintout StageRecordCollection StageRecordPanel BettingRecordCollection NicknameBetsCollection ResultMusic SetUserData NetworkObserver";
+
     // Scene name -> the project's component types it holds (names, looked up at run time; woken in this order).
     static readonly Dictionary<string, string> table = new Dictionary<string, string>
     {
@@ -18,6 +20,12 @@ static class Scenes
         [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
         [GameStatics.signupScene] = "",
         [GameStatics.loadingScene] = "AutoUpdate",
+        ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel GamesListCollectionTest",
+        ["MobileLobby"] = "ServerConnection LoadingIndicator GameRoomManagerMobile GamePlayManager GamesListCollection",
+        ["MobileLogin"] = "SFS_Online LoginManager",
+        ["QuavoRixGameRoom"] = room,
+        ["QuavoRixGameRoomTest"] = room + " BettingPanelTest BettingRecordCollectionTest GameSessionTest LiveBetsPanelTest StageRecordCollectionTest StageRecordPanelTest",
+        ["QuavoRixBots"] = "SFS_Online ServerConnection LobbyConnection GamesListCollection BotsCollection",
     };
 
     // Optional setup of a scene: the scene file's own state, set after the references are filled and before the objects wake.
@@ -25,10 +33,18 @@ static class Scenes
     {
         [GameStatics.loginScene] = () => Deactivate("LoginManager.forgotPassPanel"),
         [GameStatics.loadingScene] = () => { var u = (AutoUpdate)Paths.Value("AutoUpdate"); u.fileUrl = "http://" + ServerConfig.webServicesAddress + "/apk/QuavoRix.apk"; u.fileName = "QuavoRix.apk"; },
+        ["QuavoRixLobby"] = () => { View("GamesListCollection", "GamesListItem", "GamesListCollectionFilterLobby"); View("GamesCollection", "GameItemView", "GamesFilter");
+            View("RealtimeWinnersCollection", "BetListItem2"); View("MyBetColletion", "MyBetItemView"); View("MyBetHistoryCollection", "MyBetHistoryItem");
+            None("MyBetHistoryCollection.session"); },
+        ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
+        ["QuavoRixGameRoom"] = RoomViews,
+        ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },
+        ["QuavoRixBots"] = () => { Paths.Walk("BotsCollection.games").set(View("GamesListCollection", "GamesListItem")); OwnConnection(View("BotsCollection", "Bot").itemTemplate); },
     };
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
     static Dictionary<string, Type> types;
+    static List<Component> building;
 
     public static bool Known(string name) => table.ContainsKey(name);
 
@@ -37,7 +53,7 @@ static class Scenes
         if (!table.TryGetValue(name, out var list)) { Console.WriteLine("Scene: " + name + " is not in the host's scene table (examples/Host/Scenes.cs)"); return; }
         var roots = new List<GameObject> { Root("EventSystem") };
         roots[0].AddComponent<EventSystem>();
-        var scene = new List<Component>();
+        var scene = building = new List<Component>();
         foreach (var n in list.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
             var t = FindType(n);
@@ -51,6 +67,52 @@ static class Scenes
         Console.WriteLine("Scene: " + name);
         if (setups.TryGetValue(name, out var setup)) setup();
         foreach (var go in roots) if (go) go.SetActive(true);
+    }
+
+    // A collection view as a scene holds it: on the collection's object, its item template a child holding the item view,
+    // its filters and sorts beside it.
+    static UICollectionViewBase View(string collection, string item, params string[] extras)
+    {
+        var c = (UICollectionBase)Paths.Walk(collection).value;
+        var v = c.gameObject.AddComponent<UICollectionViewBase>();
+        v.collection = c;
+        v.itemTemplate = (UICollectionItemViewBase)Add(Child(c.transform, item), item);
+        foreach (var e in extras) Add(c.gameObject, e);
+        return v;
+    }
+
+    static Component Add(GameObject go, string type)
+    {
+        var c = go.AddComponent(FindType(type));
+        foreach (var f in Fields(c.GetType()))
+            if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && go.GetComponent(f.FieldType) is Component own && own != c) f.SetValue(c, own);
+        Fill(c, building, c.transform, 1, new HashSet<object>(ReferenceEqualityComparer.Instance));
+        return c;
+    }
+
+    // The room's bet boards (each row selectable) and its lists.
+    static void RoomViews()
+    {
+        foreach (var board in new[] { "BettingPanel.availableNBets", "BettingPanel.availablePBets" })
+            Add(View(board, "BetListItem").itemTemplate.gameObject, "BettingPanelBetSelectionButton");
+        View("BettingPanel.savedBets", "BetListItem");
+        View("BettingPanel.unsavedBets", "BetListItem");
+    }
+
+    // A bot row holds its own connection, shared by its login.
+    static void OwnConnection(Component bot)
+    {
+        var own = bot.gameObject.AddComponent<ServerConnection>();
+        foreach (var c in bot.GetComponentsInChildren<MonoBehaviour>(true))
+            c.GetType().GetField("serverConnection")?.SetValue(c, own);
+    }
+
+    // A reference the scene leaves empty.
+    static void None(string path)
+    {
+        var r = Paths.Walk(path);
+        if (r.value is Component c) UnityEngine.Object.DestroyImmediate(c.gameObject);
+        r.set(null);
     }
 
     static GameObject Root(string name)
