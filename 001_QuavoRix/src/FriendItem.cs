@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using GameStructs;
 
 /// <summary>
 /// One row of the friends list. Button clicks are raised through static events that pass this item,

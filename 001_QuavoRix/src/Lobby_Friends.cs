@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using Sfs2X.Util;
 using Sfs2X.Entities.Data;
+using GameStructs;
 
 /// <summary>
 /// Friends screen. It rebuilds the list from FriendsCollection for the active tab, filters it by
