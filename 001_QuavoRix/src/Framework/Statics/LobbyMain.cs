@@ -30,14 +30,20 @@ public class LobbyMain : MonoBehaviour
         }
         else if (SFS.currentRoom == null || !SFS.currentRoom.Name.Equals(room))
         {
-            SFS.SwitchRoom(room, Login, () => OnFailed(string.Empty));
+            // SFS_Online calls back before it sets currentRoom, so the join itself ends the step.
+            SFS.SwitchRoom(room, Joined, () => OnFailed(string.Empty));
         }
         else
         {
-            loggedIn = true;
-            if (LoggedIn != null)
-                LoggedIn();
+            Joined();
         }
+    }
+
+    void Joined()
+    {
+        loggedIn = true;
+        if (LoggedIn != null)
+            LoggedIn();
     }
 
     void OnFailed(string error)
