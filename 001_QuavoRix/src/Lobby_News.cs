@@ -63,7 +63,7 @@ public class Lobby_News : MonoBehaviour
 		{
 			UpdateNewListItems(responseParams);
 		}
-		else if(cmd.Equals("AddNewsFeed"))
+		else if(cmd.Equals("AddUpdateNewsFeed"))
 		{
 			unreadCount.Value++;
 			SendUpdateRequest();

@@ -15,7 +15,8 @@ static class Scenes
     {
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
-        [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
+        [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
+            + " Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain",
         [GameStatics.signupScene] = "",
     };
 
@@ -23,6 +24,21 @@ static class Scenes
     static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>
     {
         [GameStatics.loginScene] = () => Deactivate("LoginManager.forgotPassPanel"),
+        // The lobby's rows (list templates holding their item components), the news views (all; the lobby's, filtered) and
+        // the help screen's article view on the help screen's object.
+        [GameStatics.lobbyScene] = () =>
+        {
+            foreach (var t in new[] { "Lobby_Profile.avatarsList AvatarItem", "Lobby_Profile.nationsList NationalityItem", "Lobby_Leaderboard.leaderboardList LeaderboardItem",
+                "Lobby_News.popupNewsList NewsItem" })
+                Add(((UIList)Paths.Value(t.Split(' ')[0])).template.gameObject, t.Split(' ')[1]);
+            var help = (Component)Paths.Value("Lobby_Help");
+            var helpItem = (HelpItem)Add(((Lobby_Help)help).mainCategoryItemsList.template.gameObject, "HelpItem");
+            Add(helpItem.subCategoryItemsList.template.gameObject, "HelpItem");
+            Add(help.gameObject, "Lobby_HelpItemView");
+            var news = (UICollectionBase)Paths.Value("NewsCollection");
+            View(news, news.gameObject, "NewsItem");
+            View(news, Child(news.transform, "LobbyNews"), "NewsItem", "NewsFilterLobby");
+        },
     };
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
@@ -35,7 +51,7 @@ static class Scenes
         if (!table.TryGetValue(name, out var list)) { Console.WriteLine("Scene: " + name + " is not in the host's scene table (examples/Host/Scenes.cs)"); return; }
         var roots = new List<GameObject> { Root("EventSystem") };
         roots[0].AddComponent<EventSystem>();
-        var scene = new List<Component>();
+        var scene = building = new List<Component>();
         foreach (var n in list.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
             var t = FindType(n);
@@ -49,6 +65,26 @@ static class Scenes
         Console.WriteLine("Scene: " + name);
         if (setups.TryGetValue(name, out var setup)) setup();
         foreach (var go in roots) if (go) go.SetActive(true);
+    }
+
+    static List<Component> building;
+
+    // A collection view on the object on: its item template a child holding the item view, its filters and sorts beside it.
+    static UICollectionViewBase View(UICollectionBase c, GameObject on, string item, params string[] extras)
+    {
+        var v = on.AddComponent<UICollectionViewBase>();
+        v.collection = c;
+        v.itemTemplate = (UICollectionItemViewBase)Add(Child(on.transform, item), item);
+        foreach (var e in extras) Add(on, e);
+        return v;
+    }
+
+    // A component the scene file puts on go, its references filled.
+    static Component Add(GameObject go, string type)
+    {
+        var c = go.AddComponent(FindType(type));
+        Fill(c, building, c.transform, 1, new HashSet<object>(ReferenceEqualityComparer.Instance));
+        return c;
     }
 
     static GameObject Root(string name)
