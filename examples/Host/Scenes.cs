@@ -38,6 +38,16 @@ static class Scenes
             var news = (UICollectionBase)Paths.Value("NewsCollection");
             View(news, news.gameObject, "NewsItem");
             View(news, Child(news.transform, "LobbyNews"), "NewsItem", "NewsFilterLobby");
+            foreach (var c in new[] { "MyItemsCollection MyItem", "NicknamesCollection NicknameItem" })
+            {
+                var col = (UICollectionBase)Paths.Value(c.Split(' ')[0]);
+                View(col, col.gameObject, c.Split(' ')[1]);
+            }
+            Add(((Component)Paths.Value("PB_LobbySettings")).gameObject, "UISwitchGroup");
+            Group("PB_LobbySettings.soundOnToggle PB_LobbySettings.soundOffToggle");
+            ((Lobby_Leaderboard)Paths.Value("Lobby_Leaderboard")).listeItemsBgColors = new[] { Color.white, Color.gray };
+            Group("Lobby_Leaderboard.globalToggle Lobby_Leaderboard.friendsToggle");
+            Group("Lobby_Leaderboard.handsLeadersToggle Lobby_Leaderboard.potLeadersToggle Lobby_Leaderboard.chipsLeadersToggle");
         },
     };
 
@@ -85,6 +95,13 @@ static class Scenes
         var c = go.AddComponent(FindType(type));
         Fill(c, building, c.transform, 1, new HashSet<object>(ReferenceEqualityComparer.Instance));
         return c;
+    }
+
+    // Toggles (paths) in one group: one of them on at a time.
+    static void Group(string toggles)
+    {
+        var g = new GameObject("Group").AddComponent<UnityEngine.UI.ToggleGroup>();
+        foreach (var t in toggles.Split(' ')) ((UnityEngine.UI.Toggle)Paths.Value(t)).group = g;
     }
 
     static GameObject Root(string name)
