@@ -117,6 +117,7 @@ static class Paths
             var u = Nullable.GetUnderlyingType(t);
             if (u != null) return s == "null" ? null : Conv(s, u);
             if (t == typeof(string) || t == typeof(object)) return s;
+            if (s == "null" && !t.IsValueType) return null;
             if (t.IsEnum) return Enum.Parse(t, s, true);
             if (t == typeof(bool)) return s == "1" || s.Equals("on", StringComparison.OrdinalIgnoreCase) || (s != "0" && !s.Equals("off", StringComparison.OrdinalIgnoreCase) && bool.Parse(s));
             if (typeof(IConvertible).IsAssignableFrom(t)) return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);

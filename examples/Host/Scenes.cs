@@ -44,6 +44,10 @@ static class Scenes
                 View(col, col.gameObject, c.Split(' ')[1]);
             }
             Add(((Component)Paths.Value("PB_LobbySettings")).gameObject, "UISwitchGroup");
+            var shop = (Lobby_Shop)Paths.Value("Lobby_Shop");
+            Add(Child(shop.transform, "Offer"), "ShopItem");
+            shop.availBalanceTexts = new[] { Child(shop.transform, "availBalance").AddComponent<UnityEngine.UI.Text>() };
+            shop.chipBalanceTexts = new[] { Child(shop.transform, "chipBalance").AddComponent<UnityEngine.UI.Text>() };
             Group("PB_LobbySettings.soundOnToggle PB_LobbySettings.soundOffToggle");
             ((Lobby_Leaderboard)Paths.Value("Lobby_Leaderboard")).listeItemsBgColors = new[] { Color.white, Color.gray };
             Group("Lobby_Leaderboard.globalToggle Lobby_Leaderboard.friendsToggle");
