@@ -1,0 +1,8 @@
+namespace Poker
+{
+	public enum AvatarCategory
+	{
+		Male,
+		Female
+	}
+}

@@ -1,0 +1,10 @@
+namespace Poker
+{
+	public enum BadugiRound
+	{
+		Unknown,
+		First,
+		Second,
+		Third
+	}
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Poker
+{
+	/// <summary>
+	/// Lays out a hand of cards by its state; cl holds the active cards while a layout runs.
+	/// </summary>
+	public abstract class CardsLayoutGroup : LayoutGroup
+	{
+		public enum State
+		{
+			Folded,
+			Closed,
+			Opened,
+			Revealed
+		}
+
+		public State state;
+
+		protected List<RectTransform> cl = new List<RectTransform>();
+
+		public override void SetLayoutHorizontal()
+		{
+			cl.Clear();
+			for (int i = 0; i < transform.childCount; i++)
+			{
+				var c = transform.GetChild(i) as RectTransform;
+				if (c != null && c.gameObject.activeSelf) cl.Add(c);
+			}
+		}
+
+		public override void CalculateLayoutInputVertical()
+		{
+		}
+
+		public void SetLayoutDirty()
+		{
+			SetDirty();
+		}
+	}
+}

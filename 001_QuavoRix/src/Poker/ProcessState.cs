@@ -1,0 +1,9 @@
+namespace Poker
+{
+	public enum ProcessState
+	{
+		Stopped,
+		Started,
+		Finished
+	}
+}

@@ -1,0 +1,9 @@
+namespace Poker
+{
+	public enum SeatStatus
+	{
+		Empty,
+		Waiting,
+		Player
+	}
+}

@@ -1,0 +1,10 @@
+namespace Poker
+{
+	[System.Serializable]
+	public class uProcessState : uValue<ProcessState>
+	{
+		protected override void Show()
+		{
+		}
+	}
+}

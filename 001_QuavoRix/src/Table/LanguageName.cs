@@ -1,0 +1,6 @@
+public enum LanguageName
+{
+	English,
+	Korean,
+	Vietnamese
+}
