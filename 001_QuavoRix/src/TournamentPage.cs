@@ -4,11 +4,8 @@ using Sfs2X.Entities.Data;
 using Sfs2X.Entities;
 using System;
 using System.Linq;
-using Common.Utility;
-using Common.Application;
 using UnityEngine.UI;
 using Logs;
-using Common.Game;
 
 /// <summary>
 /// Detail page for one tournament, keyed by tournamentId, where 0 means no tournament is shown. It

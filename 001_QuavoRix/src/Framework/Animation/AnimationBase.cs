@@ -10,4 +10,6 @@ public abstract class AnimationBase : MonoBehaviour
     public abstract void StopAnim();
 
     public abstract void ResetAnim();
+
+    public virtual float Duration { get { return 0; } }
 }

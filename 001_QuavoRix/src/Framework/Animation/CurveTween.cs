@@ -87,6 +87,8 @@ public class CurveTween : AnimationBase
         playing = false;
     }
 
+    public override float Duration { get { return initialDleay + duration; } }
+
     public override void ResetAnim() {
         playing = false;
         Apply(0);
