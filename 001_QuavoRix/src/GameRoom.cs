@@ -3,7 +3,6 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using Scrollulator = uScroller;
-using Vegas;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Util;

@@ -3,7 +3,6 @@ using Scrollulator = uScroller;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Vegas;
 using Sfs2X.Entities.Data;
 
 public class GameRoom_Invite : MonoBehaviour {

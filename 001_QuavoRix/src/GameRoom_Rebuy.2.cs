@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Sfs2X.Entities.Data;
 
-public class GameRoom_Rebuy : MonoBehaviour {
-	public GameRoom gameRoom;
+public partial class GameRoom_Rebuy : MonoBehaviour {
 	public GameTable gameTable;
 
 	public GameObject freeChipsScreen;

@@ -3,10 +3,9 @@ using UnityEngine;
 using Scrollulator = uScroller;
 using UnityEngine.UI;
 
-using Vegas;
 using Sfs2X.Entities.Data;
 
-public class GameRoom_Rebuy : MonoBehaviour {
+public partial class GameRoom_Rebuy : MonoBehaviour {
     public GameRoom gameRoom;
     public uSlider slider;
     public Text sliderValueText;
@@ -108,9 +107,9 @@ public class GameRoom_Rebuy : MonoBehaviour {
             dataObject.PutInt("stadiumId", gameRoom.table.gameInfo.stadiumId);
             dataObject.PutInt("userId", UserStatics.id);
             dataObject.PutInt("XP", Cashier.xp);
-            dataObject.PutLong("availableCash", Cashier.availableCashBalance);
+            dataObject.PutLong("availableCash", (long)Cashier.availableCashBalance);
             dataObject.PutLong("cash", Cashier.cashBalance);
-            dataObject.PutLong("chips", Cashier.chipBalance);
+            dataObject.PutLong("chips", (long)Cashier.chipBalance);
             dataObject.PutLong("urCash", Cashier.userRealMoney);
             dataObject.PutLong("urChips", Cashier.userVirtualMoney);
             dataObject.PutDouble("buyInAmount", Math.Round(value, 2));
@@ -126,10 +125,6 @@ public class GameRoom_Rebuy : MonoBehaviour {
     }
 
     public void OnRebuySuccess(SFSObject dataObject) {
-        Close();
-    }
-
-    public void OnRebuyFail(string error) {
         Close();
     }
 }

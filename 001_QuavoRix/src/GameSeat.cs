@@ -5,6 +5,7 @@ using Facebook.Unity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Poker;
 
 /// <summary>
 /// One seat's view. The state groups (wait, turn, discard, seven-stud discard, face-up select,

@@ -16,6 +16,10 @@ public class CurveTween : AnimationBase
     public class TweenPoint
     {
         public Vector3 valAbsolute;
+        /// <summary>When set, the point is this transform's position (read each frame) instead of valAbsolute.</summary>
+        public Transform valReference;
+
+        public Vector3 Value { get { return valReference != null ? valReference.position : valAbsolute; } }
     }
 
     public Transform target;
@@ -65,7 +69,7 @@ public class CurveTween : AnimationBase
 
     void Apply(float t) {
         float k = timeCurve != null && timeCurve.length > 0 ? timeCurve.Evaluate(t) : t;
-        Vector3 v = k == 1 ? endPoint.valAbsolute : k == 0 ? startPoint.valAbsolute : Vector3.LerpUnclamped(startPoint.valAbsolute, endPoint.valAbsolute, k);
+        Vector3 v = k == 1 ? endPoint.Value : k == 0 ? startPoint.Value : Vector3.LerpUnclamped(startPoint.Value, endPoint.Value, k);
         Transform tr = target != null ? target : transform;
         if (scope == Scope.Position) {
             if (space == Space.Global) tr.position = v;

@@ -160,6 +160,12 @@ public class ServerConnection : MonoBehaviour
 		Send(new ExtensionRequest(cmd, dataObj, FindJoinedRoom(room)));
 	}
 
+	/// <summary>A public (chat) message to the users of room.</summary>
+	public void SendPublicMessage(string room, string msg)
+	{
+		Send(new PublicMessageRequest(msg, null, FindJoinedRoom(room)));
+	}
+
 	/// <summary>
 	/// The first response of cmd completes the call. It fails when status, result or dbResult is false, error is not
 	/// empty or the response has no keys (with message, else error, as the text), and after 10 s without one ("Timeout").

@@ -1,6 +1,0 @@
-public enum LanguageName
-{
-	English,
-	Korean,
-	Vietnamese
-}
