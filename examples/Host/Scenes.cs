@@ -46,6 +46,8 @@ static class Scenes
             Add(((Component)Paths.Value("PB_LobbySettings")).gameObject, "UISwitchGroup");
             var shop = (Lobby_Shop)Paths.Value("Lobby_Shop");
             Add(Child(shop.transform, "Offer"), "ShopItem");
+            shop.BuyItemPopup_Balance.SetActive(false);
+            shop.BuyItemPopup_Gateway.SetActive(false);
             shop.availBalanceTexts = new[] { Child(shop.transform, "availBalance").AddComponent<UnityEngine.UI.Text>() };
             shop.chipBalanceTexts = new[] { Child(shop.transform, "chipBalance").AddComponent<UnityEngine.UI.Text>() };
             Group("PB_LobbySettings.soundOnToggle PB_LobbySettings.soundOffToggle");

@@ -1,0 +1,184 @@
+using System.Linq;
+using Sfs2X.Entities.Data;
+using Sfs2X.Server;
+using UnityEngine;
+using Tests;
+using Xunit;
+
+// The lobby's jobs, run as the host runs them: the lobby scene, the server's replies and pushes, clicks and typing.
+[Collection("Engine")]
+public class LobbyJobsTests
+{
+    static T Get<T>(int n = 0) where T : Component => Object.FindObjectsOfType<T>(true)[n];
+    static ISFSObject Last(string cmd) => GameServer.Requests.Last(r => r.Cmd == cmd).Params;
+
+    static void Lobby(params string[] lines)
+    {
+        Client.Start(GameStatics.lobbyScene);
+        Client.Run(new[] { "set UserStatics.id 5", "set UserStatics.username alice", "set UserStatics.isGuest false", "wait 2" }.Concat(lines).ToArray());
+    }
+
+    [Fact]
+    public void NewsFeedPushesAddCountUnreadAndRemove()
+    {
+        Lobby("reply GetNewsFeed {\"newsId\":[1,2],\"newsTitle\":[\"A\",\"B\"],\"newsDescription\":[\"<b>x</b>y\",\"z\"],\"newsType\":[1,0]}", "wait 1",
+            "reply GetNewsFeed {\"newsId\":[1,2,3],\"newsTitle\":[\"A\",\"B\",\"C\"],\"newsType\":[1,0,1]}", "push AddUpdateNewsFeed {\"isNew\":true,\"newsId\":3,\"newsTitle\":\"C\",\"newsType\":1,\"newsLangId\":0}", "wait 0.1",
+            "push RemoveNewsFeed {\"newsId\":1}", "wait 0.5");
+        var news = Get<NewsCollection>();
+        Assert.Equal(1, Get<Lobby_News>().unreadCount.Value);
+        Assert.Equal(new[] { 2, 3 }, news.list.Select(d => ((NewsItemData)d).newsId));
+        Assert.Equal(14, GameServer.Requests.First(r => r.Cmd == "GetNewsFeed").Params.GetInt("languageId"));
+    }
+
+    [Fact]
+    public void LeaderboardAsksBoardAndTypeAndGuestIsAskedToLogIn()
+    {
+        Lobby("reply LeaderBoard {\"dbResult\":true,\"userIds\":[5,7],\"userRanks\":[5,1],\"userNames\":[\"alice\",\"bob\"],\"leaderBoardData\":[12,80]}",
+            "call Lobby_Leaderboard.leaderboardPanel.Activate", "wait 1", "click Lobby_Leaderboard.potLeadersToggle", "wait 1");
+        var board = Get<Lobby_Leaderboard>();
+        Assert.Equal(2, Last("LeaderBoard").GetInt("sortingId2"));
+        Assert.Equal("alice", board.myEntry.username.Value);
+        Assert.Equal("bob", board.leaderboardList.items[0].GetComponent<LeaderboardItem>().username.Value);
+        int sent = GameServer.Requests.Count;
+        Client.Run("set UserStatics.isGuest true", "click Lobby_Leaderboard.friendsToggle", "wait 1");
+        Assert.True(board.globalToggle.isOn);
+        Assert.Equal(sent, GameServer.Requests.Count);
+        Assert.True(Get<Popup>().gameObject.activeSelf);
+    }
+
+    [Theory]
+    [InlineData("abc", "abc", null)]
+    [InlineData("has space", "has space", null)]
+    [InlineData("newpass1", "newpass2", "Confirm password not matched")]
+    [InlineData("newpass1", "newpass1", "xUpdated")]
+    public void ProfilePasswordIsCheckedThenEncryptedAndSent(string pass, string confirm, string toast)
+    {
+        Lobby("web /index.php/Web_service/pass_encrypt {\"status\":\"true\",\"message\":\"ZW5j\"}", "reply EditProfile {\"status\":true}",
+            "call Lobby_Profile.editPassPanel.Activate", "set Lobby_Profile.currentPassField secret1", "set Lobby_Profile.newPassField " + pass,
+            "set Lobby_Profile.confirmPassField " + confirm, "click Lobby_Profile.savePassBtn", "wait 1");
+        bool sent = GameServer.Requests.Any(r => r.Cmd == "EditProfile");
+        Assert.Equal(toast == "xUpdated", sent);
+        if (toast == null) Assert.Contains("passReq", Get<Popup>().message.text);
+        else Assert.Equal(toast, Toast.lastMessage);
+        if (sent) Assert.Equal("ZW5j", Last("EditProfile").GetUtfString("newPassword"));
+    }
+
+    [Fact]
+    public void ProfileDetailsAndNationalitySearch()
+    {
+        Lobby("reply GetUserProfileDetails {\"status\":true,\"userName\":\"alice\",\"emailId\":\"a@b.example\",\"nationalityName\":\"France\",\"dob\":\"1990-03-07\"}",
+            "call Lobby_Profile.GetUserProfileDetails", "reply GetNationality {\"nationalityId\":[33,39],\"countryName\":[\"France\",\"Italy\"],\"flagImage\":[\"f\",\"i\"]}",
+            "call Lobby_Profile.editNationPanel.Activate", "wait 1", "set Lobby_Profile.nationSearchField fr");
+        var profile = Get<Lobby_Profile>();
+        Assert.Equal("France", profile.nationality.Value);
+        Assert.Equal(new[] { true, false }, profile.nationsList.items.Select(i => i.activeSelf));
+        Client.Run("call Lobby_Profile.editDobPanel.Activate", "click Lobby_Profile.saveDobBtn", "wait 1");
+        Assert.Equal("1990-03-07", Last("EditProfile").GetUtfString("dob"));
+    }
+
+    [Theory]
+    [InlineData("bad", "hi", "Enter a valid email")]
+    [InlineData("a@b.example", "", "Enter message")]
+    [InlineData("a@b.example", "hi", null)]
+    public void HelpRequestChecksEmailThenMessage(string email, string message, string toast)
+    {
+        Lobby("reply GetScreenCategories {\"tableId\":[11,12],\"mainCategory\":[\"Rules\",\"Cashier\"],\"subCategory\":[\"Omaha\",\"\"]}",
+            "call Lobby_Help.OnHelpScreenOpen", "set Lobby_HelpRequest.emailText " + email, "set Lobby_HelpRequest.contentText " + (message == "" ? "\"\"" : message),
+            "click Lobby_HelpRequest.SendRequestDetail", "wait 1");
+        Assert.Equal(new[] { "REQUEST", "RULES", "CASHIER" }, Get<Lobby_Help>().mainCategoryItemsList.items.Select(i => i.GetComponent<HelpItem>().titleText.text));
+        Assert.Equal(toast == null, GameServer.Requests.Any(r => r.Cmd == "UserHelpRequest"));
+        if (toast != null) Assert.Equal(toast, Toast.lastMessage);
+    }
+
+    [Theory]
+    [InlineData(150.5, true)]
+    [InlineData(150.51, false)]
+    public void ShopBuysFromBalanceWhenItCoversThePrice(double price, bool fromBalance)
+    {
+        Lobby("reply UserCashierInfo {\"availableAmount\":150.5,\"chipsAmount\":1.0,\"totalAmount\":1.0,\"pendingAmount\":0.0,\"goldBalance\":0.0,\"ticket\":0.0,\"XP\":0}",
+            "call Cashier.UpdateInfo", "wait 1", "set ShopItem#2.id 9", "set ShopItem#2.effectivePrice " + price, "call Lobby_Shop.InitiateItemPurchase ShopItem#2");
+        var shop = Get<Lobby_Shop>();
+        Assert.Equal(fromBalance, shop.BuyItemPopup_Balance.activeSelf);
+        Assert.Equal(!fromBalance, shop.BuyItemPopup_Gateway.activeSelf);
+        if (!fromBalance) return;
+        Client.Run("reply AddItemToInventory {\"status\":true}", "call Lobby_Shop.ConfirmItemPurchaseFromBalance", "wait 1");
+        Assert.Equal(9, Last("AddItemToInventory").GetInt("itemId"));
+        Assert.Equal("Item purchased successfully", Get<Popup>().message.text);
+    }
+
+    [Theory]
+    [InlineData("abc", null)]
+    [InlineData("25", "DepositAmount")]
+    public void ShopDepositThroughTheAgent(string amount, string cmd)
+    {
+        Lobby("reply GetAgentInfo {\"status\":true,\"agentId\":[7],\"agentName\":[\"Bob\"],\"bankName\":[\"First\"],\"bankAcNo\":[\"111\"],\"bankSwiftBIC\":[\"B\"],\"bankAddress\":[\"1\"],\"bankCountry\":[\"FR\"]}",
+            "call Lobby_Shop.agentDepositPanel.Activate", "wait 1", "set Lobby_Shop.agentDepositAmtInput " + amount, "click Lobby_Shop.agentDepositButton");
+        Assert.Equal("111", Get<Lobby_Shop>().agentAccNoText.text);
+        Assert.Equal(cmd != null, GameServer.Requests.Any(r => r.Cmd == "DepositAmount" && r.Params.GetInt("toUserId") == 7 && r.Params.GetUtfString("amount") == amount));
+    }
+
+    [Fact]
+    public void LobbyShopRefusesChipDepositAndPaysOutOverItsConnection()
+    {
+        Lobby("call LobbyShop.serverConnection.Connect null null", "wait 1", "call LobbyShop.serverConnection.JoinZone Tp_Zn_Registration alice \"\" null null", "wait 1",
+            "set LobbyShop.chipSw.toggle true", "click LobbyShop.depositBtn");
+        Assert.True(Get<Popup>().gameObject.activeSelf);
+        Assert.DoesNotContain(GameServer.Requests, r => r.Cmd == "GetAgentInfo");
+        Client.Run("set LobbyShop.chipSw.toggle false", "call LobbyShop.agentPayoutPanel.Activate", "set LobbyShop.agentPayoutAmtUIInput 20",
+            "set LobbyShop.agentPayoutNameUIInput A", "set LobbyShop.agentPayoutAccNoUIInput 9", "set LobbyShop.agentPayoutBankUIInput B", "set LobbyShop.agentPayoutBICUIInput C",
+            "click LobbyShop.agentPayoutButton", "wait 1");
+        Assert.Equal(20.0, Last("Payout").GetDouble("requestAmount"));
+        Assert.Equal("alice", GameServer.Requests.Last(r => r.Cmd == "Payout").User);
+    }
+
+    [Theory]
+    [InlineData("0", "bob", "Enter amount")]
+    [InlineData("500", "bob", "You don't have enough balance to transfer entered amount")]
+    [InlineData("50", "", "Enter player_id")]
+    [InlineData("50", "bob", null)]
+    public void TransferChecksAmountBalanceAndPlayer(string amount, string player, string toast)
+    {
+        Lobby("reply UserCashierInfo {\"availableAmount\":150.5,\"chipsAmount\":1.0,\"totalAmount\":1.0,\"pendingAmount\":0.0,\"goldBalance\":0.0,\"ticket\":0.0,\"XP\":0}",
+            "call Lobby_SendGift.transferFundsPanel.Activate", "wait 1", "set Lobby_SendGift.transferAmtField " + amount,
+            "set Lobby_SendGift.transferPlayerIdField " + (player == "" ? "\"\"" : player), "click Lobby_SendGift.transferFundButton", "wait 1");
+        Assert.Equal("150.5", Get<Lobby_SendGift>().availableAmtText.text);
+        Assert.Equal(toast == null, GameServer.Requests.Any(r => r.Cmd == "FundTransfer" && r.Params.GetUtfString("toUserName") == "bob" && r.Params.GetUtfString("amount") == "50"));
+        if (toast != null) Assert.Equal(toast, Toast.lastMessage);
+    }
+
+    [Fact]
+    public void InventoryListsConsumesAndMarksConsumed()
+    {
+        Lobby("push GetMyItems {\"status\":true,\"itemId\":[5],\"purchaseId\":[50],\"itemName\":[\"Chips\"],\"itemConsumeStatus\":[false],\"itemAddMethod\":[\"my_account\"]}", "wait 0.5",
+            "push NewItemInInventory {\"itemId\":7,\"purchaseId\":70,\"itemName\":\"Ticket\",\"itemAddMethod\":\"awarded\"}", "wait 0.5",
+            "reply ConsumeItemFromInventory {\"status\":true}", "call MyItem#1.Consume", "push InventoryItemUpdate {\"purchaseId\":50}", "wait 1");
+        var items = Get<MyItemsCollection>();
+        Assert.Equal(2, items.GetItemsCount());
+        Assert.Equal(50, Last("ConsumeItemFromInventory").GetInt("purchaseId"));
+        Assert.True(((MyItemData)items.list[0]).itemConsumeStatus);
+        Assert.Equal(0, items.GetShareableItemsCount());
+    }
+
+    [Fact]
+    public void NicknameTypedBecomesPreferredAndDeleteClearsIt()
+    {
+        Lobby("call NicknameItem#1.OnInputFieldEnter Ace", "call NicknameItem#2.OnInputFieldEnter King");
+        var names = Get<NicknamesCollection>();
+        Assert.Equal(14, names.GetItemsCount());
+        Assert.Equal("King", names.preferredNickname);
+        Client.Run("call NicknamesCollection.DeleteNickname");
+        Assert.Equal("", names.preferredNickname);
+        Assert.Equal("Ace", ((NicknameItemData)names.list[0]).nickname);
+    }
+
+    [Fact]
+    public void SettingsSlidersFollowTheToggledSettings()
+    {
+        Lobby("call Lobby_SettingsPanel.OnSettingsPanelOpened", "wait 1");
+        bool on = AudioPlayer.effectsOn;
+        Client.Run("call Lobby_SettingsPanel.OnSoundSettingToggle", "wait 1", "call PB_LobbySettings.koreaSw.Set true");
+        Assert.Equal(!on, AudioPlayer.effectsOn);
+        Assert.Equal(on ? 0 : 1, Get<Lobby_SettingsPanel>().soundSettingSlider.value, 2);
+        Assert.Equal("Korean", Localization.instance.setup.availableLanguages.prefferedLanguageName);
+    }
+}
