@@ -15,7 +15,7 @@ static class Scenes
     {
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
-        [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
+        [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel FriendsCollection Lobby_Friends Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
             + " Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain",
         [GameStatics.signupScene] = "",
     };
@@ -29,7 +29,7 @@ static class Scenes
         [GameStatics.lobbyScene] = () =>
         {
             foreach (var t in new[] { "Lobby_Profile.avatarsList AvatarItem", "Lobby_Profile.nationsList NationalityItem", "Lobby_Leaderboard.leaderboardList LeaderboardItem",
-                "Lobby_News.popupNewsList NewsItem" })
+                "Lobby_News.popupNewsList NewsItem", "Lobby_Friends.friendsList FriendItem" })
                 Add(((UIList)Paths.Value(t.Split(' ')[0])).template.gameObject, t.Split(' ')[1]);
             var help = (Component)Paths.Value("Lobby_Help");
             var helpItem = (HelpItem)Add(((Lobby_Help)help).mainCategoryItemsList.template.gameObject, "HelpItem");
@@ -50,6 +50,7 @@ static class Scenes
             shop.BuyItemPopup_Gateway.SetActive(false);
             shop.availBalanceTexts = new[] { Child(shop.transform, "availBalance").AddComponent<UnityEngine.UI.Text>() };
             shop.chipBalanceTexts = new[] { Child(shop.transform, "chipBalance").AddComponent<UnityEngine.UI.Text>() };
+            Group("Lobby_Friends.allFrListToggle Lobby_Friends.onlineFrListToggle Lobby_Friends.pendingFrListToggle Lobby_Friends.blockedFrListToggle");
             Group("PB_LobbySettings.soundOnToggle PB_LobbySettings.soundOffToggle");
             ((Lobby_Leaderboard)Paths.Value("Lobby_Leaderboard")).listeItemsBgColors = new[] { Color.white, Color.gray };
             Group("Lobby_Leaderboard.globalToggle Lobby_Leaderboard.friendsToggle");

@@ -181,4 +181,30 @@ public class LobbyJobsTests
         Assert.Equal(on ? 0 : 1, Get<Lobby_SettingsPanel>().soundSettingSlider.value, 2);
         Assert.Equal("Korean", Localization.instance.setup.availableLanguages.prefferedLanguageName);
     }
+
+    const string Friends = "push GetFriends {\"requestId\":[1,2,3,4,5,6],\"reqValidityStatus\":[true,true,true,true,true,false],\"friendId\":[7,8,9,10,11,12],"
+        + "\"friendName\":[\"bob\",\"carol\",\"dave\",\"erin\",\"frank\",\"gina\"],\"friendOnlineStatus\":[true,false,true,false,false,true],\"requestStatus\":[1,1,0,-1,3,1]}";
+
+    [Theory]
+    [InlineData("allFrListToggle", "bob carol")]
+    [InlineData("onlineFrListToggle", "bob")]
+    [InlineData("pendingFrListToggle", "dave erin")]
+    [InlineData("blockedFrListToggle", "frank")]
+    public void FriendsTabsShowTheirRelations(string tab, string names)
+    {
+        Lobby("call Lobby_Friends.friendsPanel.Activate", Friends, "wait 1", "click Lobby_Friends." + tab, "wait 0.1");
+        Assert.Equal(names, string.Join(" ", Get<Lobby_Friends>().friendsList.items.Select(i => i.GetComponent<FriendItem>().username.Value)));
+        Assert.Equal(1, FriendsCollection.pendingFriends.Value);
+    }
+
+    [Fact]
+    public void FriendsSearchAndRowActionsSendTheNewRelation()
+    {
+        Lobby("call Lobby_Friends.friendsPanel.Activate", Friends, "wait 1", "click Lobby_Friends.pendingFrListToggle", "wait 0.1",
+            "reply UpdateFriendRequestStatus {\"status\":true}", "click FriendItem#1.AcceptButton", "wait 1", "click Lobby_Friends.allFrListToggle", "wait 0.1",
+            "set Lobby_Friends.searchField car", "click FriendItem#2.BlockButton", "wait 1", "set Lobby_Friends.searchField zed");
+        var sent = GameServer.Requests.Where(r => r.Cmd == "UpdateFriendRequestStatus").Select(r => r.Params.GetUtfString("friendName") + r.Params.GetInt("reStatus"));
+        Assert.Equal(new[] { "dave1", "carol3" }, sent);
+        Assert.Equal("No friends to display", Get<Lobby_Friends>().listStatus.Value);
+    }
 }
