@@ -17,7 +17,8 @@ static class Scenes
     {
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
-        [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
+        [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel FriendsCollection Lobby_Friends Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
+            + " Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain",
         [GameStatics.signupScene] = "",
         [GameStatics.loadingScene] = "AutoUpdate",
         ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel GamesListCollectionTest",
@@ -40,6 +41,38 @@ static class Scenes
         ["QuavoRixGameRoom"] = RoomViews,
         ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },
         ["QuavoRixBots"] = () => { Paths.Walk("BotsCollection.games").set(View("GamesListCollection", "GamesListItem")); OwnConnection(View("BotsCollection", "Bot").itemTemplate); },
+        // The lobby's rows (list templates holding their item components), the news views (all; the lobby's, filtered) and
+        // the help screen's article view on the help screen's object.
+        [GameStatics.lobbyScene] = () =>
+        {
+            foreach (var t in new[] { "Lobby_Profile.avatarsList AvatarItem", "Lobby_Profile.nationsList NationalityItem", "Lobby_Leaderboard.leaderboardList LeaderboardItem",
+                "Lobby_News.popupNewsList NewsItem", "Lobby_Friends.friendsList FriendItem" })
+                Add(((UIList)Paths.Value(t.Split(' ')[0])).template.gameObject, t.Split(' ')[1]);
+            var help = (Component)Paths.Value("Lobby_Help");
+            var helpItem = (HelpItem)Add(((Lobby_Help)help).mainCategoryItemsList.template.gameObject, "HelpItem");
+            Add(helpItem.subCategoryItemsList.template.gameObject, "HelpItem");
+            Add(help.gameObject, "Lobby_HelpItemView");
+            var news = (UICollectionBase)Paths.Value("NewsCollection");
+            View(news, news.gameObject, "NewsItem");
+            View(news, Child(news.transform, "LobbyNews"), "NewsItem", "NewsFilterLobby");
+            foreach (var c in new[] { "MyItemsCollection MyItem", "NicknamesCollection NicknameItem" })
+            {
+                var col = (UICollectionBase)Paths.Value(c.Split(' ')[0]);
+                View(col, col.gameObject, c.Split(' ')[1]);
+            }
+            Add(((Component)Paths.Value("PB_LobbySettings")).gameObject, "UISwitchGroup");
+            var shop = (Lobby_Shop)Paths.Value("Lobby_Shop");
+            Add(Child(shop.transform, "Offer"), "ShopItem");
+            shop.BuyItemPopup_Balance.SetActive(false);
+            shop.BuyItemPopup_Gateway.SetActive(false);
+            shop.availBalanceTexts = new[] { Child(shop.transform, "availBalance").AddComponent<UnityEngine.UI.Text>() };
+            shop.chipBalanceTexts = new[] { Child(shop.transform, "chipBalance").AddComponent<UnityEngine.UI.Text>() };
+            Group("Lobby_Friends.allFrListToggle Lobby_Friends.onlineFrListToggle Lobby_Friends.pendingFrListToggle Lobby_Friends.blockedFrListToggle");
+            Group("PB_LobbySettings.soundOnToggle PB_LobbySettings.soundOffToggle");
+            ((Lobby_Leaderboard)Paths.Value("Lobby_Leaderboard")).listeItemsBgColors = new[] { Color.white, Color.gray };
+            Group("Lobby_Leaderboard.globalToggle Lobby_Leaderboard.friendsToggle");
+            Group("Lobby_Leaderboard.handsLeadersToggle Lobby_Leaderboard.potLeadersToggle Lobby_Leaderboard.chipsLeadersToggle");
+        },
     };
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
@@ -74,13 +107,20 @@ static class Scenes
     static UICollectionViewBase View(string collection, string item, params string[] extras)
     {
         var c = (UICollectionBase)Paths.Walk(collection).value;
-        var v = c.gameObject.AddComponent<UICollectionViewBase>();
+        return View(c, c.gameObject, item, extras);
+    }
+
+    // A collection view on the object on: its item template a child holding the item view, its filters and sorts beside it.
+    static UICollectionViewBase View(UICollectionBase c, GameObject on, string item, params string[] extras)
+    {
+        var v = on.AddComponent<UICollectionViewBase>();
         v.collection = c;
-        v.itemTemplate = (UICollectionItemViewBase)Add(Child(c.transform, item), item);
-        foreach (var e in extras) Add(c.gameObject, e);
+        v.itemTemplate = (UICollectionItemViewBase)Add(Child(on.transform, item), item);
+        foreach (var e in extras) Add(on, e);
         return v;
     }
 
+    // A component the scene file puts on go, its references filled (first with components of its own object).
     static Component Add(GameObject go, string type)
     {
         var c = go.AddComponent(FindType(type));
@@ -113,6 +153,13 @@ static class Scenes
         var r = Paths.Walk(path);
         if (r.value is Component c) UnityEngine.Object.DestroyImmediate(c.gameObject);
         r.set(null);
+    }
+
+    // Toggles (paths) in one group: one of them on at a time.
+    static void Group(string toggles)
+    {
+        var g = new GameObject("Group").AddComponent<UnityEngine.UI.ToggleGroup>();
+        foreach (var t in toggles.Split(' ')) ((UnityEngine.UI.Toggle)Paths.Value(t)).group = g;
     }
 
     static GameObject Root(string name)
