@@ -120,6 +120,7 @@ static class Paths
             if (t.IsEnum) return Enum.Parse(t, s, true);
             if (t == typeof(bool)) return s == "1" || s.Equals("on", StringComparison.OrdinalIgnoreCase) || (s != "0" && !s.Equals("off", StringComparison.OrdinalIgnoreCase) && bool.Parse(s));
             if (typeof(IConvertible).IsAssignableFrom(t)) return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+            if (s.StartsWith("{")) return JsonUtility.FromJson(s, t);
         }
         catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException || e is InvalidCastException) { }
         throw new HostError("can't read '" + s + "' as " + t.Name);

@@ -21,23 +21,47 @@ static class Program
         if (!Scenes.Known(args[0])) { Console.WriteLine("Scene " + args[0] + " is not in the host's scene table (examples/Host/Scenes.cs)"); Environment.Exit(1); }
         GameServer.host = ServerConfig.serverAddress;
         GameServer.port = ServerConfig.serverPort;
-        var web = new WebServer(new Uri("http://" + ServerConfig.webServicesAddress).Port);
+        // A window this host opened (OpenProgram) uses the opener's web services.
+        var web = Environment.GetEnvironmentVariable("HOST_OPENER") == null ? new WebServer(new Uri("http://" + ServerConfig.webServicesAddress).Port) : null;
         var script = scriptPath == null ? null : new Script(File.ReadAllLines(scriptPath), web);
         if (script != null) script.RunLeadingEnv();
 
         EngineLoop.sceneLoader = Scenes.Build;
+        EngineLoop.urlOpener = OpenProgram;
         SceneManager.LoadScene(args[0]);
         if (script != null) script.Run();
         else while (!EngineLoop.quitRequested) { Step(); Thread.Sleep(33); }
         Console.WriteLine(EngineLoop.quitRequested ? "Quit." : "End of script.");
-        web.Dispose();
+        web?.Dispose();
         Environment.Exit(0);
+    }
+
+    // The OS starts a program of the client's folder (file:///<folder>/<Name>.exe) opened by URL: here the host again,
+    // on scene <Name>, with the script named by the environment variable HOST_SCRIPT_<Name> (if any).
+    static void OpenProgram(string url)
+    {
+        var m = System.Text.RegularExpressions.Regex.Match(url, @"/(\w+)\.exe$");
+        if (!m.Success || !Scenes.Known(m.Groups[1].Value)) return;
+        var p = new System.Diagnostics.ProcessStartInfo("dotnet");
+        p.ArgumentList.Add(typeof(Program).Assembly.Location);
+        p.ArgumentList.Add(m.Groups[1].Value);
+        var script = Environment.GetEnvironmentVariable("HOST_SCRIPT_" + m.Groups[1].Value);
+        if (script != null) p.ArgumentList.Add(script);
+        p.Environment["HOST_OPENER"] = Environment.ProcessId.ToString();
+        System.Diagnostics.Process.Start(p);
     }
 
     public static void Step()
     {
         try { EngineLoop.Step(1f / 30f); }
         catch (Exception e) { Console.WriteLine("! frame: " + e); }
+    }
+
+    // Frames at the pace of the clock, for runs with another process (a window this host opened).
+    public static void Sleep(double seconds)
+    {
+        var end = DateTime.Now.AddSeconds(seconds);
+        while (DateTime.Now < end && !EngineLoop.quitRequested) { Step(); Thread.Sleep(33); }
     }
 
     public static void Wait(double seconds)

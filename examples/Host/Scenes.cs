@@ -15,7 +15,8 @@ static class Scenes
     {
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
-        [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
+        [GameStatics.lobbyScene] = "SFS_Online LobbyMain LocalTCPServer GameRoomsManager",
+        ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox",
         [GameStatics.signupScene] = "",
     };
 
@@ -23,7 +24,95 @@ static class Scenes
     static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>
     {
         [GameStatics.loginScene] = () => Deactivate("LoginManager.forgotPassPanel"),
+        [GameStatics.lobbyScene] = TableLobby,
+        ["PokerRoom"] = TableWindow,
     };
+
+    // The lobby's GameRoomsManager coordinates the table windows: its local TCP server, no client and no window of its own.
+    static void TableLobby()
+    {
+        var grm = Get<GameRoomsManager>();
+        grm.localTCPServers = new[] { Get<LocalTCPServer>() };
+        grm.localTCPServers[0].port = 61301;
+        grm.localTCPClient.gameObject.SetActive(false);
+        grm.gameroom.gameObject.SetActive(false);
+        grm.localTCPClient = null;
+        grm.gameroom = null;
+    }
+
+    // The table window: six seats (the own one first), their card, chip and state objects, the pot's parts and the pools.
+    static void TableWindow()
+    {
+        Get<LocalTCPClient>().port = 61301;
+        var table = Get<GameTable>();
+        table.playersSeats = Enumerable.Range(0, 6).Select(i => Seat(table, i)).ToArray();
+        Get<GameplayShortcuts>().mySeat = table.playersSeats[0];
+        Get<GameRoom>().rebuy.gameObject.SetActive(false);
+        Text(Get<GameRoom_Jackpot>().hitAnim.playersAmountList.template, "amount");
+        Template<ObserverItem>(Get<GameRoom_Observers>().observersUIList);
+        Template<ShopItem>(Get<GameRoom>().rebuy.myItems);
+        var pot = Get<GamePot>();
+        pot.mainPotTransform.SetParent(pot.potsParent, false);
+        foreach (var p in new[] { pot.mainPotTransform, pot.sidePotPrefab })
+        {
+            Node(p, "bg");
+            foreach (var n in new[] { "icon", "index", "chips", "amount" }) Text(Node(p, "pot"), n);
+        }
+        pot.sidePotPrefab.gameObject.SetActive(false);
+        pot.mainPotTransform.gameObject.AddComponent<CanvasGroup>();
+        pot.sidePotPrefab.gameObject.AddComponent<CanvasGroup>();
+        Pool("common", new[] { "TotalPot", "SidePot" }.Select(n =>
+        {
+            var c = new GameObject(n).AddComponent<UIElementsContainer>();
+            c.gameObject.AddComponent<CanvasGroup>();
+            c.textComps = new[] { Text(c.transform, "amount") };
+            c.transformTweenComps = new[] { c.gameObject.AddComponent<CurveTween>() };
+            return c.transform;
+        }));
+        var card = Template<GameCard>(null);
+        foreach (var p in new[] { "playerCards", "othersCards" })
+            Pool(p, Enumerable.Range(0, 53).Select(i => { var c = UnityEngine.Object.Instantiate(card.transform); c.name = "card" + i; return c; }));
+        card.gameObject.SetActive(false);
+    }
+
+    static GameSeat Seat(GameTable table, int i)
+    {
+        var seat = Node(table.transform, "Seat" + i).gameObject.AddComponent<GameSeat>();
+        seat.mySeat = i == 0;
+        Fill(seat, new List<Component> { table, table.gameRoom }, seat.transform, 0, new HashSet<object>(ReferenceEqualityComparer.Instance));
+        seat.cardHolders = new[] { Node(seat.transform, "cards"), Node(seat.transform, "cardsEnd") };
+        var stacks = Node(Node(seat.transform, "chips"), "stacks");
+        seat.betChipsStacks = Enumerable.Range(0, 6).Select(n => Node(stacks, "stack" + n)).ToArray();
+        Node(seat.winnerIndicator.transform, "won");
+        Node(seat.winnerIndicator.transform, "lost");
+        seat.roomMsgText.transform.SetParent(Node(Node(seat.transform, "bubble"), "bg"), false);
+        seat.usernameTexts = new[] { Text(seat.transform, "username") };
+        seat.amountTexts = new[] { Text(seat.transform, "amount") };
+        seat.counterTexts = new[] { Text(seat.transform, "counter") };
+        seat.counterSliders = new[] { Node(seat.transform, "timer").gameObject.AddComponent<UnityEngine.UI.Slider>() };
+        if (i > 0) { UnityEngine.Object.Destroy(seat.turnPanel.gameObject); seat.turnPanel = null; }
+        return seat;
+    }
+
+    // A list's row (or a prefab) with its component, its references filled.
+    static T Template<T>(UIList list) where T : Component
+    {
+        var c = (list ? list.template.gameObject : new GameObject(typeof(T).Name)).AddComponent<T>();
+        Fill(c, new List<Component>(), c.transform, 0, new HashSet<object>(ReferenceEqualityComparer.Instance));
+        return c;
+    }
+
+    static void Pool(string name, IEnumerable<Transform> prefabs)
+    {
+        var p = new GameObject("OPool " + name).AddComponent<OPool>();
+        p.poolName = name;
+        p.prefabs = prefabs.ToArray();
+        foreach (var t in p.prefabs) { t.SetParent(p.transform, false); t.gameObject.SetActive(false); }
+    }
+
+    static T Get<T>() where T : Component => EngineLoop.AllObjects.Select(g => g.GetComponent<T>()).First(c => c != null);
+    static Transform Node(Transform parent, string name) => parent.Find(name) ?? Child(parent, name).transform;
+    static UnityEngine.UI.Text Text(Transform parent, string name) => Node(parent, name).gameObject.AddComponent<UnityEngine.UI.Text>();
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
     static Dictionary<string, Type> types;

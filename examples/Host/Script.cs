@@ -84,6 +84,7 @@ class Script
             case "call": Call(rest); break;
             case "key": EngineLoop.PressKey((KeyCode)Paths.Conv(rest, typeof(KeyCode))); Program.Step(); break;
             case "wait": Program.Wait((double)Paths.Conv(rest, typeof(double))); break;
+            case "sleep": Program.Sleep((double)Paths.Conv(rest, typeof(double))); break;
             case "show": Console.WriteLine(rest + ": " + Show(Paths.Value(rest))); break;
             case "sent": Sent(); break;
             case "env": { var (n, v) = Word(rest); Environment.SetEnvironmentVariable(n, v == "" ? null : v); break; }
@@ -197,7 +198,7 @@ class Script
         foreach (var r in GameServer.Requests.Skip(sentCount).ToList())
             Console.WriteLine("  " + r.Cmd + (r.Room != null ? " room " + r.Room : "") + " {" + string.Join(", ", (r.Params?.GetDump() ?? "").Split('\n').Select(l => l.Trim()).Where(l => l != "")) + "}");
         sentCount = GameServer.Requests.Count;
-        lock (web.Requests)
+        if (web != null) lock (web.Requests)
         {
             foreach (var w in web.Requests.Skip(webCount)) Console.WriteLine("  web " + w.Replace("\n", " "));
             webCount = web.Requests.Count;

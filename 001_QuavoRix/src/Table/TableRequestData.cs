@@ -7,7 +7,7 @@ using UnityEngine;
 [Serializable]
 public class TableRequestData {
     public string roomName;
-    public string roomZone;
+    public string roomZone = LobbyMain.zone;
     public bool isPrivateTable;
     public bool isTournamentTable;
 

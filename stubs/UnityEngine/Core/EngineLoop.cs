@@ -19,6 +19,7 @@ namespace UnityEngine
 
         public static bool quitRequested;
         public static Action<string> sceneLoader;
+        public static Action<string> urlOpener;   // what the OS does with Application.OpenURL (the host's business)
         public static IEnumerable<GameObject> AllObjects => objects.Where(g => !g.destroyed).ToArray();
 
         internal static void Register(GameObject g) => objects.Add(g);

@@ -88,7 +88,7 @@ namespace UnityEngine
         public static void Quit() => EngineLoop.QuitNow();
         public static void Quit(int exitCode) => EngineLoop.QuitNow();
         public static void CancelQuit() => EngineLoop.quitRequested = false;
-        public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
+        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); EngineLoop.urlOpener?.Invoke(url); }
     }
 
     public class AsyncOperation : YieldInstruction

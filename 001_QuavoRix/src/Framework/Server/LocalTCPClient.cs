@@ -103,11 +103,13 @@ public class LocalTCPClient : MonoBehaviour
 		}
 	}
 
+	// client is cleared before closing, so the reading thread knows the end as this side's.
 	void Close()
 	{
-		if (client != null) client.Close();
+		var c = client;
 		client = null;
 		writer = null;
+		if (c != null) c.Close();
 	}
 
 	void Closed()
