@@ -90,7 +90,6 @@ static class Scenes
         seat.amountTexts = new[] { Text(seat.transform, "amount") };
         seat.counterTexts = new[] { Text(seat.transform, "counter") };
         seat.counterSliders = new[] { Node(seat.transform, "timer").gameObject.AddComponent<UnityEngine.UI.Slider>() };
-        if (i > 0) { UnityEngine.Object.Destroy(seat.turnPanel.gameObject); seat.turnPanel = null; }
         return seat;
     }
 
@@ -104,10 +103,11 @@ static class Scenes
 
     static void Pool(string name, IEnumerable<Transform> prefabs)
     {
-        var p = new GameObject("OPool " + name).AddComponent<OPool>();
+        var p = Root("OPool " + name).AddComponent<OPool>();
         p.poolName = name;
         p.prefabs = prefabs.ToArray();
         foreach (var t in p.prefabs) { t.SetParent(p.transform, false); t.gameObject.SetActive(false); }
+        p.gameObject.SetActive(true);
     }
 
     static T Get<T>() where T : Component => EngineLoop.AllObjects.Select(g => g.GetComponent<T>()).First(c => c != null);
