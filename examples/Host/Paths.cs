@@ -118,6 +118,7 @@ static class Paths
             if (u != null) return s == "null" ? null : Conv(s, u);
             if (t == typeof(string) || t == typeof(object)) return s;
             if (t.IsEnum) return Enum.Parse(t, s, true);
+            if (s.StartsWith("{") && t.IsClass) return JsonUtility.FromJson(s, t);
             if (t == typeof(bool)) return s == "1" || s.Equals("on", StringComparison.OrdinalIgnoreCase) || (s != "0" && !s.Equals("off", StringComparison.OrdinalIgnoreCase) && bool.Parse(s));
             if (typeof(IConvertible).IsAssignableFrom(t)) return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
         }

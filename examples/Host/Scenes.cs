@@ -17,16 +17,33 @@ static class Scenes
         [GameStatics.loginScene] = "SFS_Online LoginManager",
         [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
         [GameStatics.signupScene] = "",
+        ["PokerTournaments"] = "GlobalPokerRoomsManager",
+        ["PokerRoom"] = "ServerConnection Table ServerGameEventsHandler SeatsData PlayersBetData PotsData TexasCardsData BadugiCardsData SevenStudCardsData"
+            + " BadugiRoundData TurnData KoreanTurnData DealerData BlindPlayersData TableDetailsGlobal FoldedPlayersData BankruptPlayersData ShowMuckData"
+            + " KickedOutPlayersData WinnersData WinnersDataLastStage JackpotData EmojiChatData SitOutData DealerMessages TableShowDownComponent BetSounds"
+            + " PokerHandRankClipsCollection SeatsInstantiator LeaveButton CancelLeaveButton",
     };
 
     // Optional setup of a scene: the scene file's own state, set after the references are filled and before the objects wake.
     static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>
     {
         [GameStatics.loginScene] = () => Deactivate("LoginManager.forgotPassPanel"),
+        // The seat template (one seat a place is made from it) with its seat components and cards; the local player's seat.
+        ["PokerRoom"] = () =>
+        {
+            Add("SeatsInstantiator.seatTemplate", "PlayerBetSeatComponent PlayerPotSeatComponent SevenStudCardsSeatComponent");
+            Children("SevenStudCardsSeatComponent.playingCardsParent", 7, "Card", "DistributeAnimation:uAnimatorPlayer", "OpenAnimation:uAnimatorPlayer",
+                "ClickButton:Button", "Cover:CardCover", "DarkSwitch:UISwitch");
+            Children("SevenStudCardsSeatComponent.foldedCardsParent", 7, "Card");
+            Deactivate("SeatsInstantiator.seatTemplate");
+            Add("SeatsInstantiator.mySeat", "KoreanTurnViewSeatButtons ShowMuckBtnSeatComponent SevenStudCardsPopup");
+            Children("SevenStudCardsPopup.cardsParent", 4, "Card", "Button:UIButton", "DiscardAnimation:uAnimatorPlayer");
+        },
     };
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
     static Dictionary<string, Type> types;
+    static List<Component> current;
 
     public static bool Known(string name) => table.ContainsKey(name);
 
@@ -47,6 +64,7 @@ static class Scenes
         var done = new HashSet<object>(ReferenceEqualityComparer.Instance);
         foreach (var c in scene) Fill(c, scene, c.transform, 0, done);
         Console.WriteLine("Scene: " + name);
+        current = scene;
         if (setups.TryGetValue(name, out var setup)) setup();
         foreach (var go in roots) if (go) go.SetActive(true);
     }
@@ -62,6 +80,26 @@ static class Scenes
     {
         var v = Paths.Walk(path).value;
         (v as GameObject ?? ((Component)v).gameObject).SetActive(false);
+    }
+
+    // Components the scene file puts on the object at path (a template's parts), their references filled.
+    static void Add(string path, string types) => Add(((Component)Paths.Value(path)).gameObject, types);
+
+    static void Add(GameObject go, string types)
+    {
+        foreach (var n in types.Split(' ')) Fill(go.AddComponent(FindType(n)), current, go.transform, 0, new HashSet<object>(ReferenceEqualityComparer.Instance));
+    }
+
+    // n children of the object at path, each with the types and named parts ("Name:Type").
+    static void Children(string path, int n, string types, params string[] parts)
+    {
+        var parent = ((Component)Paths.Value(path)).transform;
+        for (int i = 0; i < n; i++)
+        {
+            var c = Child(parent, parent.name + i);
+            Add(c, types);
+            foreach (var p in parts) Add(Child(c.transform, p.Split(':')[0]), p.Split(':')[1]);
+        }
     }
 
     public static Type FindType(string name)

@@ -173,6 +173,7 @@ class Script
             case Component c: return State(c.gameObject) + (c is Behaviour b && !b.enabled ? ", disabled" : "") + Texts(c.gameObject);
             case GameObject g: return State(g) + Texts(g);
             case string s: return Quote(s);
+            case UICollectionItemDataBase d: return "(" + d.GetDumpString() + ")";
             case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
             case IDictionary d: return "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => Show(k) + ": " + Show(d[k]))) + "}";
             case IEnumerable e: var items = e.Cast<object>().ToList(); return items.Count + " [" + string.Join(", ", items.Select(x => x is UnityEngine.Object o && o ? o.name : Show(x))) + "]";
