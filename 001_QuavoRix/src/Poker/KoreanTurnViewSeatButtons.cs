@@ -168,9 +168,6 @@ namespace Poker
             halfRaiseAmt.Value = turnData.halfRaiseAmt.Value;
             fullRaiseAmt.Value = turnData.fullRaiseAmt.Value;
             allInAmt.Value = turnData.betAmt.Value;
-
-            // Fires a switch pre-selected before the turn arrived, then clears every switch.
-            CheckAnyToggleOn();
          }
 
          // A button is usable only on this seat's turn and when the turn data allows that action;
@@ -184,6 +181,9 @@ namespace Poker
          if (halfRaiseBtn != null) halfRaiseBtn.interactable = hasTurn.Value && turnData.halfRaiseAllowed.Value;
          if (fullRaiseBtn != null) fullRaiseBtn.interactable = hasTurn.Value && turnData.fullRaiseAllowed.Value;
          if (allInBtn != null) allInBtn.interactable = hasTurn.Value && turnData.bankruptcyCall.Value;
+
+         // Fires a switch pre-selected before the turn arrived, then clears every switch.
+         if (hasTurn.Value) CheckAnyToggleOn();
 
          // On turn exactly one of all-in, full raise and half raise is visible: all-in wins over
          // full raise, full raise over half raise.
