@@ -12,6 +12,7 @@ namespace Poker
 
 		public void FireEmojiChatRecieve(SFSHandlers.EmojiChatHandler chat)
 		{
+			Debug.LogFormat("Emoji {0} from {1}", chat.emojiIndex, chat.senderName);
 			if (EmojiChatRecieve != null) EmojiChatRecieve(chat);
 		}
 	}

@@ -17,6 +17,7 @@ namespace Poker
 
 		public void FireJackpotHit(string[] winners, double amount)
 		{
+			Debug.LogFormat("Jackpot hit: {0} won {1}", string.Join(", ", winners), amount);
 			if (JackpotHit != null) JackpotHit(winners, amount);
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 namespace Poker
 {
@@ -14,6 +15,7 @@ namespace Poker
 
 		public void FirePlayerKicked(string username)
 		{
+			Debug.Log("Kicked out: " + username);
 			if (PlayerKicked != null) PlayerKicked(username);
 		}
 	}

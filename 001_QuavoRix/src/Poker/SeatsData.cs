@@ -22,11 +22,13 @@ namespace Poker
 
 		public void FirePlayersLeftGame(List<string> usernames)
 		{
+			Debug.Log("Left the game: " + string.Join(", ", usernames));
 			if (PlayersLeftGame != null) PlayersLeftGame(usernames);
 		}
 
 		public void FirePlayersJoinedGame(List<string> usernames)
 		{
+			Debug.Log("Joined the game: " + string.Join(", ", usernames));
 			if (PlayersJoinedGame != null) PlayersJoinedGame(usernames);
 		}
 	}
