@@ -9,7 +9,7 @@ namespace Poker
 	public abstract class SeatComponent : MonoBehaviour
 	{
 		Seat m_seat;
-		bool activated;
+		bool enabledNow, activated;
 
 		public Seat seat { get { if (m_seat == null) m_seat = GetComponentInParent<Seat>(); return m_seat; } }
 		public string username { get { return seat != null ? seat.username.Value : string.Empty; } }
@@ -22,18 +22,20 @@ namespace Poker
 		void OnEnable()
 		{
 			if (Table.instance != null) Table.instance.gameType.Updated += UpdateActivation;
+			enabledNow = true;
 			UpdateActivation();
 		}
 
 		void OnDisable()
 		{
 			if (Table.instance != null) Table.instance.gameType.Updated -= UpdateActivation;
+			enabledNow = false;
 			UpdateActivation();
 		}
 
 		void UpdateActivation()
 		{
-			bool on = isActiveAndEnabled && (gameType == GameStatics.GameType.Undefined || (Table.instance != null && Table.instance.gameType.Value == gameType));
+			bool on = enabledNow && (gameType == GameStatics.GameType.Undefined || (Table.instance != null && Table.instance.gameType.Value == gameType));
 			if (on == activated) return;
 			activated = on;
 			if (on) OnActivate(); else OnDeactivate();
