@@ -15,7 +15,8 @@ static class Scenes
     {
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
-        [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
+        [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
+            + " Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain",
         [GameStatics.signupScene] = "",
         ["PokerTournaments"] = "GlobalPokerRoomsManager",
         ["PokerRoom"] = "ServerConnection Table ServerGameEventsHandler SeatsData PlayersBetData PotsData TexasCardsData BadugiCardsData SevenStudCardsData"
@@ -31,7 +32,7 @@ static class Scenes
         // The seat template (one seat a place is made from it) with its seat components and cards; the local player's seat.
         ["PokerRoom"] = () =>
         {
-            Add("SeatsInstantiator.seatTemplate", "PlayerBetSeatComponent PlayerPotSeatComponent SevenStudCardsSeatComponent");
+            Add("SeatsInstantiator.seatTemplate", "PlayerBetSeatComponent PlayerPotSeatComponent PlayerProfileSeatComponent SevenStudCardsSeatComponent");
             Children("SevenStudCardsSeatComponent.playingCardsParent", 7, "Card", "DistributeAnimation:uAnimatorPlayer", "OpenAnimation:uAnimatorPlayer",
                 "ClickButton:Button", "Cover:CardCover", "DarkSwitch:UISwitch");
             Children("SevenStudCardsSeatComponent.foldedCardsParent", 7, "Card");
@@ -39,11 +40,41 @@ static class Scenes
             Add("SeatsInstantiator.mySeat", "KoreanTurnViewSeatButtons ShowMuckBtnSeatComponent SevenStudCardsPopup");
             Children("SevenStudCardsPopup.cardsParent", 4, "Card", "Button:UIButton", "DiscardAnimation:uAnimatorPlayer");
         },
+        // The lobby's rows (list templates holding their item components), the news views (all; the lobby's, filtered) and
+        // the help screen's article view on the help screen's object.
+        [GameStatics.lobbyScene] = () =>
+        {
+            foreach (var t in new[] { "Lobby_Profile.avatarsList AvatarItem", "Lobby_Profile.nationsList NationalityItem", "Lobby_Leaderboard.leaderboardList LeaderboardItem",
+                "Lobby_News.popupNewsList NewsItem" })
+                Add(((UIList)Paths.Value(t.Split(' ')[0])).template.gameObject, t.Split(' ')[1]);
+            var help = (Component)Paths.Value("Lobby_Help");
+            var helpItem = (HelpItem)Add(((Lobby_Help)help).mainCategoryItemsList.template.gameObject, "HelpItem");
+            Add(helpItem.subCategoryItemsList.template.gameObject, "HelpItem");
+            Add(help.gameObject, "Lobby_HelpItemView");
+            var news = (UICollectionBase)Paths.Value("NewsCollection");
+            View(news, news.gameObject, "NewsItem");
+            View(news, Child(news.transform, "LobbyNews"), "NewsItem", "NewsFilterLobby");
+            foreach (var c in new[] { "MyItemsCollection MyItem", "NicknamesCollection NicknameItem" })
+            {
+                var col = (UICollectionBase)Paths.Value(c.Split(' ')[0]);
+                View(col, col.gameObject, c.Split(' ')[1]);
+            }
+            Add(((Component)Paths.Value("PB_LobbySettings")).gameObject, "UISwitchGroup");
+            var shop = (Lobby_Shop)Paths.Value("Lobby_Shop");
+            Add(Child(shop.transform, "Offer"), "ShopItem");
+            shop.BuyItemPopup_Balance.SetActive(false);
+            shop.BuyItemPopup_Gateway.SetActive(false);
+            shop.availBalanceTexts = new[] { Child(shop.transform, "availBalance").AddComponent<UnityEngine.UI.Text>() };
+            shop.chipBalanceTexts = new[] { Child(shop.transform, "chipBalance").AddComponent<UnityEngine.UI.Text>() };
+            Group("PB_LobbySettings.soundOnToggle PB_LobbySettings.soundOffToggle");
+            ((Lobby_Leaderboard)Paths.Value("Lobby_Leaderboard")).listeItemsBgColors = new[] { Color.white, Color.gray };
+            Group("Lobby_Leaderboard.globalToggle Lobby_Leaderboard.friendsToggle");
+            Group("Lobby_Leaderboard.handsLeadersToggle Lobby_Leaderboard.potLeadersToggle Lobby_Leaderboard.chipsLeadersToggle");
+        },
     };
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
     static Dictionary<string, Type> types;
-    static List<Component> current;
 
     public static bool Known(string name) => table.ContainsKey(name);
 
@@ -52,7 +83,7 @@ static class Scenes
         if (!table.TryGetValue(name, out var list)) { Console.WriteLine("Scene: " + name + " is not in the host's scene table (examples/Host/Scenes.cs)"); return; }
         var roots = new List<GameObject> { Root("EventSystem") };
         roots[0].AddComponent<EventSystem>();
-        var scene = new List<Component>();
+        var scene = building = new List<Component>();
         foreach (var n in list.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
             var t = FindType(n);
@@ -64,9 +95,35 @@ static class Scenes
         var done = new HashSet<object>(ReferenceEqualityComparer.Instance);
         foreach (var c in scene) Fill(c, scene, c.transform, 0, done);
         Console.WriteLine("Scene: " + name);
-        current = scene;
         if (setups.TryGetValue(name, out var setup)) setup();
         foreach (var go in roots) if (go) go.SetActive(true);
+    }
+
+    static List<Component> building;
+
+    // A collection view on the object on: its item template a child holding the item view, its filters and sorts beside it.
+    static UICollectionViewBase View(UICollectionBase c, GameObject on, string item, params string[] extras)
+    {
+        var v = on.AddComponent<UICollectionViewBase>();
+        v.collection = c;
+        v.itemTemplate = (UICollectionItemViewBase)Add(Child(on.transform, item), item);
+        foreach (var e in extras) Add(on, e);
+        return v;
+    }
+
+    // A component the scene file puts on go, its references filled.
+    static Component Add(GameObject go, string type)
+    {
+        var c = go.AddComponent(FindType(type));
+        Fill(c, building, c.transform, 1, new HashSet<object>(ReferenceEqualityComparer.Instance));
+        return c;
+    }
+
+    // Toggles (paths) in one group: one of them on at a time.
+    static void Group(string toggles)
+    {
+        var g = new GameObject("Group").AddComponent<UnityEngine.UI.ToggleGroup>();
+        foreach (var t in toggles.Split(' ')) ((UnityEngine.UI.Toggle)Paths.Value(t)).group = g;
     }
 
     static GameObject Root(string name)
@@ -83,11 +140,9 @@ static class Scenes
     }
 
     // Components the scene file puts on the object at path (a template's parts), their references filled.
-    static void Add(string path, string types) => Add(((Component)Paths.Value(path)).gameObject, types);
-
-    static void Add(GameObject go, string types)
+    static void Add(string path, string types)
     {
-        foreach (var n in types.Split(' ')) Fill(go.AddComponent(FindType(n)), current, go.transform, 0, new HashSet<object>(ReferenceEqualityComparer.Instance));
+        foreach (var n in types.Split(' ')) Add(((Component)Paths.Value(path)).gameObject, n);
     }
 
     // n children of the object at path, each with the types and named parts ("Name:Type").
