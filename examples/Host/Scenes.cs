@@ -28,6 +28,11 @@ static class Scenes
         ["QuavoRixGameRoom"] = room,
         ["QuavoRixGameRoomTest"] = room + " BettingPanelTest BettingRecordCollectionTest GameSessionTest LiveBetsPanelTest StageRecordCollectionTest StageRecordPanelTest",
         ["QuavoRixBots"] = "SFS_Online ServerConnection LobbyConnection GamesListCollection BotsCollection",
+        ["PokerTournaments"] = "GlobalPokerRoomsManager",
+        ["PokerTable"] = "ServerConnection Table ServerGameEventsHandler SeatsData PlayersBetData PotsData TexasCardsData BadugiCardsData SevenStudCardsData"
+            + " BadugiRoundData TurnData KoreanTurnData DealerData BlindPlayersData TableDetailsGlobal FoldedPlayersData BankruptPlayersData ShowMuckData"
+            + " KickedOutPlayersData WinnersData WinnersDataLastStage JackpotData EmojiChatData SitOutData DealerMessages TableShowDownComponent BetSounds"
+            + " PokerHandRankClipsCollection SeatsInstantiator LeaveButton CancelLeaveButton",
     };
 
     // Optional setup of a scene: the scene file's own state, set after the references are filled and before the objects wake.
@@ -42,6 +47,17 @@ static class Scenes
         ["QuavoRixGameRoom"] = RoomViews,
         ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },
         ["QuavoRixBots"] = () => { Paths.Walk("BotsCollection.games").set(View("GamesListCollection", "GamesListItem")); OwnConnection(View("BotsCollection", "Bot").itemTemplate); },
+        // The seat template (one seat a place is made from it) with its seat components and cards; the local player's seat.
+        ["PokerTable"] = () =>
+        {
+            Add("SeatsInstantiator.seatTemplate", "PlayerBetSeatComponent PlayerPotSeatComponent PlayerProfileSeatComponent SevenStudCardsSeatComponent");
+            Children("SevenStudCardsSeatComponent.playingCardsParent", 7, "Card", "DistributeAnimation:uAnimatorPlayer", "OpenAnimation:uAnimatorPlayer",
+                "ClickButton:Button", "Cover:CardCover", "DarkSwitch:UISwitch");
+            Children("SevenStudCardsSeatComponent.foldedCardsParent", 7, "Card");
+            Deactivate("SeatsInstantiator.seatTemplate");
+            Add("SeatsInstantiator.mySeat", "KoreanTurnViewSeatButtons ShowMuckBtnSeatComponent SevenStudCardsPopup");
+            Children("SevenStudCardsPopup.cardsParent", 4, "Card", "Button:UIButton", "DiscardAnimation:uAnimatorPlayer");
+        },
         // The lobby's rows (list templates holding their item components), the news views (all; the lobby's, filtered) and
         // the help screen's article view on the help screen's object.
         [GameStatics.lobbyScene] = () =>
@@ -214,7 +230,7 @@ static class Scenes
     {
         var c = go.AddComponent(FindType(type));
         foreach (var f in Fields(c.GetType()))
-            if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && go.GetComponent(f.FieldType) is Component own && own != c) f.SetValue(c, own);
+            if (typeof(Component).IsAssignableFrom(f.FieldType) && !typeof(Transform).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && go.GetComponent(f.FieldType) is Component own && own != c) f.SetValue(c, own);
         Fill(c, building, c.transform, 1, new HashSet<object>(ReferenceEqualityComparer.Instance));
         return c;
     }
@@ -262,6 +278,24 @@ static class Scenes
     {
         var v = Paths.Walk(path).value;
         (v as GameObject ?? ((Component)v).gameObject).SetActive(false);
+    }
+
+    // Components the scene file puts on the object at path (a template's parts), their references filled.
+    static void Add(string path, string types)
+    {
+        foreach (var n in types.Split(' ')) Add(((Component)Paths.Value(path)).gameObject, n);
+    }
+
+    // n children of the object at path, each with the types and named parts ("Name:Type").
+    static void Children(string path, int n, string types, params string[] parts)
+    {
+        var parent = ((Component)Paths.Value(path)).transform;
+        for (int i = 0; i < n; i++)
+        {
+            var c = Child(parent, parent.name + i);
+            Add(c, types);
+            foreach (var p in parts) Add(Child(c.transform, p.Split(':')[0]), p.Split(':')[1]);
+        }
     }
 
     public static Type FindType(string name)

@@ -6,7 +6,7 @@ public class GlobalPokerRoomsManager : ServerRoomManager
 	public override string gameRoomZone => "Tp_Zn_Tournament";
 	public override string loginSceneName => GameStatics.loginScene;
 	public override string lobbySceneName => "PokerTournaments";
-	public override string roomSceneName => "PokerRoom";
+	public override string roomSceneName => "PokerTable";
 	public override string exeName => "PokerRoom";
 	public override string key => "PBPC";
 }
