@@ -18,7 +18,7 @@ static class Scenes
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
         [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel FriendsCollection Lobby_Friends Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
-            + " Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager",
+            + " Lobby_TableOptions JoinLastTable Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager",
         ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox",
         [GameStatics.signupScene] = "",
         [GameStatics.loadingScene] = "AutoUpdate",
@@ -90,6 +90,7 @@ static class Scenes
             Group("Lobby_Leaderboard.globalToggle Lobby_Leaderboard.friendsToggle");
             Group("Lobby_Leaderboard.handsLeadersToggle Lobby_Leaderboard.potLeadersToggle Lobby_Leaderboard.chipsLeadersToggle");
             TableLobby();
+            TableOptions();
         },
         ["PokerRoom"] = TableWindow,
     };
@@ -104,6 +105,39 @@ static class Scenes
         grm.gameroom.gameObject.SetActive(false);
         grm.localTCPClient = null;
         grm.gameroom = null;
+    }
+
+    // The table options screen: the carousel's game buttons (the last one is the chosen game), the list's row, each card
+    // dropdown of the carousel in its own group, the stadium label; the calls its widgets make (list filters reload the list).
+    static void TableOptions()
+    {
+        var o = Get<Lobby_TableOptions>();
+        Add(o.stadium_DD_LW.gameObject, "UIDropdownLabelAlt");
+        Add(o.tablesList.template.gameObject, "TableListItem");
+        o.listItemColors = new[] { Color.white, Color.gray };
+        foreach (var n in new[] { "Badugi", "SevenStud", "Texas" })
+        {
+            var b = Node(o.transform, n);
+            b.gameObject.AddComponent<UnityEngine.UI.Image>();
+            Node(b, "logo").gameObject.AddComponent<UnityEngine.UI.Image>();
+            o.tableButtons.Add(b);
+        }
+        o.tableButtonsPositions = new[] { new Vector3(-300, 0, 0), new Vector3(300, 0, 0), Vector3.zero };
+        o.tableButtonsScales = new[] { 0.7f, 0.7f, 1f };
+        foreach (var d in new[] { o.cards_DD_RWO, o.cards_DD_RWC }) d.transform.SetParent(Node(o.transform, d.name + "Group"), false);
+        foreach (var d in new[] { o.gamesNameDropdown, o.server_DD_LW, o.stadium_DD_LW, o.cards_DD_LW, o.stakes_DD_LW, o.limits_DD_LW, o.maxPlayers_DD_LW, o.speed_DD_LW })
+        {
+            var h = d.gameObject.AddComponent<UIDropdownHelper>();
+            d.onValueChanged.AddListener(_ => o.RefreshTableListOnDropdownChange(h));
+        }
+        o.money_DD_LW.AddOptions(new List<string> { "ALL", "CHIPS", "CASH" });
+        o.money_DD_LW.onValueChanged.AddListener(o.OnLWMoneyTypeValChanged);
+        o.server_DD_LW.onValueChanged.AddListener(_ => o.GetStadiumOptionsLW());
+        o.server_DD_RW.onValueChanged.AddListener(_ => o.GetStadiumOptionsRW());
+        o.stakesSliderRWO.onValueChanged.AddListener(_ => o.OnStakesSliderRWOValueChange());
+        o.stakesSliderRWC.onValueChanged.AddListener(_ => o.OnStakesSliderRWCValueChange());
+        o.hideFullTablesToggle.onValueChanged.AddListener(_ => o.OnHideFullTablesValueChanged());
+        o.searchTableField.onEndEdit.AddListener(_ => o.OnSearchTableFieldValueChanged());
     }
 
     // The table window: six seats (the own one first), their card, chip and state objects, the pot's parts and the pools.
