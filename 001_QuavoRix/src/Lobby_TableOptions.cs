@@ -1196,10 +1196,10 @@ public class Lobby_TableOptions : MonoBehaviour {
             UserStatics.TablePrefs.stadiumId = loadedStadiumOptionsRW[stadium_DD_RW.value].id;
             UserStatics.TablePrefs.cardType = activeGameIs7Stud ? loadedCardOptions[cards_DD_RWO.value].val : 0;
             UserStatics.TablePrefs.stakeId = loadedStakeOptions.Count != 0 ? loadedStakeOptions[(int)stakesSliderRWO.value].id : 0;
-            UserStatics.TablePrefs.gameTypeId = loadedLimitOptions[limits_DD_RWC.value].id;
-            UserStatics.TablePrefs.potTypeId = loadedLimitOptions[limits_DD_RWC.value].id;
-            UserStatics.TablePrefs.maxPlayerId = loadedMaxPlayersOptions[maxPlayers_DD_RWC.value].id;
-            UserStatics.TablePrefs.gameSpeedId = loadedSpeedOptions[speed_DD_RWC.value].id;
+            UserStatics.TablePrefs.gameTypeId = loadedLimitOptions[limits_DD_RWO.value].id;
+            UserStatics.TablePrefs.potTypeId = loadedLimitOptions[limits_DD_RWO.value].id;
+            UserStatics.TablePrefs.maxPlayerId = loadedMaxPlayersOptions[maxPlayers_DD_RWO.value].id;
+            UserStatics.TablePrefs.gameSpeedId = loadedSpeedOptions[speed_DD_RWO.value].id;
 
             StartGame(responseParams.GetUtfString("tableName"), false);
         }
@@ -1456,7 +1456,7 @@ public class Lobby_TableOptions : MonoBehaviour {
     {
         for (int i = 0; i < tablesList.items.Count; i++)
         {
-            tablesList.items[i].GetComponent<TableListItem>().FilterOut(hideFullTablesToggle.isOn, string.Empty);
+            tablesList.items[i].GetComponent<TableListItem>().FilterOut(hideFullTablesToggle.isOn, searchTableField.text);
         }
     }
 
