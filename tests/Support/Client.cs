@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using Sfs2X.Server;
 using UnityEngine;
@@ -35,6 +36,10 @@ namespace Tests {
             SFS.connectedToServer = SFS.loggedIn = false;
             SFS.loggedInUsername = SFS.loggedInPassword = SFS.currentZone = string.Empty;
             UserStatics.ResetData();
+            GameRoomsManager.pendingRequests.Clear();
+            // the option lists the table options screen loads once a run
+            foreach (var f in typeof(Lobby_TableOptions).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (f.Name.StartsWith("loaded") && f.Name != "loadedCardOptions") f.SetValue(null, null);
         }
 
         public static void Start(string scene) {
