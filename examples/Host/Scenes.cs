@@ -35,7 +35,7 @@ static class Scenes
         [GameStatics.loadingScene] = () => { var u = (AutoUpdate)Paths.Value("AutoUpdate"); u.fileUrl = "http://" + ServerConfig.webServicesAddress + "/apk/QuavoRix.apk"; u.fileName = "QuavoRix.apk"; },
         ["QuavoRixLobby"] = () => { View("GamesListCollection", "GamesListItem", "GamesListCollectionFilterLobby"); View("GamesCollection", "GameItemView", "GamesFilter");
             View("RealtimeWinnersCollection", "BetListItem2"); View("MyBetColletion", "MyBetItemView"); View("MyBetHistoryCollection", "MyBetHistoryItem");
-            None("MyBetHistoryCollection.session"); },
+            None("MyBetHistoryCollection.session"); Paths.Walk("GameResultPanelKorea.resultBalls").set(Enumerable.Range(0, 5).Select(_ => new uNumber()).ToArray()); },
         ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
         ["QuavoRixGameRoom"] = RoomViews,
         ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },
@@ -149,7 +149,8 @@ static class Scenes
     }
 
     // Serialized reference fields (public or [SerializeField]) of the project's types: a GameObject or Component left
-    // null gets the scene's component of that type, else a new child object named after the field (with that component).
+    // null gets the scene's component of that type, else a new child object named after the field (with that component);
+// an asset (ScriptableObject) field gets a new empty asset.
     // Serializable plain objects (the u-values) and lists of them are filled the same way.
     static void Fill(object o, List<Component> scene, Transform parent, int depth, HashSet<object> done)
     {
@@ -158,7 +159,7 @@ static class Scenes
         {
             var t = f.FieldType;
             var cur = f.GetValue(o);
-            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) || typeof(ScriptableObject).IsAssignableFrom(t))
             {
                 if (cur is UnityEngine.Object u && u) continue;
                 var v = Reference(t, f.Name, scene, parent, depth, done);
@@ -172,6 +173,7 @@ static class Scenes
     static object Reference(Type t, string name, List<Component> scene, Transform parent, int depth, HashSet<object> done)
     {
         if (t == typeof(GameObject)) return Child(parent, name);
+        if (typeof(ScriptableObject).IsAssignableFrom(t)) return t.IsAbstract ? null : ScriptableObject.CreateInstance(t);
         if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
         var found = scene.FirstOrDefault(c => t.IsInstanceOfType(c));
         if (found != null) return found;

@@ -1,5 +1,5 @@
 // Stand-in for the game's web services: an HTTP server on 127.0.0.1 answering GET and POST for the paths a run
-// supplies (JSON bodies), 404 otherwise; it records every request.
+// supplies (JSON bodies, or bytes given in base64), 404 otherwise; it records every request.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,7 +23,8 @@ namespace WebServices
 			listener.BeginGetContext(OnRequest, null);
 		}
 
-		/// <summary>Answers every later GET or POST of path (without its query string) with body, as application/json.</summary>
+		/// <summary>Answers every later GET or POST of path (without its query string) with body, as application/json
+		/// ("base64:..." answers those bytes, e.g. an image).</summary>
 		public void Answer(string path, string body) { lock (answers) answers[path] = body; }
 
 		void OnRequest(IAsyncResult ar)
@@ -37,7 +38,7 @@ namespace WebServices
 			var res = ctx.Response;
 			if (answer == null || (ctx.Request.HttpMethod != "GET" && ctx.Request.HttpMethod != "POST")) { res.StatusCode = 404; answer = ""; }
 			else res.ContentType = "application/json";
-			var bytes = Encoding.UTF8.GetBytes(answer);
+			var bytes = answer.StartsWith("base64:") ? Convert.FromBase64String(answer.Substring(7)) : Encoding.UTF8.GetBytes(answer);
 			res.ContentLength64 = bytes.Length;
 			res.OutputStream.Write(bytes, 0, bytes.Length);
 			res.Close();

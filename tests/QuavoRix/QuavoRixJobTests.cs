@@ -110,6 +110,28 @@ public class QuavoRixJobTests
         Assert.Equal(1, Find<BotsCollection>().availableBotNames.Count);
     }
 
+    [Fact]
+    public void LobbyPanelsShowLogosLinkResultMergedWinnersAndPagedBets()
+    {
+        Client.Start("QuavoRixLobby");
+        Client.Web.Answer("/uploads/pb_tableimg/a.png", "base64:iVBORw0KGgoAAAANSUhEUgAAACAAAAAQCAYAAAA=");
+        Client.Run("wait 1", "push LogoImage {\"gameLogo\":[\"a.png\",\"x.png\"]} Lobby",
+            "push LinkWinningBallInfo {\"linkStageNo\":77,\"winPowBall\":4,\"winBalls\":[3,9,14,21,27],\"resultTime\":\"2030-01-01 12:00:00\"} Lobby",
+            "push WinnerInfo {\"winnerName\":[\"dave\",\"dave\",\"erin\"],\"wonBetType\":[\"ob\",\"p_hb\",\"eb\"],\"wonBetAmt\":[\"1000\",\"500\",\"2000\"]} Lobby",
+            "call MyBetsCallManager.cashPanel.Activate", "call MyBetsCallManager.GotoPage 2", "wait 0.5",
+            "reply GetUserBetHistory {\"status\":true,\"noOfRec\":45,\"stageNo\":[117],\"betType\":[\"hb\"],\"betAmt\":[\"500\"],\"betMul\":[\"1.95\"],\"betTime\":[\"2030-01-01 11:45:00\"]}",
+            "call MyBetHistoryCollection.moneySelection.Select 1", "wait 0.5", "click MyBetHistoryCollection.pageJumpWidget.nextButton", "wait 0.5");
+        Assert.Equal(new[] { "0" }, Find<GameLogoSpriteCollection>().sprites.Select(s => s.name));
+        var korea = Find<GameResultPanelKorea>();
+        Assert.Equal(("#77", 4.0, 27.0), (korea.stageId.Value, korea.resultQuavoRix.Value, korea.resultBalls[4].Value));
+        var winners = Find<RealtimeWinnersCollection>().list.Cast<BetListItemData>();
+        Assert.Equal(new[] { ("dave", 1500.0), ("erin", 2000.0) }, winners.Select(w => (w.username, w.winAmount)));
+        var asked = GameServer.Requests.Where(r => r.Cmd == "GetUserBetHistory").Select(r => r.Params).ToList();
+        Assert.Equal(new[] { "real_money 0", "real_money 40", "virtual_money 0", "virtual_money 20" }, asked.Select(p => p.GetUtfString("moneyType") + " " + p.GetInt("recStartIdx")));
+        Assert.DoesNotContain(asked, p => p.ContainsKey("stageNo"));
+        Assert.Equal(975, Find<MyBetHistoryCollection>().list.Cast<MyBetHistoryItemData>().Single().maxWinAmount);
+    }
+
     [Theory]
     [InlineData("eb", BallType.Normal, BetType.Even, BetType.None)]
     [InlineData("olrb", BallType.Normal, BetType.Odd, BetType.Large)]

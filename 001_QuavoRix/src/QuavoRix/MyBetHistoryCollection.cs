@@ -133,7 +133,7 @@ namespace QuavoRix {
 			requestedPage = 0;
 			GetData (
 				GetUserBetHistoryExtData.OutObject (selectedMoneyType, targetRoom, 
-					selectedStage,
+					-1,
 					0, requestedEntriesCount)
 			);
 		}
@@ -144,7 +144,7 @@ namespace QuavoRix {
 			// 79.
 			GetData (
 				GetUserBetHistoryExtData.OutObject (selectedMoneyType, targetRoom, 
-					selectedStage,
+					-1,
 					pageNo * requestedEntriesCount, requestedEntriesCount)
 			);
 		}
