@@ -90,13 +90,22 @@ static class Scenes
         return c;
     }
 
-    // The room's bet boards (each row selectable) and its lists.
+    // The room's bet boards (each row selectable), its lists and its result balls.
     static void RoomViews()
     {
         foreach (var board in new[] { "BettingPanel.availableNBets", "BettingPanel.availablePBets" })
             Add(View(board, "BetListItem").itemTemplate.gameObject, "BettingPanelBetSelectionButton");
         View("BettingPanel.savedBets", "BetListItem");
         View("BettingPanel.unsavedBets", "BetListItem");
+        Balls(Paths.Walk("StageResultPanel").value, 5);
+        Balls(View("StageRecordCollection", "StageRecordItem").itemTemplate, 5);
+        View("BettingRecordCollection", "BettingRecordItem");
+    }
+
+    static void Balls(object owner, int n)
+    {
+        var t = ((Component)owner).transform;
+        owner.GetType().GetField("nBalls").SetValue(owner, Enumerable.Range(0, n).Select(i => (QuavoRix.Ball)Add(Child(t, "Ball" + i).gameObject, "Ball")).ToArray());
     }
 
     // A bot row holds its own connection, shared by its login.

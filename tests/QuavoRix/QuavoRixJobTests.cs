@@ -61,7 +61,7 @@ public class QuavoRixJobTests
     public void SavedBetsArePlacedAndPlayerBetsGiveTotalsAndEstimatedWin()
     {
         Room();
-        Client.Run("click UICollectionViewBase#0.items[1].view", "wait 0.1", "click BettingPanel.increaseBetButton", "wait 0.1",
+        Client.Run("click UICollectionViewBase#2.items[1].view", "wait 0.1", "click BettingPanel.increaseBetButton", "wait 0.1",
             "click BettingPanel.increaseBetButton", "wait 0.1", "click BettingPanel.addBetButton", "wait 0.1",
             "click BettingPanel.saveBetsButton", "wait 0.1",
             "push PlayerBets {\"userName\":[\"alice\",\"bob\"],\"userBetType\":[\"eb,p_hb\",\"ob\"],\"userBetAmt\":[\"2000,1000\",\"3000\"]} qr1", "wait 0.5");
@@ -80,7 +80,7 @@ public class QuavoRixJobTests
     public void ManualAmountsOutsideTheLimitsAreRefused(string amount, string toast)
     {
         Room();
-        Client.Run("click UICollectionViewBase#0.items[1].view", "wait 0.1", "set BettingPanel.manualAmtInputField " + amount);
+        Client.Run("click UICollectionViewBase#2.items[1].view", "wait 0.1", "set BettingPanel.manualAmtInputField " + amount);
         Assert.Equal(toast, Toast.lastMessage);
         Assert.Equal(0, Find<BettingPanel>().selectedBetAmount.Value);
     }
@@ -92,7 +92,7 @@ public class QuavoRixJobTests
         var panel = Find<BettingPanel>();
         panel.OnUninteractableButtonClicked();
         Assert.Equal("select_bet_category_first", Toast.lastMessage);
-        Client.Run("click UICollectionViewBase#0.items[1].view", "wait 0.1", "set BettingPanel.selectedBetInputField 9000");
+        Client.Run("click UICollectionViewBase#2.items[1].view", "wait 0.1", "set BettingPanel.selectedBetInputField 9000");
         Assert.Equal(5000, panel.selectedBetAmount.Value);
         var board = panel.availableNBets.GetComponent<UICollectionViewBase>();
         Assert.False(board.items.Single(i => ((BetListItemData)i.data).betType1 == BetType.RangeF).view.IsSelectable());
@@ -130,6 +130,48 @@ public class QuavoRixJobTests
         Assert.Equal(new[] { "real_money 0", "real_money 40", "virtual_money 0", "virtual_money 20" }, asked.Select(p => p.GetUtfString("moneyType") + " " + p.GetInt("recStartIdx")));
         Assert.DoesNotContain(asked, p => p.ContainsKey("stageNo"));
         Assert.Equal(975, Find<MyBetHistoryCollection>().list.Cast<MyBetHistoryItemData>().Single().maxWinAmount);
+    }
+
+    [Fact]
+    public void RoomRecordsPageStagesWinnersAndBetHistory()
+    {
+        Room();
+        Client.Run("reply StageHistory {\"noOfRec\":45,\"stageNoInfo\":[99],\"normalBallInfo\":[\"1,2,3,4,5\"],\"quavoRixInfo\":[7]}",
+            "call StageRecordCollection.FetchRecords 1", "wait 0.5",
+            "push WinnerInfo {\"stageNo\":119,\"winBalls\":[3,9,14,21,27],\"winPowBall\":4,\"winnerName\":[\"bob\"],\"wonBetType\":[\"ob\"],\"wonBetAmt\":[\"3900\"]} qr1",
+            "reply StageWinnerHistory {\"stageNo\":118,\"winBalls\":[1,2,3,4,5],\"winPowBall\":9,\"winnerName\":[\"carol\",\"\"],\"wonBetType\":[\"eb\",\"ob\"],\"wonBetAmt\":[\"1950\",\"0\"]}",
+            "wait 0.5", "click StageRecordPanel.jumpWidget.prevButton",
+            "reply BetHistory {\"noOfRec\":41,\"stageNoInfo\":[80],\"linkStageNoInfo\":[0],\"userBetType\":[\"eb,p_hb,eb\"],\"userBetAmt\":[\"1000,2000,1000\"],\"wonAmt\":[\"1950,0,1950\"]}",
+            "call BettingRecordCollection.FetchRecords 2", "wait 0.5");
+        Assert.Equal(20, GameServer.Requests.Single(r => r.Cmd == "StageHistory").Params.GetInt("recStartIdx"));
+        var row = Object.FindObjectsOfType<StageRecordItem>().Single(v => v.data != null);
+        Assert.Equal(("0", 15.0), (row.pBall.number.format, row.nBallsSum.Value));
+        Assert.Equal("0", Find<StageResultPanel>().pBall.number.format);
+        var panel = Find<StageRecordPanel>();
+        Assert.Equal(118, GameServer.Requests.Single(r => r.Cmd == "StageWinnerHistory").Params.GetInt("stageNo"));
+        Assert.Equal((118.0, 1), (panel.stageNumber.Value, panel.betCollection.GetItemsCount()));
+        Assert.Equal(40, GameServer.Requests.Single(r => r.Cmd == "BetHistory").Params.GetInt("recStartIdx"));
+        var rec = Find<BettingRecordCollection>().GetItem<BettingRecordItemData>(0);
+        Assert.Equal(("eb p_hb", 3900.0, 4000.0), (string.Join(" ", rec.betCodes), rec.winAmounts[0], rec.totalBetAmt));
+    }
+
+    [Fact]
+    public void LiveBetsLastResultAndMyBetsFollowTheRound()
+    {
+        Room();
+        Client.Run("push PlayerBets {\"userName\":[\"alice\",\"bob\"],\"userBetType\":[\"eb,p_hb\",\"ob\"],\"userBetAmt\":[\"2000,1000\",\"3000\"]} qr1",
+            "wait 0.5", "push BettingAllowed {\"betAllowed\":false} qr1", "wait 0.5");
+        Assert.Equal(3, Find<LiveBetsPanel>().betsCollection.GetItemsCount());
+        Client.Run("reply GetUserBetHistory {\"stageNo\":[120,120],\"betType\":[\"eb\",\"p_hb\"],\"betAmt\":[\"2000\",\"1000\"],\"winAmt\":[\"3900\",\"0\"],\"userBetResult\":[\"W\",\"L\"]}",
+            "reply StageHistory {\"stageNoInfo\":[120],\"normalBallInfo\":[\"2,4,6,8,10\"],\"quavoRixInfo\":[3]}",
+            "push NewGameStart {\"gameRoomName\":\"qr1\",\"stageNo\":121,\"sessionEndTime\":\"2030-01-01 12:10:00\"} qr1",
+            "push BettingAllowed {\"betAllowed\":true} qr1", "wait 0.5");
+        var last = Find<LastBetsResultPanel>();
+        Assert.Equal(new[] { BetResultType.Win, BetResultType.Lose }, last.betsCollection.list.Cast<BetListItemData>().Select(b => b.betResult));
+        Assert.Equal(3900, last.totalWinAmount.Value);
+        var mine = Find<MyBetsPanel>();
+        Assert.Equal(("120", 2, 30.0), (mine.stageId.Value, mine.betsCollection.GetItemsCount(), mine.normalBallsSum.Value));
+        Assert.Equal(3, Find<NicknameBetsCollection>().quavoRix.Value);
     }
 
     [Theory]

@@ -22,8 +22,8 @@ namespace QuavoRix
         {
             StageRecordItemData itemData = (StageRecordItemData)data;
             stageId.Value = itemData.stageId;
-            pBall.SetNumber(itemData.quavoRixNum);
             pBall.isQuavoRix.Value = true;
+            pBall.SetNumber(itemData.quavoRixNum);
 
             // Ball slots beyond the supplied numbers are blanked with -1.
             for (int i = 0; i < nBalls.Length; i++)

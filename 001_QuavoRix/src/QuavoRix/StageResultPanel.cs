@@ -65,8 +65,8 @@ namespace QuavoRix
             pRangeWin.betType = QuavoRixStatics.GetWinBetType(BetCategory.Range, num, BallType.Power);
             if (pBall != null)
             {
-                pBall.SetNumber(num);
                 pBall.isQuavoRix.Value = true;
+                pBall.SetNumber(num);
             }
             
         }
