@@ -174,6 +174,28 @@ public class QuavoRixJobTests
         Assert.Equal(3, Find<NicknameBetsCollection>().quavoRix.Value);
     }
 
+    [Fact]
+    public void BetsPrintoutPrintsOneReceiptPerOwnBetNotYetPrinted()
+    {
+        Room();
+        var printed = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(printed);
+        try
+        {
+            Client.Run("push PlayerBets {\"userName\":[\"alice\",\"bob\"],\"userBetType\":[\"eb,p_hb\",\"ob\"],\"userBetAmt\":[\"2000,1000\",\"3000\"]} qr1",
+                "wait 0.5", "click BetsPrintout.printButton",
+                "push PlayerBets {\"userName\":[\"alice\"],\"userBetType\":[\"eb,p_hb,ob\"],\"userBetAmt\":[\"2000,1000,4000\"]} qr1",
+                "wait 0.5", "click BetsPrintout.printButton");
+        }
+        finally { System.Console.SetOut(console); }
+        var receipts = printed.ToString().Split("PrinterAPI: receipt").Skip(1).ToArray();
+        Assert.Equal(3, receipts.Length);
+        Assert.Contains("(파)오버 x 1.95", receipts[1]);
+        Assert.Contains("예상포인트: 7,800", receipts[2]);
+        Assert.False(Find<BetsPrintout>().printButton.interactable);
+    }
+
     [Theory]
     [InlineData("eb", BallType.Normal, BetType.Even, BetType.None)]
     [InlineData("olrb", BallType.Normal, BetType.Odd, BetType.Large)]
