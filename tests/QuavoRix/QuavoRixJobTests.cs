@@ -197,6 +197,18 @@ public class QuavoRixJobTests
     }
 
     [Theory]
+    [InlineData("15000", "amount_transferred", 1)]
+    [InlineData("0", "no_withdraw_amount_available", 0)]
+    public void AgentCommissionIsWithdrawnAfterConfirmOnlyWhenThereIsSome(string amount, string message, int transfers)
+    {
+        Client.Start("QuavoRixLobby");
+        Client.Run("wait 1", "reply GetAgentComm {\"agentRealComm\":\"" + amount + "\"}", "reply AgentCommTransfer {\"status\":true}",
+            "click AgentCommissionPanel.withdrawButton", "wait 0.5", "click Popup.button1", "wait 0.5");
+        Assert.Equal(transfers, GameServer.Requests.Count(r => r.Cmd == "AgentCommTransfer"));
+        Assert.Equal(message, Object.FindObjectOfType<Popup>(true).message.text);
+    }
+
+    [Theory]
     [InlineData("eb", BallType.Normal, BetType.Even, BetType.None)]
     [InlineData("olrb", BallType.Normal, BetType.Odd, BetType.Large)]
     [InlineData("p_rdb", BallType.Power, BetType.RangeD, BetType.None)]
