@@ -20,7 +20,7 @@ static class Scenes
         [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
         [GameStatics.signupScene] = "",
         [GameStatics.loadingScene] = "AutoUpdate",
-        ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel GamesListCollectionTest",
+        ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel CustomerCenterCell GamesListCollectionTest",
         ["MobileLobby"] = "ServerConnection LoadingIndicator GameRoomManagerMobile GamePlayManager GamesListCollection",
         ["MobileLogin"] = "SFS_Online LoginManager",
         ["QuavoRixGameRoom"] = room,
@@ -35,7 +35,9 @@ static class Scenes
         [GameStatics.loadingScene] = () => { var u = (AutoUpdate)Paths.Value("AutoUpdate"); u.fileUrl = "http://" + ServerConfig.webServicesAddress + "/apk/QuavoRix.apk"; u.fileName = "QuavoRix.apk"; },
         ["QuavoRixLobby"] = () => { View("GamesListCollection", "GamesListItem", "GamesListCollectionFilterLobby"); View("GamesCollection", "GameItemView", "GamesFilter");
             View("RealtimeWinnersCollection", "BetListItem2"); View("MyBetColletion", "MyBetItemView"); View("MyBetHistoryCollection", "MyBetHistoryItem");
-            None("MyBetHistoryCollection.session"); Paths.Walk("GameResultPanelKorea.resultBalls").set(Enumerable.Range(0, 5).Select(_ => new uNumber()).ToArray()); },
+            None("MyBetHistoryCollection.session"); Paths.Walk("GameResultPanelKorea.resultBalls").set(Enumerable.Range(0, 5).Select(_ => new uNumber()).ToArray());
+            Add(((Transform)Paths.Value("AdminMessageCollection.messagesList.template")).gameObject, "AdminMessageView");
+            Add(((Transform)Paths.Value("UserMessageCollection.messagesList.template")).gameObject, "UserMessageView"); },
         ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
         ["QuavoRixGameRoom"] = RoomViews,
         ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },

@@ -1,4 +1,5 @@
 using System.Linq;
+using JalraVo;
 using QuavoRix;
 using Sfs2X.Server;
 using Tests;
@@ -206,6 +207,35 @@ public class QuavoRixJobTests
             "click AgentCommissionPanel.withdrawButton", "wait 0.5", "click Popup.button1", "wait 0.5");
         Assert.Equal(transfers, GameServer.Requests.Count(r => r.Cmd == "AgentCommTransfer"));
         Assert.Equal(message, Object.FindObjectOfType<Popup>(true).message.text);
+    }
+
+    [Fact]
+    public void CustomerMessagesCountListMarkReadDeleteAndHelpRequest()
+    {
+        Client.Start("QuavoRixLobby");
+        Client.Run("wait 1", "call SFS.Connect", "wait 1", "call SFS.Login alice \"\" Tp_Zn_Quavorix", "wait 1",
+            "push GetUnreadMsgCount {\"status\":true,\"unreadMsgCount\":2}", "push AdminMessage {\"count\":1}",
+            "reply GetMessages {\"messageRowId\":[11,12],\"readStatus\":[0,1],\"messageTitle\":[\"Welcome\",\"Down\"],\"messageText\":[\"Hi\",\"3am\"],\"messageCreationTime\":[\"2030-01-01 10:00:00\",\"\"]}",
+            "call AdminMessageCollection.GetMessages", "wait 0.5", "call AdminMessageCollection.MarkRead 0", "call AdminMessageCollection.MarkRead 0",
+            "call AdminMessageCollection.DeleteMsg 1",
+            "push GetUserMessages {\"messageId\":[21,22],\"messageText\":[\"hi\",\"gg\"],\"readStatus\":[false,true]}",
+            "push NewUserMessage {\"messageId\":23,\"messageText\":\"rematch?\"}", "wait 0.5",
+            "call UserMessageCollection.MarkRead 2", "call UserMessageCollection.DeleteMsg 0",
+            "reply UserHelpRequest {\"status\":true}", "set CustomerMessagePanel.msgField help", "click CustomerMessagePanel.sendButton", "wait 0.5");
+        var admin = Find<AdminMessageCollection>();
+        Assert.Equal(3, admin.unreadCount.Value);
+        Assert.Equal("Welcome", Find<AdminMessageView>().subject.Value);
+        var sent = GameServer.Requests.Select(r => r.Cmd + " " + (r.Params.ContainsKey("messageRowId") ? r.Params.GetInt("messageRowId") : r.Params.GetInt("messageId"))).ToList();
+        Assert.Equal(1, sent.Count(c => c == "MarkReadMsg 11"));
+        Assert.Contains("DeleteMessage 12", sent);
+        Assert.Equal(new[] { "ReadUserMessage 23", "DeleteUserMessage 21" }, sent.Where(c => c.Contains("UserMessage")));
+        var user = Find<UserMessageCollection>();
+        Assert.Equal((0.0, 2), (user.unreadCount.Value, user.messages.Count));
+        Assert.Equal("help", GameServer.Requests.Single(r => r.Cmd == "UserHelpRequest" && r.Room == "Lobby").Params.GetUtfString("content"));
+        var cell = Find<CustomerCenterCell>();
+        cell.data = admin.messages[0];
+        Client.Run("click CustomerCenterCell.btn");
+        Assert.Equal(("Welcome", "Hi", 11.0), (cell.detailsPanel.msgTitle.Value, cell.detailsPanel.msgDetails.Value, cell.detailsPanel.number.Value));
     }
 
     [Theory]
