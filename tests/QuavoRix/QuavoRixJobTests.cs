@@ -238,6 +238,35 @@ public class QuavoRixJobTests
         Assert.Equal(("Welcome", "Hi", 11.0), (cell.detailsPanel.msgTitle.Value, cell.detailsPanel.msgDetails.Value, cell.detailsPanel.number.Value));
     }
 
+    [Fact]
+    public void MobileLobbyJoinsTheLobbyShowsThePlayerAndLogsOutToItself()
+    {
+        Client.Start("MobileLobby");
+        Client.Run("set UserStatics.username alice", "set Cashier.availableCashBalance 5000", "load MobileLobby", "wait 1");
+        var manager = Find<GamePlayManager>();
+        Assert.Contains("Lobby", Find<ServerConnection>().currentRooms);
+        Assert.Contains(GameServer.Requests, r => r.Cmd == "GetLanguage" && r.Room == "Lobby");
+        Assert.Equal(new[] { "alice", "5000" }, new[] { "userName", "userCash" }.Select(f => Paths.Value("GamePlayManager." + f + ".Value").ToString()));
+        Client.Run("call GamePlayManager.OnLogOutBtnClick", "wait 2");
+        Assert.False(manager);
+        Assert.Contains("Lobby", Find<ServerConnection>().currentRooms);
+    }
+
+    [Fact]
+    public void InGameTestComponentsFillTheirTargets()
+    {
+        Client.Start("QuavoRixGameRoomTest");
+        Client.Run("set GameSessionTest.roomData.roomName qr1", "set BettingPanelTest.unitBet 1000", "set BettingPanelTest.maxMultiplierPerCategory 5",
+            "set StageRecordPanelTest.betsCount 3", "wait 1", "call GameSessionTest.Test", "wait 1", "call BettingPanelTest.Test",
+            "call BettingRecordCollectionTest.Test", "call StageRecordCollectionTest.Test", "call LiveBetsPanelTest.Test", "call StageRecordPanelTest.Test", "wait 0.5");
+        Assert.Contains("qr1", Find<GameSession>().serverConnection.currentRooms);
+        var panel = Find<BettingPanel>();
+        Assert.Equal((23, 12, 5000.0), (panel.availableNBets.GetItemsCount(), panel.availablePBets.GetItemsCount(), panel.maxBetPerCategory.Value));
+        Assert.Equal((50, 25, 1, 3), (Find<BettingRecordCollection>().GetItemsCount(), Find<StageRecordCollection>().GetItemsCount(),
+            Find<LiveBetsPanel>().betsCollection.GetItemsCount(), Find<StageRecordPanel>().betCollection.GetItemsCount()));
+        Assert.True(Find<GameSession>().sessionEndTime.Value > System.DateTime.UtcNow);
+    }
+
     [Theory]
     [InlineData("eb", BallType.Normal, BetType.Even, BetType.None)]
     [InlineData("olrb", BallType.Normal, BetType.Odd, BetType.Large)]
