@@ -102,12 +102,24 @@ static class Scenes
         Balls(Paths.Walk("StageResultPanel").value, 5);
         Balls(View("StageRecordCollection", "StageRecordItem").itemTemplate, 5);
         View("BettingRecordCollection", "BettingRecordItem");
+        Machine();
+    }
+
+    // The draw machines (normal balls 1-28, the quavorix 0-9) and the six slots that show the draw.
+    static void Machine()
+    {
+        var m = (QuavoRix.MachineAnimationsController)Paths.Value("MachineAnimationsController");
+        m.shuffleAnims = new[] { (1, 28), (0, 9) }.Select(r => { var s = (QuavoRix.BallsShuffleAnimation)Add(Child(m.transform, "Machine" + r.Item1), "BallsShuffleAnimation");
+            s.ballsStartNumber = r.Item1; s.ballsEndNumber = r.Item2; return s; }).ToArray();
+        m.pickAnims = Enumerable.Range(0, 6).Select(i => (QuavoRix.BallPickAnimation)Add(Child(m.transform, "Pick" + i), "BallPickAnimation")).ToArray();
+        m.popAnims = Enumerable.Range(0, 6).Select(i => { var p = (QuavoRix.BallPopAnimation)Add(Child(m.transform, "Pop" + i), "BallPopAnimation");
+            p.popAnim = p.hideAnim = p.glassUpAnim = p.glassHideAnim = p.gameObject.AddComponent<CurveTween>(); return p; }).ToArray();
     }
 
     static void Balls(object owner, int n)
     {
         var t = ((Component)owner).transform;
-        owner.GetType().GetField("nBalls").SetValue(owner, Enumerable.Range(0, n).Select(i => (QuavoRix.Ball)Add(Child(t, "Ball" + i).gameObject, "Ball")).ToArray());
+        owner.GetType().GetField("nBalls").SetValue(owner, Enumerable.Range(0, n).Select(i => (QuavoRix.Ball)Add(Child(t, "Ball" + i), "Ball")).ToArray());
     }
 
     // A bot row holds its own connection, shared by its login.

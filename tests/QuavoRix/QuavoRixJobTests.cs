@@ -267,6 +267,26 @@ public class QuavoRixJobTests
         Assert.True(Find<GameSession>().sessionEndTime.Value > System.DateTime.UtcNow);
     }
 
+    static string Out(BallsShuffleAnimation machine) =>
+        string.Join(",", machine.GetComponentsInChildren<Ball>(true).Where(b => b.name.StartsWith("Ball") && !b.gameObject.activeSelf).Select(b => b.GetNumber()));
+
+    [Fact]
+    public void MachineShufflesSevenSecondsBeforeTheEndAndKeepsOnlyTheLastDrawOut()
+    {
+        Room();
+        var machines = Object.FindObjectsOfType<BallsShuffleAnimation>().OrderByDescending(m => m.ballsStartNumber).ToArray();
+        string End(int s) => "\"sessionEndTime\":\"" + System.DateTime.UtcNow.AddSeconds(s).ToString("yyyy-MM-dd HH:mm:ss") + "\"} qr1";
+        Client.Run("push PrevSessData {\"winPowBall\":3,\"winBalls\":[5,12,17,22,28]} qr1", "push NewGameStart {\"stageNo\":121," + End(30), "wait 10");
+        Assert.Equal(("5,12,17,22,28", "3"), (Out(machines[0]), Out(machines[1])));
+        Client.Run("wait 15");
+        Assert.Equal(("", ""), (Out(machines[0]), Out(machines[1])));
+        Client.Run("push WinningBallsInfo {\"winBalls\":[1,2,3,4,5],\"winPowBall\":7} qr1", "wait 15");
+        Assert.Equal(("1,2,3,4,5", "7"), (Out(machines[0]), Out(machines[1])));
+        Assert.Equal(7, Find<BallScreenAnimaton>().ball.GetNumber());
+        Client.Run("push NewGameStart {\"stageNo\":122," + End(-60), "wait 2");
+        Assert.Equal(("", ""), (Out(machines[0]), Out(machines[1])));
+    }
+
     [Theory]
     [InlineData("eb", BallType.Normal, BetType.Even, BetType.None)]
     [InlineData("olrb", BallType.Normal, BetType.Odd, BetType.Large)]

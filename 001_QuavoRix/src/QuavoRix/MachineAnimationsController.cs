@@ -42,7 +42,7 @@ namespace QuavoRix
 
         /// <summary>
         /// Returns the previous draw's balls to their machines, starts mixing, raises the glasses
-        /// and starts the countdown. The loops run over popAnims, so oldNumbers needs at least that
+        /// and starts the countdown. The loops run over popAnims, so newNumbers needs at least that
         /// many entries.
         /// </summary>
         IEnumerator SS_c()
@@ -60,14 +60,14 @@ namespace QuavoRix
                 {
                     if (shuffleAnims.HasItem(0))
                     {
-                        shuffleAnims[0].AddBall(oldNumbers[i]);
+                        shuffleAnims[0].AddBall(newNumbers[i]);
                     }
                 }
                 else
                 {
                     if (shuffleAnims.HasItem(1))
                     {
-                        shuffleAnims[1].AddBall(oldNumbers[i]);
+                        shuffleAnims[1].AddBall(newNumbers[i]);
                     }
                 }
             }
@@ -109,7 +109,7 @@ namespace QuavoRix
                 _animate = false;
                 newNumbers = _numbers;
             }
-            // oldNumbers keeps the previous draw so that StartShuffle can put those balls back.
+            // oldNumbers keeps the previous draw.
             oldNumbers = newNumbers;
             newNumbers = _numbers;
 
