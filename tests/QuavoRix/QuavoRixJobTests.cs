@@ -298,4 +298,31 @@ public class QuavoRixJobTests
         Assert.Equal((ball, b1, b2), (b, t1, t2));
         if (ball != BallType.None) Assert.Equal(code, QuavoRixStatics.BetTypeToString(b, t1, t2));
     }
+
+    [Theory]
+    [InlineData(BetCategory.EO, 0, BallType.Normal, BetType.Even)]
+    [InlineData(BetCategory.HL, 72, BallType.Normal, BetType.Low)]
+    [InlineData(BetCategory.HL, 73, BallType.Normal, BetType.High)]
+    [InlineData(BetCategory.LMS, 80, BallType.Normal, BetType.Medium)]
+    [InlineData(BetCategory.LMS, 81, BallType.Normal, BetType.Large)]
+    [InlineData(BetCategory.Range, 36, BallType.Normal, BetType.RangeB)]
+    [InlineData(BetCategory.Range, 79, BallType.Normal, BetType.RangeF)]
+    [InlineData(BetCategory.HL, 131, BallType.Normal, BetType.None)]
+    [InlineData(BetCategory.HL, 5, BallType.Power, BetType.High)]
+    [InlineData(BetCategory.Range, 6, BallType.Power, BetType.RangeC)]
+    [InlineData(BetCategory.LMS, 3, BallType.Power, BetType.None)]
+    [InlineData(BetCategory.EO, -1, BallType.Normal, BetType.None)]
+    public void ResultsWinTheBandOfTheirSum(BetCategory category, int sum, BallType ball, BetType win)
+    {
+        Assert.Equal(win, QuavoRixStatics.GetWinBetType(category, sum, ball));
+    }
+
+    [Fact]
+    public void RealtimeWinnersKeepAtMost51Rows()
+    {
+        Client.Start("QuavoRixLobby");
+        var names = string.Join(",", Enumerable.Range(0, 60).Select(i => "\"p" + i + "\""));
+        Client.Run("wait 1", "push WinnerInfo {\"winnerName\":[" + names + "],\"wonBetType\":[" + string.Join(",", Enumerable.Repeat("\"eb\"", 60)) + "]} Lobby", "wait 0.5");
+        Assert.Equal(51, Find<RealtimeWinnersCollection>().GetItemsCount());
+    }
 }
