@@ -117,9 +117,13 @@ static class Paths
             var u = Nullable.GetUnderlyingType(t);
             if (u != null) return s == "null" ? null : Conv(s, u);
             if (t == typeof(string) || t == typeof(object)) return s;
+            if (s == "null" && !t.IsValueType) return null;
             if (t.IsEnum) return Enum.Parse(t, s, true);
+            if (s.StartsWith("{") && t.IsClass) return JsonUtility.FromJson(s, t);
             if (t == typeof(bool)) return s == "1" || s.Equals("on", StringComparison.OrdinalIgnoreCase) || (s != "0" && !s.Equals("off", StringComparison.OrdinalIgnoreCase) && bool.Parse(s));
             if (typeof(IConvertible).IsAssignableFrom(t)) return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+            if (typeof(UnityEngine.Object).IsAssignableFrom(t)) { var v = Value(s); return v is GameObject g && t != typeof(GameObject) ? g.GetComponent(t) : v; }
+            if (s.StartsWith("{")) return JsonUtility.FromJson(s, t);
         }
         catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException || e is InvalidCastException) { }
         throw new HostError("can't read '" + s + "' as " + t.Name);

@@ -17,7 +17,9 @@ static class Scenes
     {
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
-        [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
+        [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel FriendsCollection Lobby_Friends Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
+            + " Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager",
+        ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox",
         [GameStatics.signupScene] = "",
         [GameStatics.loadingScene] = "AutoUpdate",
         ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel CustomerCenterCell GamesListCollectionTest",
@@ -26,6 +28,11 @@ static class Scenes
         ["QuavoRixGameRoom"] = room,
         ["QuavoRixGameRoomTest"] = room + " BettingPanelTest BettingRecordCollectionTest GameSessionTest LiveBetsPanelTest StageRecordCollectionTest StageRecordPanelTest",
         ["QuavoRixBots"] = "SFS_Online ServerConnection LobbyConnection GamesListCollection BotsCollection",
+        ["PokerTournaments"] = "GlobalPokerRoomsManager",
+        ["PokerTable"] = "ServerConnection Table ServerGameEventsHandler SeatsData PlayersBetData PotsData TexasCardsData BadugiCardsData SevenStudCardsData"
+            + " BadugiRoundData TurnData KoreanTurnData DealerData BlindPlayersData TableDetailsGlobal FoldedPlayersData BankruptPlayersData ShowMuckData"
+            + " KickedOutPlayersData WinnersData WinnersDataLastStage JackpotData EmojiChatData SitOutData DealerMessages TableShowDownComponent BetSounds"
+            + " PokerHandRankClipsCollection SeatsInstantiator LeaveButton CancelLeaveButton",
     };
 
     // Optional setup of a scene: the scene file's own state, set after the references are filled and before the objects wake.
@@ -42,7 +49,138 @@ static class Scenes
         ["QuavoRixGameRoom"] = RoomViews,
         ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },
         ["QuavoRixBots"] = () => { Paths.Walk("BotsCollection.games").set(View("GamesListCollection", "GamesListItem")); OwnConnection(View("BotsCollection", "Bot").itemTemplate); },
+        // The seat template (one seat a place is made from it) with its seat components and cards; the local player's seat.
+        ["PokerTable"] = () =>
+        {
+            Add("SeatsInstantiator.seatTemplate", "PlayerBetSeatComponent PlayerPotSeatComponent PlayerProfileSeatComponent SevenStudCardsSeatComponent");
+            Children("SevenStudCardsSeatComponent.playingCardsParent", 7, "Card", "DistributeAnimation:uAnimatorPlayer", "OpenAnimation:uAnimatorPlayer",
+                "ClickButton:Button", "Cover:CardCover", "DarkSwitch:UISwitch");
+            Children("SevenStudCardsSeatComponent.foldedCardsParent", 7, "Card");
+            Deactivate("SeatsInstantiator.seatTemplate");
+            Add("SeatsInstantiator.mySeat", "KoreanTurnViewSeatButtons ShowMuckBtnSeatComponent SevenStudCardsPopup");
+            Children("SevenStudCardsPopup.cardsParent", 4, "Card", "Button:UIButton", "DiscardAnimation:uAnimatorPlayer");
+        },
+        // The lobby's rows (list templates holding their item components), the news views (all; the lobby's, filtered) and
+        // the help screen's article view on the help screen's object.
+        [GameStatics.lobbyScene] = () =>
+        {
+            foreach (var t in new[] { "Lobby_Profile.avatarsList AvatarItem", "Lobby_Profile.nationsList NationalityItem", "Lobby_Leaderboard.leaderboardList LeaderboardItem",
+                "Lobby_News.popupNewsList NewsItem", "Lobby_Friends.friendsList FriendItem" })
+                Add(((UIList)Paths.Value(t.Split(' ')[0])).template.gameObject, t.Split(' ')[1]);
+            var help = (Component)Paths.Value("Lobby_Help");
+            var helpItem = (HelpItem)Add(((Lobby_Help)help).mainCategoryItemsList.template.gameObject, "HelpItem");
+            Add(helpItem.subCategoryItemsList.template.gameObject, "HelpItem");
+            Add(help.gameObject, "Lobby_HelpItemView");
+            var news = (UICollectionBase)Paths.Value("NewsCollection");
+            View(news, news.gameObject, "NewsItem");
+            View(news, Child(news.transform, "LobbyNews"), "NewsItem", "NewsFilterLobby");
+            foreach (var c in new[] { "MyItemsCollection MyItem", "NicknamesCollection NicknameItem" })
+            {
+                var col = (UICollectionBase)Paths.Value(c.Split(' ')[0]);
+                View(col, col.gameObject, c.Split(' ')[1]);
+            }
+            Add(((Component)Paths.Value("PB_LobbySettings")).gameObject, "UISwitchGroup");
+            var shop = (Lobby_Shop)Paths.Value("Lobby_Shop");
+            Add(Child(shop.transform, "Offer"), "ShopItem");
+            shop.BuyItemPopup_Balance.SetActive(false);
+            shop.BuyItemPopup_Gateway.SetActive(false);
+            shop.availBalanceTexts = new[] { Child(shop.transform, "availBalance").AddComponent<UnityEngine.UI.Text>() };
+            shop.chipBalanceTexts = new[] { Child(shop.transform, "chipBalance").AddComponent<UnityEngine.UI.Text>() };
+            Group("Lobby_Friends.allFrListToggle Lobby_Friends.onlineFrListToggle Lobby_Friends.pendingFrListToggle Lobby_Friends.blockedFrListToggle");
+            Group("PB_LobbySettings.soundOnToggle PB_LobbySettings.soundOffToggle");
+            ((Lobby_Leaderboard)Paths.Value("Lobby_Leaderboard")).listeItemsBgColors = new[] { Color.white, Color.gray };
+            Group("Lobby_Leaderboard.globalToggle Lobby_Leaderboard.friendsToggle");
+            Group("Lobby_Leaderboard.handsLeadersToggle Lobby_Leaderboard.potLeadersToggle Lobby_Leaderboard.chipsLeadersToggle");
+            TableLobby();
+        },
+        ["PokerRoom"] = TableWindow,
     };
+
+    // The lobby's GameRoomsManager coordinates the table windows: its local TCP server, no client and no window of its own.
+    static void TableLobby()
+    {
+        var grm = Get<GameRoomsManager>();
+        grm.localTCPServers = new[] { Get<LocalTCPServer>() };
+        grm.localTCPServers[0].port = 61301;
+        grm.localTCPClient.gameObject.SetActive(false);
+        grm.gameroom.gameObject.SetActive(false);
+        grm.localTCPClient = null;
+        grm.gameroom = null;
+    }
+
+    // The table window: six seats (the own one first), their card, chip and state objects, the pot's parts and the pools.
+    static void TableWindow()
+    {
+        Get<LocalTCPClient>().port = 61301;
+        var table = Get<GameTable>();
+        table.playersSeats = Enumerable.Range(0, 6).Select(i => Seat(table, i)).ToArray();
+        Get<GameplayShortcuts>().mySeat = table.playersSeats[0];
+        Get<GameRoom>().rebuy.gameObject.SetActive(false);
+        Text(Get<GameRoom_Jackpot>().hitAnim.playersAmountList.template, "amount");
+        Template<ObserverItem>(Get<GameRoom_Observers>().observersUIList);
+        Template<ShopItem>(Get<GameRoom>().rebuy.myItems);
+        var pot = Get<GamePot>();
+        pot.mainPotTransform.SetParent(pot.potsParent, false);
+        foreach (var p in new[] { pot.mainPotTransform, pot.sidePotPrefab })
+        {
+            Node(p, "bg");
+            foreach (var n in new[] { "icon", "index", "chips", "amount" }) Text(Node(p, "pot"), n);
+        }
+        pot.sidePotPrefab.gameObject.SetActive(false);
+        pot.mainPotTransform.gameObject.AddComponent<CanvasGroup>();
+        pot.sidePotPrefab.gameObject.AddComponent<CanvasGroup>();
+        Pool("common", new[] { "TotalPot", "SidePot" }.Select(n =>
+        {
+            var c = new GameObject(n).AddComponent<UIElementsContainer>();
+            c.gameObject.AddComponent<CanvasGroup>();
+            c.textComps = new[] { Text(c.transform, "amount") };
+            c.transformTweenComps = new[] { c.gameObject.AddComponent<CurveTween>() };
+            return c.transform;
+        }));
+        var card = Template<GameCard>(null);
+        foreach (var p in new[] { "playerCards", "othersCards" })
+            Pool(p, Enumerable.Range(0, 53).Select(i => { var c = UnityEngine.Object.Instantiate(card.transform); c.name = "card" + i; return c; }));
+        card.gameObject.SetActive(false);
+    }
+
+    static GameSeat Seat(GameTable table, int i)
+    {
+        var seat = Node(table.transform, "Seat" + i).gameObject.AddComponent<GameSeat>();
+        seat.mySeat = i == 0;
+        Fill(seat, new List<Component> { table, table.gameRoom }, seat.transform, 0, new HashSet<object>(ReferenceEqualityComparer.Instance));
+        seat.cardHolders = new[] { Node(seat.transform, "cards"), Node(seat.transform, "cardsEnd") };
+        var stacks = Node(Node(seat.transform, "chips"), "stacks");
+        seat.betChipsStacks = Enumerable.Range(0, 6).Select(n => Node(stacks, "stack" + n)).ToArray();
+        Node(seat.winnerIndicator.transform, "won");
+        Node(seat.winnerIndicator.transform, "lost");
+        seat.roomMsgText.transform.SetParent(Node(Node(seat.transform, "bubble"), "bg"), false);
+        seat.usernameTexts = new[] { Text(seat.transform, "username") };
+        seat.amountTexts = new[] { Text(seat.transform, "amount") };
+        seat.counterTexts = new[] { Text(seat.transform, "counter") };
+        seat.counterSliders = new[] { Node(seat.transform, "timer").gameObject.AddComponent<UnityEngine.UI.Slider>() };
+        return seat;
+    }
+
+    // A list's row (or a prefab) with its component, its references filled.
+    static T Template<T>(UIList list) where T : Component
+    {
+        var c = (list ? list.template.gameObject : new GameObject(typeof(T).Name)).AddComponent<T>();
+        Fill(c, new List<Component>(), c.transform, 0, new HashSet<object>(ReferenceEqualityComparer.Instance));
+        return c;
+    }
+
+    static void Pool(string name, IEnumerable<Transform> prefabs)
+    {
+        var p = Root("OPool " + name).AddComponent<OPool>();
+        p.poolName = name;
+        p.prefabs = prefabs.ToArray();
+        foreach (var t in p.prefabs) { t.SetParent(p.transform, false); t.gameObject.SetActive(false); }
+        p.gameObject.SetActive(true);
+    }
+
+    static T Get<T>() where T : Component => EngineLoop.AllObjects.Select(g => g.GetComponent<T>()).First(c => c != null);
+    static Transform Node(Transform parent, string name) => parent.Find(name) ?? Child(parent, name).transform;
+    static UnityEngine.UI.Text Text(Transform parent, string name) => Node(parent, name).gameObject.AddComponent<UnityEngine.UI.Text>();
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
     static Dictionary<string, Type> types;
@@ -76,18 +214,25 @@ static class Scenes
     static UICollectionViewBase View(string collection, string item, params string[] extras)
     {
         var c = (UICollectionBase)Paths.Walk(collection).value;
-        var v = c.gameObject.AddComponent<UICollectionViewBase>();
+        return View(c, c.gameObject, item, extras);
+    }
+
+    // A collection view on the object on: its item template a child holding the item view, its filters and sorts beside it.
+    static UICollectionViewBase View(UICollectionBase c, GameObject on, string item, params string[] extras)
+    {
+        var v = on.AddComponent<UICollectionViewBase>();
         v.collection = c;
-        v.itemTemplate = (UICollectionItemViewBase)Add(Child(c.transform, item), item);
-        foreach (var e in extras) Add(c.gameObject, e);
+        v.itemTemplate = (UICollectionItemViewBase)Add(Child(on.transform, item), item);
+        foreach (var e in extras) Add(on, e);
         return v;
     }
 
+    // A component the scene file puts on go, its references filled (first with components of its own object).
     static Component Add(GameObject go, string type)
     {
         var c = go.AddComponent(FindType(type));
         foreach (var f in Fields(c.GetType()))
-            if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && go.GetComponent(f.FieldType) is Component own && own != c) f.SetValue(c, own);
+            if (typeof(Component).IsAssignableFrom(f.FieldType) && !typeof(Transform).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && go.GetComponent(f.FieldType) is Component own && own != c) f.SetValue(c, own);
         Fill(c, building, c.transform, 1, new HashSet<object>(ReferenceEqualityComparer.Instance));
         return c;
     }
@@ -138,6 +283,13 @@ static class Scenes
         r.set(null);
     }
 
+    // Toggles (paths) in one group: one of them on at a time.
+    static void Group(string toggles)
+    {
+        var g = new GameObject("Group").AddComponent<UnityEngine.UI.ToggleGroup>();
+        foreach (var t in toggles.Split(' ')) ((UnityEngine.UI.Toggle)Paths.Value(t)).group = g;
+    }
+
     static GameObject Root(string name)
     {
         var go = new GameObject(name);
@@ -149,6 +301,24 @@ static class Scenes
     {
         var v = Paths.Walk(path).value;
         (v as GameObject ?? ((Component)v).gameObject).SetActive(false);
+    }
+
+    // Components the scene file puts on the object at path (a template's parts), their references filled.
+    static void Add(string path, string types)
+    {
+        foreach (var n in types.Split(' ')) Add(((Component)Paths.Value(path)).gameObject, n);
+    }
+
+    // n children of the object at path, each with the types and named parts ("Name:Type").
+    static void Children(string path, int n, string types, params string[] parts)
+    {
+        var parent = ((Component)Paths.Value(path)).transform;
+        for (int i = 0; i < n; i++)
+        {
+            var c = Child(parent, parent.name + i);
+            Add(c, types);
+            foreach (var p in parts) Add(Child(c.transform, p.Split(':')[0]), p.Split(':')[1]);
+        }
     }
 
     public static Type FindType(string name)

@@ -84,6 +84,7 @@ class Script
             case "call": Call(rest); break;
             case "key": EngineLoop.PressKey((KeyCode)Paths.Conv(rest, typeof(KeyCode))); Program.Step(); break;
             case "wait": Program.Wait((double)Paths.Conv(rest, typeof(double))); break;
+            case "sleep": Program.Sleep((double)Paths.Conv(rest, typeof(double))); break;
             case "show": Console.WriteLine(rest + ": " + Show(Paths.Value(rest))); break;
             case "sent": Sent(); break;
             case "env": { var (n, v) = Word(rest); Environment.SetEnvironmentVariable(n, v == "" ? null : v); break; }
@@ -173,6 +174,7 @@ class Script
             case Component c: return State(c.gameObject) + (c is Behaviour b && !b.enabled ? ", disabled" : "") + Texts(c.gameObject);
             case GameObject g: return State(g) + Texts(g);
             case string s: return Quote(s);
+            case UICollectionItemDataBase d: return "(" + d.GetDumpString() + ")";
             case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
             case IDictionary d: return "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => Show(k) + ": " + Show(d[k]))) + "}";
             case IEnumerable e: var items = e.Cast<object>().ToList(); return items.Count + " [" + string.Join(", ", items.Select(x => x is UnityEngine.Object o && o ? o.name : Show(x))) + "]";
@@ -197,7 +199,7 @@ class Script
         foreach (var r in GameServer.Requests.Skip(sentCount).ToList())
             Console.WriteLine("  " + r.Cmd + (r.Room != null ? " room " + r.Room : "") + " {" + string.Join(", ", (r.Params?.GetDump() ?? "").Split('\n').Select(l => l.Trim()).Where(l => l != "")) + "}");
         sentCount = GameServer.Requests.Count;
-        lock (web.Requests)
+        if (web != null) lock (web.Requests)
         {
             foreach (var w in web.Requests.Skip(webCount)) Console.WriteLine("  web " + w.Replace("\n", " "));
             webCount = web.Requests.Count;
