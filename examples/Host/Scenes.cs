@@ -113,7 +113,12 @@ static class Scenes
         var table = Get<GameTable>();
         table.playersSeats = Enumerable.Range(0, 6).Select(i => Seat(table, i)).ToArray();
         Get<GameplayShortcuts>().mySeat = table.playersSeats[0];
-        Get<GameRoom>().rebuy.gameObject.SetActive(false);
+        var room = Get<GameRoom>();
+        room.rebuy.gameObject.SetActive(false);
+        foreach (var t in new[] { room.CashBonusValText, room.ChipsBonusValText, room.GoldBonusValText, room.TicketBonusValText })
+            t.transform.SetParent(Node(room.levelUpScreen.transform, t.name.Replace("ValText", "")), false);
+        room.levelUpScreen.SetActive(false);
+        room.quitPrompt.gameObject.SetActive(false);
         Text(Get<GameRoom_Jackpot>().hitAnim.playersAmountList.template, "amount");
         Template<ObserverItem>(Get<GameRoom_Observers>().observersUIList);
         Template<ShopItem>(Get<GameRoom>().rebuy.myItems);

@@ -85,4 +85,56 @@ public class TableTests
         Assert.Equal(expectedMax, rebuy.maxRebuy.Value);
         Assert.Equal(available, rebuy.rebuyAvailable.Value);
     }
+
+    // The lobby's side of a window's local TCP link: what the window reports.
+    static List<string> Coordinator()
+    {
+        var go = new GameObject("lobby");
+        go.SetActive(false);
+        var server = go.AddComponent<LocalTCPServer>();
+        server.port = Get<LocalTCPClient>().port;
+        var got = new List<string>();
+        server.ArrayMessageReceivedFromClient += (m, i, s) => got.Add(string.Join("|", m));
+        go.SetActive(true);
+        return got;
+    }
+
+    // A private table can't switch; another table's name from the server goes to the lobby as a request to open it.
+    [Fact]
+    public void SwitchTable()
+    {
+        StartTable(Info.Replace("Table 1", "PR 12"), "wait 1", "reply GetRoomNameToJoin {\"tableName\":\"T2\"}", "call GameRoom.SwitchTable");
+        Assert.Contains("private table", Get<Popup>().message.text);
+        var got = Coordinator();
+        Client.Run(Info, "wait 1", "call GameRoom.SwitchTable", "wait 1");
+        EngineLoop.RunUntil(() => got.Any(m => m.StartsWith("GRM|3")), 5);
+        Assert.Equal("T2", TableRequestData.FromJson(got.First(m => m.StartsWith("GRM|3")).Substring(6)).roomName);
+        Assert.Single(GameServer.Requests, r => r.Cmd == "GetRoomNameToJoin");
+    }
+
+    // Leaving asks first; yes tells the lobby the room is left and closes the window.
+    [Fact]
+    public void ExitToTheLobby()
+    {
+        StartTable();
+        var got = Coordinator();
+        Client.Run("call Application.Quit");
+        Assert.False(EngineLoop.quitRequested);
+        Client.Run("click GameRoom.quitPrompt.button1");
+        Assert.True(EngineLoop.quitRequested);
+        EngineLoop.quitRequested = false; // the lobby's process goes on
+        Assert.True(EngineLoop.RunUntil(() => got.Contains("GRM|5|T1"), 5));
+    }
+
+    [Fact]
+    public void LevelUpScreen()
+    {
+        StartTable("push LevelIncrease {\"userLevel\":\"Level 5\",\"cashItem\":0,\"chipItem\":500,\"goldItem\":2,\"ticketItem\":0} T1", "wait 1");
+        var room = Get<GameRoom>();
+        Assert.True(room.levelUpScreen.activeSelf);
+        Assert.Equal("Level 5", room.XpText.text);
+        Assert.Equal("500", room.ChipsBonusValText.text);
+        Assert.True(room.ChipsBonusValText.gameObject.activeInHierarchy);
+        Assert.False(room.CashBonusValText.gameObject.activeInHierarchy);
+    }
 }
