@@ -112,7 +112,10 @@ static class Scenes
         Get<LocalTCPClient>().port = 61301;
         var table = Get<GameTable>();
         table.playersSeats = Enumerable.Range(0, 6).Select(i => Seat(table, i)).ToArray();
-        Get<GameplayShortcuts>().mySeat = table.playersSeats[0];
+        var keys = Get<GameplayShortcuts>();
+        None("GameplayShortcuts.mySeat");
+        keys.mySeat = table.playersSeats[0];
+        keys.chatMsgsField = Enumerable.Range(0, 6).Select(i => Node(keys.panel.transform, "msg" + i).gameObject.AddComponent<UnityEngine.UI.InputField>()).ToArray();
         var room = Get<GameRoom>();
         room.rebuy.gameObject.SetActive(false);
         foreach (var t in new[] { room.CashBonusValText, room.ChipsBonusValText, room.GoldBonusValText, room.TicketBonusValText })

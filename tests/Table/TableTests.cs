@@ -137,4 +137,18 @@ public class TableTests
         Assert.True(room.ChipsBonusValText.gameObject.activeInHierarchy);
         Assert.False(room.CashBonusValText.gameObject.activeInHierarchy);
     }
+
+    // End checks or calls, Delete folds and stands up; W sends the first saved chat line, which a new window reads again.
+    [Fact]
+    public void KeyboardAndChatShortcuts()
+    {
+        const string turn = "push TurnStatus {\"whoseTurn\":\"alice\",\"bettingTimer\":10,\"currentBet\":\"10\"} T1";
+        StartTable("set GameplayShortcuts.chatMsgsField[0] Well played", "call GameplayShortcuts.SaveChatMsgs", "key W",
+            turn, "wait 1", "key End", turn, "wait 1", "key Delete");
+        Assert.Equal("alice: Well played", Get<SFSChatBox>().chatText.text);
+        Assert.Equal(new[] { "call", "fold" }, GameServer.Requests.Where(r => r.Cmd == "PlaceBet").Select(r => r.Params.GetUtfString("betType")));
+        Assert.Single(GameServer.Requests, r => r.Cmd == "SitOutNextHand");
+        Client.Run("load PokerRoom", "wait 1");
+        Assert.Equal("Well played", Get<GameplayShortcuts>().chatMsgsField[0].text);
+    }
 }
