@@ -306,9 +306,12 @@ public partial class GameRoom_Rebuy : MonoBehaviour {
 		dataObject.PutInt("userId", UserStatics.id);
 		dataObject.PutInt("itemId", item.id);
 		dataObject.PutInt("purchaseId", item.purchaseId);
-		// This request always goes through SFS.CallExtension, even when the room has its own
-		// serverConnection.
-		SFS.CallExtension("ConsumeItemFromInventory", dataObject, OnConsumeItemFromInventory, OnConsumeFailed);
+		if (gameRoom.serverConnection != null) {
+			gameRoom.serverConnection.SendMessageToServerAwaited("ConsumeItemFromInventory", gameRoom.sfsRoomName, dataObject, OnConsumeItemFromInventory, OnConsumeFailed);
+		}
+		else {
+			SFS.CallExtension("ConsumeItemFromInventory", dataObject, OnConsumeItemFromInventory, OnConsumeFailed);
+		}
 	}
 	private void OnConsumeItemFromInventory(SFSObject dataObject) {
 		loadingProcesses--;//-1

@@ -68,7 +68,7 @@ public partial class GameRoom_Rebuy : MonoBehaviour {
         }
         slider.Reset();
 
-        var q = gameRoom.table.gameInfo.moneyType.Equals("real_money") ? Cashier.availableCashBalance : n.Equals("cash") ? Cashier.availableCashBalance : Cashier.chipBalance;
+        var q = gameRoom.table.gameInfo.moneyType.Equals("real_money") ? Cashier.availableCashBalance : "cash".Equals(n) ? Cashier.availableCashBalance : Cashier.chipBalance;
         minBuyIn = gameRoom.table.gameInfo.minBuyIn > q ? (float)q : (float)gameRoom.table.gameInfo.minBuyIn;
         maxBuyIn = gameRoom.table.gameInfo.maxBuyIn > q ? (float)q : (float)gameRoom.table.gameInfo.maxBuyIn;
         if (gameRoom.table.thisSeat != null && gameRoom.table.thisSeat.roomUserInfo != null) {
@@ -91,7 +91,7 @@ public partial class GameRoom_Rebuy : MonoBehaviour {
             buyInRange = Mathf.Min((float)(gameRoom.table.gameInfo.bigBlind * 4), Mathf.Max(0f, maxBuyIn - minBuyIn));
         }
         value = minBuyIn + ((float)slider.Value * buyInRange);
-        sliderValueText.text = ((UserStatics.currencySign + " ") + value);
+        sliderValueText.text = ((UserStatics.currencySign + " ") + value.ToString("0.00####"));
         sliderValueText.text = sliderValueText.text.Substring(0, sliderValueText.text.IndexOf('.') + 3);
         if (prevDecimal.GetHashCode() % 2 == 0 && prevDecimal.GetHashCode() != (sliderValueText.text[sliderValueText.text.Length - 1].GetHashCode() % 2)) { SoundManager.instance.slider.Play(); } // Play slider sounds to user on increments of 2.
         prevDecimal = sliderValueText.text[sliderValueText.text.Length - 1];

@@ -117,7 +117,16 @@ static class Scenes
         keys.mySeat = table.playersSeats[0];
         keys.chatMsgsField = Enumerable.Range(0, 6).Select(i => Node(keys.panel.transform, "msg" + i).gameObject.AddComponent<UnityEngine.UI.InputField>()).ToArray();
         var room = Get<GameRoom>();
-        room.rebuy.gameObject.SetActive(false);
+        var rb = room.rebuy;
+        rb.gameObject.SetActive(false);
+        rb.buyChipBtn.transform.SetParent(Node(rb.transform, "buyChips"), false);
+        foreach (var m in new[] { rb.cashFlag, rb.chipFlag }) m.targetGraphic = Node(rb.transform, m == rb.cashFlag ? "cashFlag" : "chipFlag").gameObject.AddComponent<UnityEngine.UI.Image>();
+        // The rebuy and free-chips screens stand apart from the old rebuy panel; their slider and button call the rebuy.
+        foreach (var c in new Component[] { rb.rebuySlider, rb.rebuyAmtText, rb.rebuyBtn, rb.myItems }) c.transform.SetParent(rb.rebuyChipsScreen.transform, false);
+        foreach (var c in new Component[] { rb.remainingCountText, rb.amountText }) c.transform.SetParent(rb.freeChipsScreen.transform, false);
+        foreach (var g in new[] { rb.rebuyChipsScreen, rb.freeChipsScreen, rb.loadingIndicator }) { g.transform.SetParent(room.transform, false); g.SetActive(false); }
+        rb.rebuySlider.onValueChanged.AddListener(rb.OnRebuySliderValChange);
+        rb.rebuyBtn.onClick.AddListener(rb.RebuyBtnClick);
         foreach (var t in new[] { room.CashBonusValText, room.ChipsBonusValText, room.GoldBonusValText, room.TicketBonusValText })
             t.transform.SetParent(Node(room.levelUpScreen.transform, t.name.Replace("ValText", "")), false);
         room.levelUpScreen.SetActive(false);

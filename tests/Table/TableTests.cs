@@ -151,4 +151,33 @@ public class TableTests
         Client.Run("load PokerRoom", "wait 1");
         Assert.Equal("Well played", Get<GameplayShortcuts>().chatMsgsField[0].text);
     }
+
+    // The old rebuy panel: the buy-in follows the slider from the table's minimum (within 4 big blinds while a hand runs).
+    [Fact]
+    public void RebuyPanel()
+    {
+        StartTable(Info.Replace("\"moneyType", "\"minBuyIn\":\"100\",\"maxBuyIn\":\"1000\",\"bigBlind\":\"10\",\"moneyType"), "wait 1",
+            "set Cashier.chipBalance 700", "call GameRoom.rebuy.Open", "set GameRoom.rebuy.slider.targetSlider 0.5", "click GameRoom.rebuy.rebuyButton");
+        Assert.Equal("$ 120.00", Get<GameRoom>().rebuy.sliderValueText.text);
+        Assert.Equal(120, GameServer.Requests.Single(r => r.Cmd == "Rebuy").Params.GetDouble("buyInAmount"));
+    }
+
+    // The rebuy screen lists the unused items of the table's money type, keeps the amount within the cashier balance;
+    // free chips show the server's offer; a used item refreshes the balance.
+    [Fact]
+    public void RebuyFreeChipsAndItems()
+    {
+        StartTable("reply UserCashierInfo {\"chipsAmount\":300.0}", "reply RebuyInfo {\"minBalance\":100.0,\"maxBalance\":500.0}",
+            "reply GetMyItems {\"itemId\":[5,6,8],\"purchaseId\":[50,60,80],\"itemType\":[\"chip\",\"cash\",\"chip\"],\"itemConsumeStatus\":[false,false,true]}",
+            "call GameRoom.rebuy.OnRebuyChipsBtnClick", "wait 1", "set GameRoom.rebuy.rebuySlider 350", "click GameRoom.rebuy.rebuyBtn",
+            "reply GetFreeChips {\"refilledChips\":\"1000\",\"remainingAttempts\":2}", "call GameRoom.rebuy.TryGetFreeChips",
+            "reply ConsumeItemFromInventory {\"status\":true}", "call GameRoom.rebuy.ConsumeItem GameRoom.rebuy.myItems.items[0]", "wait 1");
+        var rebuy = Get<GameRoom>().rebuy;
+        Assert.Equal(50, Assert.Single(rebuy.myItems.items).GetComponent<ShopItem>().purchaseId);
+        Assert.Equal("300", GameServer.Requests.Single(r => r.Cmd == "RebuyChips").Params.GetUtfString("amount"));
+        Assert.True(rebuy.freeChipsScreen.activeSelf);
+        Assert.Equal("1,000", rebuy.amountText.text);
+        Assert.Equal(5, GameServer.Requests.Single(r => r.Cmd == "ConsumeItemFromInventory").Params.GetInt("itemId"));
+        Assert.Equal(2, GameServer.Requests.Count(r => r.Cmd == "UserCashierInfo"));
+    }
 }
