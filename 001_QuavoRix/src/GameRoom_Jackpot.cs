@@ -69,7 +69,7 @@ public class GameRoom_Jackpot : MonoBehaviour {
             }
         }
 
-        if (hitAnim.players.Length == 0) { return; }
+        if (plrs.Count == 0) { return; }
         hitAnim.gameObject.SetActive(false);
         hitAnim.players = plrs.ToArray();
         hitAnim.playersAmount = plrsAmt.ToArray();

@@ -19,7 +19,7 @@ static class Scenes
         [GameStatics.loginScene] = "SFS_Online LoginManager",
         [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel FriendsCollection Lobby_Friends Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
             + " Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager",
-        ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox",
+        ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox GameRoom_Invite FriendsCollection",
         [GameStatics.signupScene] = "",
         [GameStatics.loadingScene] = "AutoUpdate",
         ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel GamesListCollectionTest",
@@ -133,6 +133,10 @@ static class Scenes
         room.quitPrompt.gameObject.SetActive(false);
         Text(Get<GameRoom_Jackpot>().hitAnim.playersAmountList.template, "amount");
         Template<ObserverItem>(Get<GameRoom_Observers>().observersUIList);
+        var invite = Get<GameRoom_Invite>();
+        Template<FriendItem>(invite.friendsList);
+        invite.loadingIndicator.SetActive(false);
+        None("GameRoom_Invite.serverRoom");
         Template<ShopItem>(Get<GameRoom>().rebuy.myItems);
         var pot = Get<GamePot>();
         pot.mainPotTransform.SetParent(pot.potsParent, false);

@@ -180,4 +180,39 @@ public class TableTests
         Assert.Equal(5, GameServer.Requests.Single(r => r.Cmd == "ConsumeItemFromInventory").Params.GetInt("itemId"));
         Assert.Equal(2, GameServer.Requests.Count(r => r.Cmd == "UserCashierInfo"));
     }
+
+    // The jackpot amount shown follows JackpotUpdate; a hit plays over the winners' seats (the first hit too).
+    [Fact]
+    public void JackpotUpdateAndHit()
+    {
+        StartTable("push JackpotUpdate {\"jackpotAmount\":12500.5} T1", "wait 2", "push JackpotHit {\"jackpotWinners\":[\"bob\"],\"jackpotAmountWon\":2000.0} T1", "wait 1");
+        var jackpot = Get<GameRoom_Jackpot>();
+        Assert.Equal("12,500.5", jackpot.jackpotAmountTextEffect.textComp.text);
+        Assert.True(jackpot.hitAnim.gameObject.activeSelf);
+        Assert.Equal(new[] { Get<GameTable>().playersSeats[1].transform }, jackpot.hitAnim.players);
+        Assert.Equal(new[] { 2000.0 }, jackpot.hitAnim.playersAmount);
+    }
+
+    [Fact]
+    public void Observers()
+    {
+        StartTable("push ObserverCount {\"observerCount\":2,\"observerNames\":[\"dave\",\"erin\"]} T1", "wait 1");
+        var observers = Get<GameRoom_Observers>();
+        Assert.Equal(2, observers.observersCount.Value);
+        Assert.True(observers.observersIndicator.activeSelf);
+        Assert.Equal("erin", observers.observersUIList.items[1].GetComponent<ObserverItem>().username.Value);
+    }
+
+    // Friends come from GetFriends; inviting with none selected only tells to select, else the selected are invited.
+    [Fact]
+    public void InviteFriends()
+    {
+        StartTable("set UserStatics.isGuest false", "call GameRoom_Invite.OnIvitePanelOpen", "wait 1",
+            "push GetFriends {\"requestId\":[1,2],\"reqValidityStatus\":[true,true],\"friendId\":[8,9],\"friendName\":[\"frank\",\"gina\"],\"friendAvatar\":[\"f\",\"g\"],"
+            + "\"friendLevel\":[\"1\",\"2\"],\"friendOnlineStatus\":[true,false],\"friendNationality\":[\"DE\",\"IT\"],\"requestStatus\":[1,1],\"sinceDate\":[\"2024-01-01\",\"2024-01-02\"],\"friendCurrentGame\":[\"\",\"\"]} T1", "wait 1", "click GameRoom_Invite.inviteBtn");
+        Assert.Equal("Select friends", Toast.lastMessage);
+        Assert.DoesNotContain(GameServer.Requests, r => r.Cmd == "FriendInviteToTable");
+        Client.Run("set FriendItem#2.selectionToggle true", "click GameRoom_Invite.inviteBtn");
+        Assert.Equal("gina,", GameServer.Requests.Single(r => r.Cmd == "FriendInviteToTable").Params.GetUtfString("toUsers"));
+    }
 }
