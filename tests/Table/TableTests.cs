@@ -46,6 +46,35 @@ public class TableTests
         Object.Destroy(window.gameObject);
     }
 
+    // A window that changes to a room another window shows closes that other window; a left room is dropped.
+    [Fact]
+    public void RoomChangedAndLeft()
+    {
+        Client.Start(GameStatics.lobbyScene);
+        var rooms = new[] { "T1", "T2" };
+        var got = new[] { new List<string>(), new List<string>() };
+        var windows = new LocalTCPClient[2];
+        for (int i = 0; i < 2; i++)
+        {
+            int w = i;
+            windows[w] = new GameObject("window" + w).AddComponent<LocalTCPClient>();
+            windows[w].port = 61301;
+            windows[w].ArrayMessageReceived += m => { got[w].Add(string.Join("|", m)); if (m[1] == "1") windows[w].SendArray("GRM", "7", rooms[w]); };
+            windows[w].SendArray("GRM", "4", rooms[w]);
+        }
+        var grm = Get<GameRoomsManager>();
+        EngineLoop.RunUntil(() => grm.openedRooms.Count == 2, 5);
+        rooms[0] = "T2";
+        windows[0].SendArray("GRM", "6", "T2");
+        Assert.True(EngineLoop.RunUntil(() => got[1].Contains("GRM|9"), 5));
+        Assert.DoesNotContain("GRM|9", got[0]);
+        Assert.All(grm.openedRooms, r => Assert.Equal("T2", r.sfsRoomName));
+        windows[1].SendArray("GRM", "5", "T2");
+        EngineLoop.RunUntil(() => grm.openedRooms.Count == 1, 5);
+        Assert.Single(grm.openedRooms);
+        foreach (var w in windows) Object.Destroy(w.gameObject);
+    }
+
     [Fact]
     public void PlayAtATable()
     {
