@@ -19,7 +19,7 @@ static class Scenes
         [GameStatics.loginScene] = "SFS_Online LoginManager",
         [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel FriendsCollection Lobby_Friends Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
             + " Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager",
-        ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox",
+        ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox GameRoom_Invite FriendsCollection",
         [GameStatics.signupScene] = "",
         [GameStatics.loadingScene] = "AutoUpdate",
         ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel CustomerCenterCell GamesListCollectionTest",
@@ -114,10 +114,31 @@ static class Scenes
         Get<LocalTCPClient>().port = 61301;
         var table = Get<GameTable>();
         table.playersSeats = Enumerable.Range(0, 6).Select(i => Seat(table, i)).ToArray();
-        Get<GameplayShortcuts>().mySeat = table.playersSeats[0];
-        Get<GameRoom>().rebuy.gameObject.SetActive(false);
+        var keys = Get<GameplayShortcuts>();
+        None("GameplayShortcuts.mySeat");
+        keys.mySeat = table.playersSeats[0];
+        keys.chatMsgsField = Enumerable.Range(0, 6).Select(i => Node(keys.panel.transform, "msg" + i).gameObject.AddComponent<UnityEngine.UI.InputField>()).ToArray();
+        var room = Get<GameRoom>();
+        var rb = room.rebuy;
+        rb.gameObject.SetActive(false);
+        rb.buyChipBtn.transform.SetParent(Node(rb.transform, "buyChips"), false);
+        foreach (var m in new[] { rb.cashFlag, rb.chipFlag }) m.targetGraphic = Node(rb.transform, m == rb.cashFlag ? "cashFlag" : "chipFlag").gameObject.AddComponent<UnityEngine.UI.Image>();
+        // The rebuy and free-chips screens stand apart from the old rebuy panel; their slider and button call the rebuy.
+        foreach (var c in new Component[] { rb.rebuySlider, rb.rebuyAmtText, rb.rebuyBtn, rb.myItems }) c.transform.SetParent(rb.rebuyChipsScreen.transform, false);
+        foreach (var c in new Component[] { rb.remainingCountText, rb.amountText }) c.transform.SetParent(rb.freeChipsScreen.transform, false);
+        foreach (var g in new[] { rb.rebuyChipsScreen, rb.freeChipsScreen, rb.loadingIndicator }) { g.transform.SetParent(room.transform, false); g.SetActive(false); }
+        rb.rebuySlider.onValueChanged.AddListener(rb.OnRebuySliderValChange);
+        rb.rebuyBtn.onClick.AddListener(rb.RebuyBtnClick);
+        foreach (var t in new[] { room.CashBonusValText, room.ChipsBonusValText, room.GoldBonusValText, room.TicketBonusValText })
+            t.transform.SetParent(Node(room.levelUpScreen.transform, t.name.Replace("ValText", "")), false);
+        room.levelUpScreen.SetActive(false);
+        room.quitPrompt.gameObject.SetActive(false);
         Text(Get<GameRoom_Jackpot>().hitAnim.playersAmountList.template, "amount");
         Template<ObserverItem>(Get<GameRoom_Observers>().observersUIList);
+        var invite = Get<GameRoom_Invite>();
+        Template<FriendItem>(invite.friendsList);
+        invite.loadingIndicator.SetActive(false);
+        None("GameRoom_Invite.serverRoom");
         Template<ShopItem>(Get<GameRoom>().rebuy.myItems);
         var pot = Get<GamePot>();
         pot.mainPotTransform.SetParent(pot.potsParent, false);
