@@ -139,6 +139,7 @@ public class TournamentCollection : UICollectionBase {
     }
 
     private void OnGetListFail(string error) {
+        if (loadingIndicator != null) loadingIndicator.RemoveProccess("gTours");
         status.Value = Localization.CommonStrings.noData;
     }
 

@@ -8,14 +8,15 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-static class Scenes
+static partial class Scenes
 {
     // Scene name -> the project's component types it holds (names, looked up at run time; woken in this order).
     static readonly Dictionary<string, string> table = new Dictionary<string, string>
     {
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
-        [GameStatics.lobbyScene] = "SFS_Online LobbyMain",
+        [GameStatics.lobbyScene] = "SFS_Online LobbyMain " + tournaments,
+        ["PokerTournaments"] = "ServerConnection GlobalPokerRoomsManager TournamentLobbyConnection " + tournaments,
         [GameStatics.signupScene] = "",
     };
 
@@ -23,9 +24,12 @@ static class Scenes
     static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>
     {
         [GameStatics.loginScene] = () => Deactivate("LoginManager.forgotPassPanel"),
+        [GameStatics.lobbyScene] = () => Tournaments(false),
+        ["PokerTournaments"] = () => Tournaments(true),
     };
 
     static readonly Assembly engine = typeof(GameObject).Assembly;
+    static List<Component> scene;
     static Dictionary<string, Type> types;
 
     public static bool Known(string name) => table.ContainsKey(name);
@@ -35,14 +39,17 @@ static class Scenes
         if (!table.TryGetValue(name, out var list)) { Console.WriteLine("Scene: " + name + " is not in the host's scene table (examples/Host/Scenes.cs)"); return; }
         var roots = new List<GameObject> { Root("EventSystem") };
         roots[0].AddComponent<EventSystem>();
-        var scene = new List<Component>();
-        foreach (var n in list.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+        scene = new List<Component>();
+        foreach (var e in list.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
-            var t = FindType(n);
-            if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract) { Console.WriteLine("Scene " + name + ": no component type " + n + " in the build"); continue; }
-            var go = Root(n);
+            var go = Root(e.Split('+')[0]);
             roots.Add(go);
-            scene.Add(go.AddComponent(t));
+            foreach (var n in e.Split('+')) // "A+B": components on one object
+            {
+                var t = FindType(n);
+                if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract) { Console.WriteLine("Scene " + name + ": no component type " + n + " in the build"); continue; }
+                scene.Add(go.AddComponent(t));
+            }
         }
         var done = new HashSet<object>(ReferenceEqualityComparer.Instance);
         foreach (var c in scene) Fill(c, scene, c.transform, 0, done);
