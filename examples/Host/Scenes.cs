@@ -16,7 +16,7 @@ static partial class Scenes
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
         [GameStatics.lobbyScene] = "SFS_Online LobbyMain " + tournaments,
-        ["PokerTournaments"] = "ServerConnection GlobalPokerRoomsManager TournamentLobbyConnection " + tournaments,
+        ["PokerTournaments"] = "SFS_Online ServerConnection GlobalPokerRoomsManager TournamentLobbyConnection " + tournaments,
         [GameStatics.signupScene] = "",
     };
 
