@@ -39,6 +39,20 @@ static partial class Scenes
             var news = (UICollectionBase)Paths.Value("NewsCollection");
             View(news, news.gameObject, "NewsItem");
             View(news, Child(news.transform, "LobbyNews"), "NewsItem", "NewsFilterLobby");
+            foreach (var c in new[] { "MyItemsCollection MyItem", "NicknamesCollection NicknameItem" })
+            {
+                var col = (UICollectionBase)Paths.Value(c.Split(' ')[0]);
+                View(col, col.gameObject, c.Split(' ')[1]);
+            }
+            Add(((Component)Paths.Value("PB_LobbySettings")).gameObject, "UISwitchGroup");
+            var shop = (Lobby_Shop)Paths.Value("Lobby_Shop");
+            Add(Child(shop.transform, "Offer"), "ShopItem");
+            shop.availBalanceTexts = new[] { Child(shop.transform, "availBalance").AddComponent<UnityEngine.UI.Text>() };
+            shop.chipBalanceTexts = new[] { Child(shop.transform, "chipBalance").AddComponent<UnityEngine.UI.Text>() };
+            Group("PB_LobbySettings.soundOnToggle PB_LobbySettings.soundOffToggle");
+            ((Lobby_Leaderboard)Paths.Value("Lobby_Leaderboard")).listeItemsBgColors = new[] { Color.white, Color.gray };
+            Group("Lobby_Leaderboard.globalToggle Lobby_Leaderboard.friendsToggle");
+            Group("Lobby_Leaderboard.handsLeadersToggle Lobby_Leaderboard.potLeadersToggle Lobby_Leaderboard.chipsLeadersToggle");
             Tournaments(false);
         },
         ["PokerTournaments"] = () => Tournaments(true),
@@ -88,6 +102,13 @@ static partial class Scenes
         var c = go.AddComponent(FindType(type));
         Fill(c, building, c.transform, 1, new HashSet<object>(ReferenceEqualityComparer.Instance));
         return c;
+    }
+
+    // Toggles (paths) in one group: one of them on at a time.
+    static void Group(string toggles)
+    {
+        var g = new GameObject("Group").AddComponent<UnityEngine.UI.ToggleGroup>();
+        foreach (var t in toggles.Split(' ')) ((UnityEngine.UI.Toggle)Paths.Value(t)).group = g;
     }
 
     static GameObject Root(string name)
