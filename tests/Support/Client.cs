@@ -34,6 +34,7 @@ namespace Tests {
             PlayerPrefs.DeleteAll();
             SFS.connectedToServer = SFS.loggedIn = false;
             SFS.loggedInUsername = SFS.loggedInPassword = SFS.currentZone = string.Empty;
+            typeof(SFS).GetProperty("currentRoom").SetValue(null, null);
             UserStatics.ResetData();
         }
 
