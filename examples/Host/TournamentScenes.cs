@@ -8,18 +8,26 @@ static partial class Scenes
     const string tournaments = "TournamentCollection TournamentStatusSelection GameSelection MoneyTypeSelection TournamentPlayersCollection"
         + " TournamentPage TopTournamentItems MyTournaments TournamentNotifier TournamentLobby";
 
-    // The list's view holds the three filters, the players' view its search and rank sort; the selections offer "all"
-    // first. The lobby's tournament components talk through SFS (no ServerConnection, no rooms manager); the window's
+    // The list's view holds the three filters, the players' view its search and rank sort; the page's lists their row
+    // templates; the selections offer "all" first (the showcase has its own money selection, and a tween). The lobby's tournament components talk through SFS (no ServerConnection, no rooms manager); the window's
     // through its ServerConnection and GlobalPokerRoomsManager.
     static void Tournaments(bool window)
     {
         var list = One<TournamentCollection>();
-        View(list, Child(list.transform, "TournamentList"), "TournamentItem", "TournamentFilterListPC", "TournamentFilterListMobile", "TournamentFilterGridMobile");
+        var listView = View(list, Child(list.transform, "TournamentList"), "TournamentItem", "TournamentFilterListPC", "TournamentFilterListMobile", "TournamentFilterGridMobile");
         var players = One<TournamentPlayersCollection>();
-        var playersView = View(players, Child(players.transform, "Players"), FindType("TournamentPlayerItem") != null ? "TournamentPlayerItem" : "UICollectionItemViewBase", "TouramentPlayersViewFilter", "TournamentPlayersSorting");
+        var playersView = View(players, Child(players.transform, "Players"), "TournamentPlayerItem", "TouramentPlayersViewFilter", "TournamentPlayersSorting");
+        var page = One<TournamentPage>();
+        page.tournamentsCollectionView = listView;
+        Add(page.blindsList.template.gameObject, "TournamentBlindItem");
+        Add(page.prizePoolList.template.gameObject, "TournamentPrizePoolItem");
+        Add(page.prizePoolPlayersList.template.gameObject, "TournamentPlayerItem");
+        var top = One<TopTournamentItems>();
+        top.itemChangeAnim = top.gameObject.AddComponent<CurveTween>();
+        top.selectedMoneyType = Child(top.transform, "MoneyType").AddComponent<MoneyTypeSelection>();
         One<TournamentStatusSelection>().addAllOption = One<GameSelection>().addAllOption = One<MoneyTypeSelection>().addAllOption = true;
         if (!window)
-            foreach (var c in building.Concat(playersView.itemTemplate.GetComponents<Component>()).Where(c => c.GetType().Name.Contains("Tourn")))
+            foreach (var c in building.Concat(playersView.itemTemplate.GetComponents<Component>()).Concat(page.prizePoolPlayersList.template.GetComponents<Component>()).Where(c => c.GetType().Name.Contains("Tourn")))
                 foreach (var f in Fields(c.GetType()).Where(f => f.FieldType == typeof(ServerConnection) || typeof(ServerRoomManager).IsAssignableFrom(f.FieldType)))
                     f.SetValue(c, null);
     }

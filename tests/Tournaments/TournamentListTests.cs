@@ -14,7 +14,7 @@ public class TournamentListTests
         + "\"enrolled\":[\"12/50\",\"40/40\",\"0/10\",\"3/100\",\"8/8\"],\"buyIn\":[100,250,10,5000,20],\"prizePool\":[5000,10000,100,400000,300]}";
 
     static T Get<T>(string path) => (T)Paths.Value(path);
-    static TournamentItem Row(int i) => Get<TournamentItem>("TournamentItem#" + (i + 1));
+    static TournamentItem Row(int i) => Get<TournamentItem>("TournamentItem#" + (i + 3));
     static bool[] Shown() => Enumerable.Range(0, 4).Select(i => Row(i).gameObject.activeSelf).ToArray();
 
     static void StartList()
@@ -32,7 +32,7 @@ public class TournamentListTests
         Assert.Equal(100, list[2].maxPlayersCount);
         Assert.Equal("PL", Row(1).limitShort.Value);
         Assert.Equal(GameStatics.TournamentStatus.Live, Row(1).statusObjects.Value);
-        Client.Run("push TournamentUpdate {}", "push TourPlayerUpdate {}", "wait 1", "click TournamentItem#2.button");
+        Client.Run("push TournamentUpdate {}", "push TourPlayerUpdate {}", "wait 1", "click TournamentItem#4.button");
         Assert.Equal(2, GameServer.Requests.Count(r => r.Cmd == "GetTournamentsList"));
         Assert.True(Row(1).isSelected.Value);
     }
