@@ -9,7 +9,7 @@ static partial class Scenes
         + " TournamentPage TopTournamentItems MyTournaments TournamentNotifier TournamentLobby";
 
     // The list's view holds the three filters, the players' view its search and rank sort; the page's lists their row
-    // templates; the selections offer "all" first (the showcase has its own money selection, and a tween). The lobby's tournament components talk through SFS (no ServerConnection, no rooms manager); the window's
+    // templates and the top ranker its panel; the selections offer "all" first (the showcase has its own money selection, and a tween). The lobby's tournament components talk through SFS (no ServerConnection, no rooms manager); the window's
     // through its ServerConnection and GlobalPokerRoomsManager.
     static void Tournaments(bool window)
     {
@@ -19,6 +19,7 @@ static partial class Scenes
         var playersView = View(players, Child(players.transform, "Players"), "TournamentPlayerItem", "TouramentPlayersViewFilter", "TournamentPlayersSorting");
         var page = One<TournamentPage>();
         page.tournamentsCollectionView = listView;
+        page.topRankerNameText.transform.SetParent(Child(page.transform, "topRanker").transform, false);
         Add(page.blindsList.template.gameObject, "TournamentBlindItem");
         Add(page.prizePoolList.template.gameObject, "TournamentPrizePoolItem");
         Add(page.prizePoolPlayersList.template.gameObject, "TournamentPlayerItem");

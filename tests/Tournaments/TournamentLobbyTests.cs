@@ -91,3 +91,24 @@ public class TournamentLobbyTests
         Assert.Equal(2, winners.prize.value.Length);
     }
 }
+
+[Collection("Engine")]
+public class TournamentPageTests
+{
+    [Fact]
+    public void PageShowsInfoAndRegistersWithDoubleBuyIn()
+    {
+        Client.Start(GameStatics.lobbyScene);
+        Client.Run("reply GetTournamentInfo {\"detailResult\":true,\"blindResult\":true,\"prizeResult\":true,\"tournamentId\":11,\"tournamentName\":\"Spring\",\"gameName\":\"texas\","
+            + "\"tournamentStatus\":\"registering\",\"prizePool\":5000,\"tournamentStartTime\":\"2031-05-01 18:00:00\",\"blindLevel\":[1,2,0,3],\"stake\":[\"5/10\",\"10/20\",\"\",\"20/40\"],"
+            + "\"isActive\":[true,true,false,false],\"playerRank\":[\"1st\",\"2nd\"],\"poolPercentage\":[60,40]}", "reply RegisterUnregisterTournament {\"status\":true}",
+            "wait 1", "call TournamentPage.OpenPage 11", "wait 0.5");
+        var page = (TournamentPage)Paths.Value("TournamentPage");
+        Assert.Equal(("Spring", 2.0, 0.0), (page.tournamentName.Value, page.currentLevel.Value, page.nextLevel.Value));
+        Assert.Equal(new[] { 3000.0, 2000.0 }, page.prizePoolAmounts.Select(a => System.Math.Round(a)));
+        Client.Run("click TournamentPage.registerPromptButton", "set TournamentPage.r_doubleBuyInToggle true", "click TournamentPage.registerButton", "click Popup.button1", "wait 0.5");
+        var r = GameServer.Requests.Last(q => q.Cmd == "RegisterUnregisterTournament").Params;
+        Assert.Equal(new[] { 11, 1, 1 }, new[] { r.GetInt("tournamentId"), r.GetInt("status"), r.GetInt("isDoubleBuyIn") });
+        Assert.False(page.registerPopUp.isActive);
+    }
+}
