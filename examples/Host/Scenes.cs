@@ -8,7 +8,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-static class Scenes
+static partial class Scenes
 {
     const string room = "ServerConnection LoadingIndicator GameSession BettingPanel MachineAnimationsController StageResultPanel NicknamesCollection LiveBetsPanel LastBetsResultPanel MyBetsPanel BetsPrintout StageRecordCollection StageRecordPanel BettingRecordCollection NicknameBetsCollection ResultMusic SetUserData NetworkObserver";
 
@@ -18,8 +18,9 @@ static class Scenes
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
         [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel FriendsCollection Lobby_Friends Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
-            + " Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager",
-        ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox GameRoom_Invite FriendsCollection",
+            + " Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager " + tournaments,
+        ["PokerTournaments"] = "SFS_Online ServerConnection GlobalPokerRoomsManager TournamentLobbyConnection " + tournaments,
+        ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox GameRoom_Invite FriendsCollection TournamentTable",
         [GameStatics.signupScene] = "",
         [GameStatics.loadingScene] = "AutoUpdate",
         ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel CustomerCenterCell GamesListCollectionTest",
@@ -28,7 +29,6 @@ static class Scenes
         ["QuavoRixGameRoom"] = room,
         ["QuavoRixGameRoomTest"] = room + " BettingPanelTest BettingRecordCollectionTest GameSessionTest LiveBetsPanelTest StageRecordCollectionTest StageRecordPanelTest",
         ["QuavoRixBots"] = "SFS_Online ServerConnection LobbyConnection GamesListCollection BotsCollection",
-        ["PokerTournaments"] = "GlobalPokerRoomsManager",
         ["PokerTable"] = "ServerConnection Table ServerGameEventsHandler SeatsData PlayersBetData PotsData TexasCardsData BadugiCardsData SevenStudCardsData"
             + " BadugiRoundData TurnData KoreanTurnData DealerData BlindPlayersData TableDetailsGlobal FoldedPlayersData BankruptPlayersData ShowMuckData"
             + " KickedOutPlayersData WinnersData WinnersDataLastStage JackpotData EmojiChatData SitOutData DealerMessages TableShowDownComponent BetSounds"
@@ -92,7 +92,9 @@ static class Scenes
             Group("Lobby_Leaderboard.globalToggle Lobby_Leaderboard.friendsToggle");
             Group("Lobby_Leaderboard.handsLeadersToggle Lobby_Leaderboard.potLeadersToggle Lobby_Leaderboard.chipsLeadersToggle");
             TableLobby();
+            Tournaments(false);
         },
+        ["PokerTournaments"] = () => Tournaments(true),
         ["PokerRoom"] = TableWindow,
     };
 
