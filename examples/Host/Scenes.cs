@@ -8,7 +8,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-static class Scenes
+static partial class Scenes
 {
     const string room = "ServerConnection LoadingIndicator GameSession BettingPanel MachineAnimationsController StageResultPanel NicknamesCollection LiveBetsPanel LastBetsResultPanel MyBetsPanel BetsPrintout StageRecordCollection StageRecordPanel BettingRecordCollection NicknameBetsCollection ResultMusic SetUserData NetworkObserver";
 
@@ -18,17 +18,17 @@ static class Scenes
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
         [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel FriendsCollection Lobby_Friends Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
-            + " Lobby_TableOptions JoinLastTable Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager",
-        ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox",
+            + " Lobby_TableOptions JoinLastTable Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager " + tournaments,
+        ["PokerTournaments"] = "SFS_Online ServerConnection GlobalPokerRoomsManager TournamentLobbyConnection " + tournaments,
+        ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox GameRoom_Invite FriendsCollection TournamentTable",
         [GameStatics.signupScene] = "",
         [GameStatics.loadingScene] = "AutoUpdate",
-        ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel GamesListCollectionTest",
+        ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel CustomerCenterCell GamesListCollectionTest",
         ["MobileLobby"] = "ServerConnection LoadingIndicator GameRoomManagerMobile GamePlayManager GamesListCollection",
         ["MobileLogin"] = "SFS_Online LoginManager",
         ["QuavoRixGameRoom"] = room,
         ["QuavoRixGameRoomTest"] = room + " BettingPanelTest BettingRecordCollectionTest GameSessionTest LiveBetsPanelTest StageRecordCollectionTest StageRecordPanelTest",
         ["QuavoRixBots"] = "SFS_Online ServerConnection LobbyConnection GamesListCollection BotsCollection",
-        ["PokerTournaments"] = "GlobalPokerRoomsManager",
         ["PokerTable"] = "ServerConnection Table ServerGameEventsHandler SeatsData PlayersBetData PotsData TexasCardsData BadugiCardsData SevenStudCardsData"
             + " BadugiRoundData TurnData KoreanTurnData DealerData BlindPlayersData TableDetailsGlobal FoldedPlayersData BankruptPlayersData ShowMuckData"
             + " KickedOutPlayersData WinnersData WinnersDataLastStage JackpotData EmojiChatData SitOutData DealerMessages TableShowDownComponent BetSounds"
@@ -42,7 +42,9 @@ static class Scenes
         [GameStatics.loadingScene] = () => { var u = (AutoUpdate)Paths.Value("AutoUpdate"); u.fileUrl = "http://" + ServerConfig.webServicesAddress + "/apk/QuavoRix.apk"; u.fileName = "QuavoRix.apk"; },
         ["QuavoRixLobby"] = () => { View("GamesListCollection", "GamesListItem", "GamesListCollectionFilterLobby"); View("GamesCollection", "GameItemView", "GamesFilter");
             View("RealtimeWinnersCollection", "BetListItem2"); View("MyBetColletion", "MyBetItemView"); View("MyBetHistoryCollection", "MyBetHistoryItem");
-            None("MyBetHistoryCollection.session"); },
+            None("MyBetHistoryCollection.session"); Paths.Walk("GameResultPanelKorea.resultBalls").set(Enumerable.Range(0, 5).Select(_ => new uNumber()).ToArray());
+            Add(((Transform)Paths.Value("AdminMessageCollection.messagesList.template")).gameObject, "AdminMessageView");
+            Add(((Transform)Paths.Value("UserMessageCollection.messagesList.template")).gameObject, "UserMessageView"); },
         ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
         ["QuavoRixGameRoom"] = RoomViews,
         ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },
@@ -90,8 +92,10 @@ static class Scenes
             Group("Lobby_Leaderboard.globalToggle Lobby_Leaderboard.friendsToggle");
             Group("Lobby_Leaderboard.handsLeadersToggle Lobby_Leaderboard.potLeadersToggle Lobby_Leaderboard.chipsLeadersToggle");
             TableLobby();
+            Tournaments(false);
             TableOptions();
         },
+        ["PokerTournaments"] = () => Tournaments(true),
         ["PokerRoom"] = TableWindow,
     };
 
@@ -146,10 +150,31 @@ static class Scenes
         Get<LocalTCPClient>().port = 61301;
         var table = Get<GameTable>();
         table.playersSeats = Enumerable.Range(0, 6).Select(i => Seat(table, i)).ToArray();
-        Get<GameplayShortcuts>().mySeat = table.playersSeats[0];
-        Get<GameRoom>().rebuy.gameObject.SetActive(false);
+        var keys = Get<GameplayShortcuts>();
+        None("GameplayShortcuts.mySeat");
+        keys.mySeat = table.playersSeats[0];
+        keys.chatMsgsField = Enumerable.Range(0, 6).Select(i => Node(keys.panel.transform, "msg" + i).gameObject.AddComponent<UnityEngine.UI.InputField>()).ToArray();
+        var room = Get<GameRoom>();
+        var rb = room.rebuy;
+        rb.gameObject.SetActive(false);
+        rb.buyChipBtn.transform.SetParent(Node(rb.transform, "buyChips"), false);
+        foreach (var m in new[] { rb.cashFlag, rb.chipFlag }) m.targetGraphic = Node(rb.transform, m == rb.cashFlag ? "cashFlag" : "chipFlag").gameObject.AddComponent<UnityEngine.UI.Image>();
+        // The rebuy and free-chips screens stand apart from the old rebuy panel; their slider and button call the rebuy.
+        foreach (var c in new Component[] { rb.rebuySlider, rb.rebuyAmtText, rb.rebuyBtn, rb.myItems }) c.transform.SetParent(rb.rebuyChipsScreen.transform, false);
+        foreach (var c in new Component[] { rb.remainingCountText, rb.amountText }) c.transform.SetParent(rb.freeChipsScreen.transform, false);
+        foreach (var g in new[] { rb.rebuyChipsScreen, rb.freeChipsScreen, rb.loadingIndicator }) { g.transform.SetParent(room.transform, false); g.SetActive(false); }
+        rb.rebuySlider.onValueChanged.AddListener(rb.OnRebuySliderValChange);
+        rb.rebuyBtn.onClick.AddListener(rb.RebuyBtnClick);
+        foreach (var t in new[] { room.CashBonusValText, room.ChipsBonusValText, room.GoldBonusValText, room.TicketBonusValText })
+            t.transform.SetParent(Node(room.levelUpScreen.transform, t.name.Replace("ValText", "")), false);
+        room.levelUpScreen.SetActive(false);
+        room.quitPrompt.gameObject.SetActive(false);
         Text(Get<GameRoom_Jackpot>().hitAnim.playersAmountList.template, "amount");
         Template<ObserverItem>(Get<GameRoom_Observers>().observersUIList);
+        var invite = Get<GameRoom_Invite>();
+        Template<FriendItem>(invite.friendsList);
+        invite.loadingIndicator.SetActive(false);
+        None("GameRoom_Invite.serverRoom");
         Template<ShopItem>(Get<GameRoom>().rebuy.myItems);
         var pot = Get<GamePot>();
         pot.mainPotTransform.SetParent(pot.potsParent, false);
@@ -269,13 +294,34 @@ static class Scenes
         return c;
     }
 
-    // The room's bet boards (each row selectable) and its lists.
+    // The room's bet boards (each row selectable), its lists and its result balls.
     static void RoomViews()
     {
         foreach (var board in new[] { "BettingPanel.availableNBets", "BettingPanel.availablePBets" })
             Add(View(board, "BetListItem").itemTemplate.gameObject, "BettingPanelBetSelectionButton");
         View("BettingPanel.savedBets", "BetListItem");
         View("BettingPanel.unsavedBets", "BetListItem");
+        Balls(Paths.Walk("StageResultPanel").value, 5);
+        Balls(View("StageRecordCollection", "StageRecordItem").itemTemplate, 5);
+        View("BettingRecordCollection", "BettingRecordItem");
+        Machine();
+    }
+
+    // The draw machines (normal balls 1-28, the quavorix 0-9) and the six slots that show the draw.
+    static void Machine()
+    {
+        var m = (QuavoRix.MachineAnimationsController)Paths.Value("MachineAnimationsController");
+        m.shuffleAnims = new[] { (1, 28), (0, 9) }.Select(r => { var s = (QuavoRix.BallsShuffleAnimation)Add(Child(m.transform, "Machine" + r.Item1), "BallsShuffleAnimation");
+            s.ballsStartNumber = r.Item1; s.ballsEndNumber = r.Item2; return s; }).ToArray();
+        m.pickAnims = Enumerable.Range(0, 6).Select(i => (QuavoRix.BallPickAnimation)Add(Child(m.transform, "Pick" + i), "BallPickAnimation")).ToArray();
+        m.popAnims = Enumerable.Range(0, 6).Select(i => { var p = (QuavoRix.BallPopAnimation)Add(Child(m.transform, "Pop" + i), "BallPopAnimation");
+            p.popAnim = p.hideAnim = p.glassUpAnim = p.glassHideAnim = p.gameObject.AddComponent<CurveTween>(); return p; }).ToArray();
+    }
+
+    static void Balls(object owner, int n)
+    {
+        var t = ((Component)owner).transform;
+        owner.GetType().GetField("nBalls").SetValue(owner, Enumerable.Range(0, n).Select(i => (QuavoRix.Ball)Add(Child(t, "Ball" + i), "Ball")).ToArray());
     }
 
     // A bot row holds its own connection, shared by its login.
@@ -353,7 +399,8 @@ static class Scenes
     }
 
     // Serialized reference fields (public or [SerializeField]) of the project's types: a GameObject or Component left
-    // null gets the scene's component of that type, else a new child object named after the field (with that component).
+    // null gets the scene's component of that type, else a new child object named after the field (with that component);
+// an asset (ScriptableObject) field gets a new empty asset.
     // Serializable plain objects (the u-values) and lists of them are filled the same way.
     static void Fill(object o, List<Component> scene, Transform parent, int depth, HashSet<object> done)
     {
@@ -362,7 +409,7 @@ static class Scenes
         {
             var t = f.FieldType;
             var cur = f.GetValue(o);
-            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) || typeof(ScriptableObject).IsAssignableFrom(t))
             {
                 if (cur is UnityEngine.Object u && u) continue;
                 var v = Reference(t, f.Name, scene, parent, depth, done);
@@ -376,6 +423,7 @@ static class Scenes
     static object Reference(Type t, string name, List<Component> scene, Transform parent, int depth, HashSet<object> done)
     {
         if (t == typeof(GameObject)) return Child(parent, name);
+        if (typeof(ScriptableObject).IsAssignableFrom(t)) return t.IsAbstract ? null : ScriptableObject.CreateInstance(t);
         if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
         var found = scene.FirstOrDefault(c => t.IsInstanceOfType(c));
         if (found != null) return found;

@@ -35,6 +35,7 @@ namespace Tests {
             PlayerPrefs.DeleteAll();
             SFS.connectedToServer = SFS.loggedIn = false;
             SFS.loggedInUsername = SFS.loggedInPassword = SFS.currentZone = string.Empty;
+            typeof(SFS).GetProperty("currentRoom").SetValue(null, null);
             UserStatics.ResetData();
             GameRoomsManager.pendingRequests.Clear();
             // the option lists the table options screen loads once a run
