@@ -135,6 +135,7 @@ public class TournamentNotifier : MonoBehaviour
             popupBodyTextRed.text = msg2.Value;
         }
 
+        popupTimer.gameObject.SetActive(true);
         popupTimer.countdown = true;
         popupTimer.StartClock(startTime);
 
