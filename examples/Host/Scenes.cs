@@ -95,7 +95,7 @@ static partial class Scenes
             Tournaments(false);
         },
         ["PokerTournaments"] = () => Tournaments(true),
-        ["PokerRoom"] = TableWindow,
+        ["PokerRoom"] = () => { TableWindow(); TournamentTableWindow(); },
     };
 
     // The lobby's GameRoomsManager coordinates the table windows: its local TCP server, no client and no window of its own.

@@ -33,5 +33,15 @@ static partial class Scenes
                     f.SetValue(c, null);
     }
 
+    // The tournament table: the rank arrow (up and down sprites) on its own object, the winner screen and popup hidden.
+    static void TournamentTableWindow()
+    {
+        var t = One<TournamentTable>();
+        t.rankArrowSprites = new[] { "down", "up" }.Select(n => { var s = Sprite.Create(null, default, default); s.name = n; return s; }).ToArray();
+        t.rankArrowImage.transform.SetParent(Node(t.transform, "rankArrow"), false);
+        t.winnerScreen.SetActive(false);
+        t.timerPopup.gameObject.SetActive(false);
+    }
+
     static T One<T>() where T : Component => building.OfType<T>().First();
 }
