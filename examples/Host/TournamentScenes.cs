@@ -18,6 +18,7 @@ static partial class Scenes
         var players = One<TournamentPlayersCollection>();
         var playersView = View(players, Child(players.transform, "Players"), "TournamentPlayerItem", "TouramentPlayersViewFilter", "TournamentPlayersSorting");
         var page = One<TournamentPage>();
+        None("TournamentPage.tournamentsCollectionView");
         page.tournamentsCollectionView = listView;
         page.topRankerNameText.transform.SetParent(Child(page.transform, "topRanker").transform, false);
         Add(page.blindsList.template.gameObject, "TournamentBlindItem");
