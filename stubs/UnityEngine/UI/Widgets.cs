@@ -137,7 +137,8 @@ namespace UnityEngine.UI
         void UpdateLabel() { if (m_TextComponent != null) m_TextComponent.text = m_ContentType == ContentType.Password || m_ContentType == ContentType.Pin ? new string('*', m_Text.Length) : m_Text; }
     }
 
-    public class Dropdown : Selectable
+    // Dropdown and TMP_Dropdown: options, the chosen value and its caption (TCaption shows the text).
+    public abstract class DropdownBase<TCaption> : Selectable where TCaption : Component
     {
         [Serializable] public class OptionData
         {
@@ -149,12 +150,12 @@ namespace UnityEngine.UI
             public Sprite image { get => m_Image; set => m_Image = value; }
         }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
-        [SerializeField] Text m_CaptionText;
+        [SerializeField] TCaption m_CaptionText;
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
+        public TCaption captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public int value
@@ -168,9 +169,15 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(m_Value);
             }
         }
-        public void RefreshShownValue() { if (m_CaptionText != null) m_CaptionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text ?? "" : ""; }
+        public void RefreshShownValue() { if (m_CaptionText != null) ShowCaption(m_CaptionText, m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text ?? "" : ""); }
+        protected abstract void ShowCaption(TCaption caption, string text);
         public void AddOptions(List<OptionData> list) { m_Options.AddRange(list); RefreshShownValue(); }
         public void AddOptions(List<string> list) => AddOptions(list.Select(s => new OptionData(s)).ToList());
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
+    }
+
+    public class Dropdown : DropdownBase<Text>
+    {
+        protected override void ShowCaption(Text caption, string text) { caption.text = text; }
     }
 }

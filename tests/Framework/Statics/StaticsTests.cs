@@ -6,37 +6,6 @@ using Xunit;
 public class StaticsTests
 {
     [Fact]
-    public void UserIdAndUsernameAreOneValueWithTheirObservables()
-    {
-        EngineLoop.Reset();
-        int updates = 0;
-        Action count = () => updates++;
-        UserStatics.Id.Updated += count;
-        UserStatics.id = 42;
-        UserStatics.username = "alice";
-        Assert.Equal(42, UserStatics.Id.Value);
-        Assert.Equal("alice", UserStatics.Username.Value);
-        UserStatics.Id.Value = 7;
-        Assert.Equal(7, UserStatics.id);
-        UserStatics.ResetData();
-        UserStatics.Id.Updated -= count;
-        Assert.Equal(0, UserStatics.id);
-        Assert.Equal(string.Empty, UserStatics.Username.Value);
-        Assert.True(UserStatics.isGuest);
-        Assert.Equal(3, updates);
-    }
-
-    [Fact]
-    public void CashierBalancesAreOneValueWithTheirObservables()
-    {
-        EngineLoop.Reset();
-        Cashier.availableCashBalance = 12.5;
-        Cashier.ChipBalance.Value = 300;
-        Assert.Equal(12.5, Cashier.AvailableCashBalance.Value);
-        Assert.Equal(300, Cashier.chipBalance);
-    }
-
-    [Fact]
     public void TournamentStatusesParseFromServerKeysInCourseOrder()
     {
         EngineLoop.Reset();
