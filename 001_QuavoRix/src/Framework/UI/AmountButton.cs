@@ -1,36 +1,15 @@
 using System;
-using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
-/// A button that adds its amount; clicks of the Button of the same object (one is added when
-/// missing) raise ThisClicked.
+/// A button that adds its amount; its clicks raise ThisClicked with the AmountButton.
 /// </summary>
-public class AmountButton : MonoBehaviour
+public class AmountButton : UIButton
 {
     public double amount;
-    public event Action<AmountButton> ThisClicked;
+    public new event Action<AmountButton> ThisClicked;
 
-    Button m_button;
-
-    public Button button {
-        get {
-            if (m_button == null) {
-                m_button = GetComponent<Button>();
-                if (m_button == null)
-                    m_button = gameObject.AddComponent<Button>();
-                m_button.onClick.AddListener(() => { if (ThisClicked != null) ThisClicked(this); });
-            }
-            return m_button;
-        }
-    }
-
-    public bool interactable {
-        get { return button.interactable; }
-        set { button.interactable = value; }
-    }
-
-    void Awake() {
-        var b = button;
+    protected override void OnClicked() {
+        base.OnClicked();
+        if (ThisClicked != null) ThisClicked(this);
     }
 }

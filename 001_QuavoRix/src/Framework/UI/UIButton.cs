@@ -18,10 +18,7 @@ public class UIButton : MonoBehaviour
                 m_button = GetComponent<Button>();
                 if (m_button == null)
                     m_button = gameObject.AddComponent<Button>();
-                m_button.onClick.AddListener(() => {
-                    if (Clicked != null) Clicked();
-                    if (ThisClicked != null) ThisClicked(this);
-                });
+                m_button.onClick.AddListener(OnClicked);
             }
             return m_button;
         }
@@ -30,6 +27,11 @@ public class UIButton : MonoBehaviour
     public bool interactable {
         get { return button.interactable; }
         set { button.interactable = value; }
+    }
+
+    protected virtual void OnClicked() {
+        if (Clicked != null) Clicked();
+        if (ThisClicked != null) ThisClicked(this);
     }
 
     void Awake() {
