@@ -102,8 +102,8 @@ static partial class Scenes
     // The lobby's GameRoomsManager coordinates the table windows: its local TCP server, no client and no window of its own.
     static void TableLobby()
     {
-        var grm = Get<GameRoomsManager>();
-        grm.localTCPServers = new[] { Get<LocalTCPServer>() };
+        var grm = One<GameRoomsManager>();
+        grm.localTCPServers = new[] { One<LocalTCPServer>() };
         grm.localTCPServers[0].port = 61301;
         grm.localTCPClient.gameObject.SetActive(false);
         grm.gameroom.gameObject.SetActive(false);
@@ -115,7 +115,7 @@ static partial class Scenes
     // dropdown of the carousel in its own group, the stadium label; the calls its widgets make (list filters reload the list).
     static void TableOptions()
     {
-        var o = Get<Lobby_TableOptions>();
+        var o = One<Lobby_TableOptions>();
         Add(o.stadium_DD_LW.gameObject, "UIDropdownLabelAlt");
         Add(o.tablesList.template.gameObject, "TableListItem");
         o.listItemColors = new[] { Color.white, Color.gray };
@@ -147,14 +147,14 @@ static partial class Scenes
     // The table window: six seats (the own one first), their card, chip and state objects, the pot's parts and the pools.
     static void TableWindow()
     {
-        Get<LocalTCPClient>().port = 61301;
-        var table = Get<GameTable>();
+        One<LocalTCPClient>().port = 61301;
+        var table = One<GameTable>();
         table.playersSeats = Enumerable.Range(0, 6).Select(i => Seat(table, i)).ToArray();
-        var keys = Get<GameplayShortcuts>();
+        var keys = One<GameplayShortcuts>();
         None("GameplayShortcuts.mySeat");
         keys.mySeat = table.playersSeats[0];
         keys.chatMsgsField = Enumerable.Range(0, 6).Select(i => Node(keys.panel.transform, "msg" + i).gameObject.AddComponent<UnityEngine.UI.InputField>()).ToArray();
-        var room = Get<GameRoom>();
+        var room = One<GameRoom>();
         var rb = room.rebuy;
         rb.gameObject.SetActive(false);
         rb.buyChipBtn.transform.SetParent(Node(rb.transform, "buyChips"), false);
@@ -169,14 +169,14 @@ static partial class Scenes
             t.transform.SetParent(Node(room.levelUpScreen.transform, t.name.Replace("ValText", "")), false);
         room.levelUpScreen.SetActive(false);
         room.quitPrompt.gameObject.SetActive(false);
-        Text(Get<GameRoom_Jackpot>().hitAnim.playersAmountList.template, "amount");
-        Template<ObserverItem>(Get<GameRoom_Observers>().observersUIList);
-        var invite = Get<GameRoom_Invite>();
+        Text(One<GameRoom_Jackpot>().hitAnim.playersAmountList.template, "amount");
+        Template<ObserverItem>(One<GameRoom_Observers>().observersUIList);
+        var invite = One<GameRoom_Invite>();
         Template<FriendItem>(invite.friendsList);
         invite.loadingIndicator.SetActive(false);
         None("GameRoom_Invite.serverRoom");
-        Template<ShopItem>(Get<GameRoom>().rebuy.myItems);
-        var pot = Get<GamePot>();
+        Template<ShopItem>(One<GameRoom>().rebuy.myItems);
+        var pot = One<GamePot>();
         pot.mainPotTransform.SetParent(pot.potsParent, false);
         foreach (var p in new[] { pot.mainPotTransform, pot.sidePotPrefab })
         {
@@ -235,7 +235,8 @@ static partial class Scenes
         p.gameObject.SetActive(true);
     }
 
-    static T Get<T>() where T : Component => EngineLoop.AllObjects.Select(g => g.GetComponent<T>()).First(c => c != null);
+    // The scene's listed component of type T.
+    static T One<T>() where T : Component => building.OfType<T>().First();
     static Transform Node(Transform parent, string name) => parent.Find(name) ?? Child(parent, name).transform;
     static UnityEngine.UI.Text Text(Transform parent, string name) => Node(parent, name).gameObject.AddComponent<UnityEngine.UI.Text>();
 

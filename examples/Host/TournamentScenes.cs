@@ -43,6 +43,4 @@ static partial class Scenes
         t.winnerScreen.SetActive(false);
         t.timerPopup.gameObject.SetActive(false);
     }
-
-    static T One<T>() where T : Component => building.OfType<T>().First();
 }
