@@ -115,9 +115,9 @@ public partial class GameRoom_Rebuy : MonoBehaviour {
             dataObject.PutDouble("buyInAmount", Math.Round(value, 2));
 
             if (gameRoom.serverConnection != null) {
-                gameRoom.serverConnection.SendMessageToServerAwaited("Rebuy", gameRoom.sfsRoomName, dataObject, OnRebuySuccess, OnRebuyFail);
+                gameRoom.serverConnection.SendMessageToServerAwaited("Rebuy", gameRoom.sfsRoomName, dataObject, OnRebuySuccess, OnRebuyPanelFail);
             } else {
-                SFS.CallExtension("Rebuy", dataObject, OnRebuySuccess, OnRebuyFail);
+                SFS.CallExtension("Rebuy", dataObject, OnRebuySuccess, OnRebuyPanelFail);
             }
 
             rebuyButton.interactable = false;
@@ -125,6 +125,10 @@ public partial class GameRoom_Rebuy : MonoBehaviour {
     }
 
     public void OnRebuySuccess(SFSObject dataObject) {
+        Close();
+    }
+
+    public void OnRebuyPanelFail(string error) {
         Close();
     }
 }

@@ -190,6 +190,8 @@ public class PokerTableTests
         Push("AnteInfo {\"playersName\":[\"alice\",\"bob\"],\"deductedAnte\":[\"5\",\"5\"]}",
             "ForcedBet {\"playerNames\":[\"carol\",\"bob\"],\"forcedBetAmts\":[\"0\",\"10\"],\"forcedBetTypes\":[\"\",\"BringIn\"]}");
         Client.Run("wait 0.5");
+        Assert.Equal(20, PotsData.instance.GetItem<PotData>(0).amount);
+        Assert.Equal(20, PotsData.instance.totalPotAmount.Value);
         Push("PlayerBet {\"betPlayer\":\"alice\",\"betType\":\"Call\",\"betAmount\":\"10\",\"bankrupt\":true,\"totalPotAmt\":\"30\"}",
             "BettingRoundOver {\"roundPots\":[30.0,0.0],\"roundPotsPlayers\":[\"alice\",\"\"]}",
             "PlayerBet {\"betPlayer\":\"bob\",\"betType\":\"Bet\",\"betAmount\":\"20\",\"totalPotAmt\":\"50\"}");

@@ -181,14 +181,24 @@ public class TableTests
         Assert.Equal("Well played", Get<GameplayShortcuts>().chatMsgsField[0].text);
     }
 
-    // The old rebuy panel: the buy-in follows the slider from the table's minimum (within 4 big blinds while a hand runs).
+    // The old rebuy panel: the buy-in follows the slider from the table's minimum (within 4 big blinds while a hand runs);
+    // a refused Rebuy closes the panel, while a refused RebuyChips keeps the rebuy screen open with an error popup.
     [Fact]
     public void RebuyPanel()
     {
         StartTable(Info.Replace("\"moneyType", "\"minBuyIn\":\"100\",\"maxBuyIn\":\"1000\",\"bigBlind\":\"10\",\"moneyType"), "wait 1",
-            "set Cashier.chipBalance 700", "call GameRoom.rebuy.Open", "set GameRoom.rebuy.slider.targetSlider 0.5", "click GameRoom.rebuy.rebuyButton");
-        Assert.Equal("$ 120.00", Get<GameRoom>().rebuy.sliderValueText.text);
+            "set Cashier.chipBalance 700", "call GameRoom.rebuy.Open", "set GameRoom.rebuy.slider.targetSlider 0.5",
+            "reply Rebuy {\"status\":false,\"message\":\"refused\"}", "click GameRoom.rebuy.rebuyButton");
+        var rebuy = Get<GameRoom>().rebuy;
+        Assert.Equal("$ 120.00", rebuy.sliderValueText.text);
         Assert.Equal(120, GameServer.Requests.Single(r => r.Cmd == "Rebuy").Params.GetDouble("buyInAmount"));
+        Client.Run("wait 1");
+        Assert.False(rebuy.gameObject.activeSelf);
+        Assert.Null(Get<Popup>());
+        Client.Run("call GameRoom.rebuy.OnRebuyChipsBtnClick", "reply RebuyChips {\"rebuyStatus\":false,\"message\":\"refused\"}",
+            "call GameRoom.rebuy.RebuyRequest 300", "wait 1");
+        Assert.True(rebuy.rebuyChipsScreen.activeSelf);
+        Assert.Equal(Localization.CommonStrings.errorMessage, Get<Popup>().message.text);
     }
 
     // The rebuy screen lists the unused items of the table's money type, keeps the amount within the cashier balance;

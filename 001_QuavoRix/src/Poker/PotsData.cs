@@ -14,7 +14,8 @@ namespace Poker
     }
 
     /// <summary>
-    /// Holds the list of pot amounts and derives the total, main and current-round amounts from it.
+    /// Holds the list of pot amounts and derives the main amount from it; the table's events set the total, and
+    /// the current-round amount follows the total.
     /// </summary>
     public class PotsData : UICollectionBase
     {
@@ -122,8 +123,7 @@ namespace Poker
         private void UpdatetPotAmounts()
         {
             // possiblePotAmount is overwritten on each pass, so mainPotAmount becomes the last
-            // entry and is 0 when the list is empty. For example, [300, 120] gives main 120 and
-            // total 420.
+            // entry and is 0 when the list is empty. For example, [300, 120] gives main 120.
             double possiblePotAmount = 0;
             double totalPot = 0;
             for (int i = 0; i < list.Count; i++)
@@ -132,7 +132,6 @@ namespace Poker
                 totalPot += possiblePotAmount;
             }
             mainPotAmount.Value = possiblePotAmount;
-            totalPotAmount.Value = totalPot;
             if (UpdatePotChips != null)
             {
                 UpdatePotChips(totalPot);
