@@ -415,6 +415,7 @@ public class TournamentPage : MonoBehaviour
             tournamentId = dataObj.GetIntSafe("tournamentId");
             tournamentName.Value = dataObj.GetUtfStringSafe("tournamentName");
             gameNameKey = dataObj.GetUtfStringSafe("gameName");
+            gameType = GameStatics.GetGameType(gameNameKey);
             statusKey = dataObj.GetUtfStringSafe("tournamentStatus");
             moneyTypeKey = dataObj.GetUtfStringSafe("moneyType");
             buyIn.Value = dataObj.GetDoubleSafe("buyIn");

@@ -37,18 +37,27 @@ static class Program
     }
 
     // The OS starts a program of the client's folder (file:///<folder>/<Name>.exe) opened by URL: here the host again,
-    // on scene <Name>, with the script named by the environment variable HOST_SCRIPT_<Name> (if any).
+    // on scene <Name>, with the script named by the environment variable HOST_SCRIPT_<Name> (if any). The program's own
+    // name (<productName>.exe s_<code>) starts it on scene Redirect with that argument.
     static void OpenProgram(string url)
     {
-        var m = System.Text.RegularExpressions.Regex.Match(url, @"/(\w+)\.exe$");
-        if (!m.Success || !Scenes.Known(m.Groups[1].Value)) return;
+        var p = ProgramStart(url);
+        if (p != null) System.Diagnostics.Process.Start(p);
+    }
+
+    internal static System.Diagnostics.ProcessStartInfo ProgramStart(string url)
+    {
+        var m = System.Text.RegularExpressions.Regex.Match(url, @"/(\w+)\.exe( s_\w+)?$");
+        string scene = m.Groups[1].Value == Application.productName ? "Redirect" : m.Groups[1].Value;
+        if (!m.Success || !Scenes.Known(scene)) return null;
         var p = new System.Diagnostics.ProcessStartInfo("dotnet");
         p.ArgumentList.Add(typeof(Program).Assembly.Location);
-        p.ArgumentList.Add(m.Groups[1].Value);
-        var script = Environment.GetEnvironmentVariable("HOST_SCRIPT_" + m.Groups[1].Value);
+        p.ArgumentList.Add(scene);
+        var script = Environment.GetEnvironmentVariable("HOST_SCRIPT_" + scene);
         if (script != null) p.ArgumentList.Add(script);
+        if (m.Groups[2].Success) p.ArgumentList.Add(m.Groups[2].Value.Trim());
         p.Environment["HOST_OPENER"] = Environment.ProcessId.ToString();
-        System.Diagnostics.Process.Start(p);
+        return p;
     }
 
     public static void Step()

@@ -37,6 +37,20 @@ public class TournamentListTests
         Assert.True(Row(1).isSelected.Value);
     }
 
+    // A reload keeps the selection on the new row of the same tournament, so its page stays; without that row it resets.
+    [Fact]
+    public void ReloadKeepsTheSelectedTournamentsPage()
+    {
+        StartList();
+        Client.Run("reply GetTournamentInfo {\"detailResult\":true,\"tournamentId\":11,\"tournamentName\":\"Spring\"}", "click TournamentItem#3.button", "wait 0.5",
+            List.Replace("12/50", "13/50"), "push TourPlayerUpdate {\"tournamentId\":11}", "wait 1");
+        var page = Get<TournamentPage>("TournamentPage");
+        Assert.Equal(11, page.tournamentId);
+        Assert.True(Row(0).isSelected.Value);
+        Client.Run(List.Replace("[11,", "[16,"), "push TournamentUpdate {}", "wait 1");
+        Assert.Equal(0, page.tournamentId);
+    }
+
     [Fact]
     public void FiltersHideRowsOutsideTheSelection()
     {

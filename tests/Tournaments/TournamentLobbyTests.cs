@@ -27,16 +27,30 @@ public class TournamentLobbyTests
         Assert.StartsWith("Your registration was canceled", Toast.lastMessage);
     }
 
+    // The window is not on SFS: the cashier asks through the connection that joined the lobby room.
     [Fact]
     public void TournamentsWindowConnectsThenQuitsOnLostConnection()
     {
         Client.Start("PokerTournaments");
-        Client.Run("wait 1");
+        Client.Run("reply UserCashierInfo {\"availableAmount\":250.0,\"chipsAmount\":700.0}", "wait 1");
         Assert.True(Get<TournamentLobbyConnection>("TournamentLobbyConnection").connected);
         Assert.Equal(new[] { "Lobby" }, Get<ServerConnection>("ServerConnection").currentRooms);
         Assert.Contains(GameServer.Requests, q => q.Cmd == "GetTournamentsList" && q.Room == "Lobby");
+        Assert.Equal((250.0, 700.0), (Cashier.availableCashBalance, Cashier.chipBalance));
         Client.Run("drop", "wait 0.5", "click Popup.button1");
         Assert.True(EngineLoop.quitRequested);
+    }
+
+    // The lobby opens the window as the program with s_5; the host starts itself again as the OS would: scene Redirect, s_5.
+    [Fact]
+    public void LobbyOpensTheTournamentsWindowThroughTheRedirectScene()
+    {
+        Client.Start(GameStatics.lobbyScene);
+        string url = null;
+        EngineLoop.urlOpener = u => url = u;
+        try { Client.Run("call TournamentLobby.OpenTournamentLobby"); }
+        finally { EngineLoop.urlOpener = null; }
+        Assert.Equal(new[] { "Redirect", "s_5" }, Program.ProgramStart(url).ArgumentList.Skip(1));
     }
 
     // The status order: ranks are shown from Live on, tables until Live.
@@ -105,6 +119,7 @@ public class TournamentPageTests
             "wait 1", "call TournamentPage.OpenPage 11", "wait 0.5");
         var page = (TournamentPage)Paths.Value("TournamentPage");
         Assert.Equal(("Spring", 2.0, 0.0), (page.tournamentName.Value, page.currentLevel.Value, page.nextLevel.Value));
+        Assert.True(page.blindTitle.activeSelf && !page.anteTitle.activeSelf);
         Assert.Equal(new[] { 3000.0, 2000.0 }, page.prizePoolAmounts.Select(a => System.Math.Round(a)));
         Client.Run("click TournamentPage.registerPromptButton", "set TournamentPage.r_doubleBuyInToggle true", "click TournamentPage.registerButton", "click Popup.button1", "wait 0.5");
         var r = GameServer.Requests.Last(q => q.Cmd == "RegisterUnregisterTournament").Params;

@@ -33,16 +33,35 @@ public class UICollectionViewBase : MonoBehaviour
         collection.ItemUpdated -= OnItemUpdated;
     }
 
+    /// <summary>
+    /// Makes every view again. The selection stays, without a change, on the new entry that holds the same data: the
+    /// same object, or one of its type with the same id (a reloaded list); else it is cleared.
+    /// </summary>
     void Rebuild() {
         for (int i = 0; i < items.Count; i++) {
             Destroy(items[i].view.gameObject);
         }
         items.Clear();
-        if (selectedItem.Value != null) selectedItem.Value = null;
+        var selected = selectedItem.Value;
         for (int i = 0; i < collection.GetItemsCount(); i++) {
-            items.Add(MakeItem(collection.GetItem(i)));
+            var item = MakeItem(collection.GetItem(i));
+            if (selected != null && SameData(selected.data, item.data)) {
+                selected.data = item.data;
+                selected.view = item.view;
+                selected.view.isSelected.Value = true;
+                item = selected;
+                selected = null;
+            }
+            items.Add(item);
         }
+        if (selected != null) selectedItem.Value = null;
         Refresh();
+    }
+
+    static bool SameData(UICollectionItemDataBase a, UICollectionItemDataBase b) {
+        if (a == b) return true;
+        var id = a.GetType().GetField("id");
+        return id != null && a.GetType() == b.GetType() && Equals(id.GetValue(a), id.GetValue(b));
     }
 
     ListItem MakeItem(UICollectionItemDataBase data) {

@@ -3,7 +3,8 @@ using Sfs2X.Entities.Data;
 
 /// <summary>
 /// The user's balances. availableCashBalance and chipBalance are the Values of AvailableCashBalance
-/// and ChipBalance. UpdateInfo asks the server ("UserCashierInfo") for all of them.
+/// and ChipBalance. UpdateInfo asks the server ("UserCashierInfo") for all of them, through SFS or, in a window
+/// without it, through the ServerConnection that joined a room.
 /// </summary>
 public static class Cashier
 {
@@ -37,7 +38,12 @@ public static class Cashier
 
         SFSObject dataObject = new SFSObject();
         dataObject.PutInt("user_id", UserStatics.id);
-        SFS.CallExtension("UserCashierInfo", dataObject, OnUpdateInfo, OnUpdateInfoFail);
+        ServerConnection connection = SFS.connectedToServer ? null
+            : Array.Find(UnityEngine.Object.FindObjectsOfType<ServerConnection>(), c => c.currentRooms.Count > 0);
+        if (connection != null)
+            connection.SendMessageToServerAwaited("UserCashierInfo", connection.lastJoinedRoom, dataObject, OnUpdateInfo, OnUpdateInfoFail);
+        else
+            SFS.CallExtension("UserCashierInfo", dataObject, OnUpdateInfo, OnUpdateInfoFail);
     }
 
     static void OnUpdateInfo(SFSObject dataObject)
