@@ -33,16 +33,20 @@ static class Program
         else while (!EngineLoop.quitRequested) { Step(); Thread.Sleep(33); }
         Console.WriteLine(EngineLoop.quitRequested ? "Quit." : "End of script.");
         web?.Dispose();
+        // the windows this run opened end with it
+        foreach (var w in opened) if (!w.HasExited) w.Kill(true);
         Environment.Exit(0);
     }
 
     // The OS starts a program of the client's folder (file:///<folder>/<Name>.exe) opened by URL: here the host again,
     // on scene <Name>, with the script named by the environment variable HOST_SCRIPT_<Name> (if any). The program's own
     // name (<productName>.exe s_<code>) starts it on scene Redirect with that argument.
+    static readonly System.Collections.Generic.List<System.Diagnostics.Process> opened = new System.Collections.Generic.List<System.Diagnostics.Process>();
+
     static void OpenProgram(string url)
     {
         var p = ProgramStart(url);
-        if (p != null) System.Diagnostics.Process.Start(p);
+        if (p != null) opened.Add(System.Diagnostics.Process.Start(p));
     }
 
     internal static System.Diagnostics.ProcessStartInfo ProgramStart(string url)

@@ -53,5 +53,12 @@ namespace Tests {
         public static void Run(params string[] lines) {
             new Script(lines, Web).Run();
         }
+
+        // Frames at the pace of the clock, for what crosses a socket: its reading thread needs real time between frames.
+        public static bool SleepUntil(Func<bool> done, double seconds = 5) {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < end) { System.Threading.Thread.Sleep(10); EngineLoop.Step(1f / 30f); }
+            return done();
+        }
     }
 }

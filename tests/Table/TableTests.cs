@@ -32,15 +32,15 @@ public class TableTests
         Client.Run("call GameRoom.RequestGameStart {\"roomName\":\"T1\"}", "call GameRoom.RequestGameStart {\"roomName\":\"T1\"}");
         Assert.Single(GameRoomsManager.pendingRequests);
         window.SendArray("GRM", "8");
-        EngineLoop.RunUntil(() => got.Any(m => m.StartsWith("GRM|2")), 5);
+        Client.SleepUntil(() => got.Any(m => m.StartsWith("GRM|2")));
         Assert.Equal("T1", TableRequestData.FromJson(got.First(m => m.StartsWith("GRM|2")).Substring(6)).roomName);
         Assert.Empty(GameRoomsManager.pendingRequests);
         window.SendArray("GRM", "4", "T1");
-        EngineLoop.RunUntil(() => Get<GameRoomsManager>().openedRooms.Count > 0, 5);
+        Client.SleepUntil(() => Get<GameRoomsManager>().openedRooms.Count > 0);
         Client.Run("call GameRoom.RequestGameStart {\"roomName\":\"T1\"}");
-        EngineLoop.RunUntil(() => got.Contains("GRM|0"), 5);
+        Client.SleepUntil(() => got.Contains("GRM|0"));
         Assert.Empty(GameRoomsManager.pendingRequests);
-        Client.Run("wait 5");
+        Client.SleepUntil(() => got.Contains("GRM|1") && Get<GameRoomsManager>().openedRooms.Count == 0);
         Assert.Contains("GRM|1", got);
         Assert.Empty(Get<GameRoomsManager>().openedRooms);
         Object.Destroy(window.gameObject);
@@ -63,14 +63,14 @@ public class TableTests
             windows[w].SendArray("GRM", "4", rooms[w]);
         }
         var grm = Get<GameRoomsManager>();
-        EngineLoop.RunUntil(() => grm.openedRooms.Count == 2, 5);
+        Client.SleepUntil(() => grm.openedRooms.Count == 2);
         rooms[0] = "T2";
         windows[0].SendArray("GRM", "6", "T2");
-        Assert.True(EngineLoop.RunUntil(() => got[1].Contains("GRM|9"), 5));
+        Assert.True(Client.SleepUntil(() => got[1].Contains("GRM|9")));
         Assert.DoesNotContain("GRM|9", got[0]);
         Assert.All(grm.openedRooms, r => Assert.Equal("T2", r.sfsRoomName));
         windows[1].SendArray("GRM", "5", "T2");
-        EngineLoop.RunUntil(() => grm.openedRooms.Count == 1, 5);
+        Client.SleepUntil(() => grm.openedRooms.Count == 1);
         Assert.Single(grm.openedRooms);
         foreach (var w in windows) Object.Destroy(w.gameObject);
     }
@@ -136,7 +136,7 @@ public class TableTests
         Assert.Contains("private table", Get<Popup>().message.text);
         var got = Coordinator();
         Client.Run(Info, "wait 1", "call GameRoom.SwitchTable", "wait 1");
-        EngineLoop.RunUntil(() => got.Any(m => m.StartsWith("GRM|3")), 5);
+        Client.SleepUntil(() => got.Any(m => m.StartsWith("GRM|3")));
         Assert.Equal("T2", TableRequestData.FromJson(got.First(m => m.StartsWith("GRM|3")).Substring(6)).roomName);
         Assert.Single(GameServer.Requests, r => r.Cmd == "GetRoomNameToJoin");
     }
@@ -152,7 +152,7 @@ public class TableTests
         Client.Run("click GameRoom.quitPrompt.button1");
         Assert.True(EngineLoop.quitRequested);
         EngineLoop.quitRequested = false; // the lobby's process goes on
-        Assert.True(EngineLoop.RunUntil(() => got.Contains("GRM|5|T1"), 5));
+        Assert.True(Client.SleepUntil(() => got.Contains("GRM|5|T1")));
     }
 
     [Fact]
