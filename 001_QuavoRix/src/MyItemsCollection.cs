@@ -149,6 +149,12 @@ public class MyItemsCollection : UICollectionBase
 
     // Request
 
+    public override void LoadItems(object arg) {
+        SFSObject dataObject = new SFSObject();
+        dataObject.PutInt("userid", UserStatics.id);
+        SFS.SendExtensionRequest("GetMyItems", dataObject);
+    }
+
     public static void ConsumeItem(int itemId, int purchaseId, Action<SFSObject> OnSuccess, Action<string> OnError) {
 
         // The list itself is only changed by OnInventoryItemUpdate.

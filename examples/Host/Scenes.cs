@@ -18,12 +18,12 @@ static partial class Scenes
         ["Redirect"] = "SceneRedirect",
         [GameStatics.loginScene] = "SFS_Online LoginManager",
         [GameStatics.lobbyScene] = "SFS_Online LoadingIndicator Popup PlayerProfilePanel FriendsCollection Lobby_Friends Lobby_News NewsCollection Lobby_Profile Lobby_Leaderboard"
-            + " Lobby_TableOptions JoinLastTable Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop LobbyShop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager " + tournaments,
+            + " Lobby_TableOptions JoinLastTable Lobby_Help Lobby_HelpRequest Lobby_SendGift Lobby_SettingsPanel PB_LobbySettings Lobby_Shop MyItemsCollection NicknamesCollection LobbyMain LocalTCPServer GameRoomsManager " + tournaments,
         ["PokerTournaments"] = "SFS_Online ServerConnection GlobalPokerRoomsManager TournamentLobbyConnection " + tournaments,
         ["PokerRoom"] = "LoadingIndicator ServerConnection LocalTCPClient GameRoomsManager GameRoom GameTable GamePot GameRoom_Jackpot GameRoom_Observers GameplayShortcuts SFSChatBox GameRoom_Invite FriendsCollection TournamentTable",
         [GameStatics.signupScene] = "",
         [GameStatics.loadingScene] = "AutoUpdate",
-        ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel CustomerCenterCell GamesListCollectionTest",
+        ["QuavoRixLobby"] = "SFS_Online ServerConnection LoadingIndicator GameRoomManagerPC LobbyConnection GamesListCollection GamesCollection GameLogoSpriteCollection GameResultPanelKorea RealtimeWinnersCollection MyBetColletion MyBetsCallManager MyBetHistoryCollection AgentCommissionPanel CustomerMessagePanel AdminMessageCollection UserMessageCollection CustomerMsgDetailsPanel CustomerCenterCell GamesListCollectionTest LobbyShop",
         ["MobileLobby"] = "ServerConnection LoadingIndicator GameRoomManagerMobile GamePlayManager GamesListCollection",
         ["MobileLogin"] = "SFS_Online LoginManager",
         ["QuavoRixGameRoom"] = room,
@@ -44,7 +44,8 @@ static partial class Scenes
             View("RealtimeWinnersCollection", "BetListItem2"); View("MyBetColletion", "MyBetItemView"); View("MyBetHistoryCollection", "MyBetHistoryItem");
             None("MyBetHistoryCollection.session"); Paths.Walk("GameResultPanelKorea.resultBalls").set(Enumerable.Range(0, 5).Select(_ => new uNumber()).ToArray());
             Add(((Transform)Paths.Value("AdminMessageCollection.messagesList.template")).gameObject, "AdminMessageView");
-            Add(((Transform)Paths.Value("UserMessageCollection.messagesList.template")).gameObject, "UserMessageView"); },
+            Add(((Transform)Paths.Value("UserMessageCollection.messagesList.template")).gameObject, "UserMessageView");
+            SwitchGroup("GamesListCollectionFilterLobby.cashSwitch GamesListCollectionFilterLobby.chipSwitch"); },
         ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
         ["QuavoRixGameRoom"] = RoomViews,
         ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },
@@ -295,7 +296,7 @@ static partial class Scenes
         return c;
     }
 
-    // The room's bet boards (each row selectable), its lists and its result balls.
+    // The room's bet boards (each row selectable), its lists, its amount buttons and its result balls.
     static void RoomViews()
     {
         foreach (var board in new[] { "BettingPanel.availableNBets", "BettingPanel.availablePBets" })
@@ -305,6 +306,8 @@ static partial class Scenes
         Balls(Paths.Walk("StageResultPanel").value, 5);
         Balls(View("StageRecordCollection", "StageRecordItem").itemTemplate, 5);
         View("BettingRecordCollection", "BettingRecordItem");
+        var panel = ((Component)Paths.Value("BettingPanel")).transform;
+        Paths.Walk("BettingPanel.amtButtons").set(new[] { 1000, 2000, 5000 }.Select(a => { var b = (AmountButton)Add(Child(panel, "Amount" + a), "AmountButton"); b.amount = a; return b; }).ToArray());
         Machine();
     }
 
@@ -346,6 +349,15 @@ static partial class Scenes
     {
         var g = new GameObject("Group").AddComponent<UnityEngine.UI.ToggleGroup>();
         foreach (var t in toggles.Split(' ')) ((UnityEngine.UI.Toggle)Paths.Value(t)).group = g;
+    }
+
+    // Switches (paths) under one group, the first one on.
+    static void SwitchGroup(string switches)
+    {
+        var all = switches.Split(' ').Select(p => (UISwitch)Paths.Value(p)).ToArray();
+        var g = Child(all[0].transform.parent, "Switches").AddComponent<UISwitchGroup>();
+        foreach (var sw in all) sw.transform.SetParent(g.transform, false);
+        all[0].toggle.isOn = true;
     }
 
     static GameObject Root(string name)

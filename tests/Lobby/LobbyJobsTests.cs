@@ -117,20 +117,6 @@ public class LobbyJobsTests
         Assert.Equal(cmd != null, GameServer.Requests.Any(r => r.Cmd == "DepositAmount" && r.Params.GetInt("toUserId") == 7 && r.Params.GetUtfString("amount") == amount));
     }
 
-    [Fact]
-    public void LobbyShopRefusesChipDepositAndPaysOutOverItsConnection()
-    {
-        Lobby("call LobbyShop.serverConnection.Connect null null", "wait 1", "call LobbyShop.serverConnection.JoinZone Tp_Zn_Registration alice \"\" null null", "wait 1",
-            "set LobbyShop.chipSw.toggle true", "click LobbyShop.depositBtn");
-        Assert.True(Get<Popup>().gameObject.activeSelf);
-        Assert.DoesNotContain(GameServer.Requests, r => r.Cmd == "GetAgentInfo");
-        Client.Run("set LobbyShop.chipSw.toggle false", "call LobbyShop.agentPayoutPanel.Activate", "set LobbyShop.agentPayoutAmtUIInput 20",
-            "set LobbyShop.agentPayoutNameUIInput A", "set LobbyShop.agentPayoutAccNoUIInput 9", "set LobbyShop.agentPayoutBankUIInput B", "set LobbyShop.agentPayoutBICUIInput C",
-            "click LobbyShop.agentPayoutButton", "wait 1");
-        Assert.Equal(20.0, Last("Payout").GetDouble("requestAmount"));
-        Assert.Equal("alice", GameServer.Requests.Last(r => r.Cmd == "Payout").User);
-    }
-
     [Theory]
     [InlineData("0", "bob", "Enter amount")]
     [InlineData("500", "bob", "You don't have enough balance to transfer entered amount")]
@@ -147,12 +133,14 @@ public class LobbyJobsTests
     }
 
     [Fact]
-    public void InventoryListsConsumesAndMarksConsumed()
+    public void InventoryLoadsAfterJoiningListsConsumesAndMarksConsumed()
     {
-        Lobby("push GetMyItems {\"status\":true,\"itemId\":[5],\"purchaseId\":[50],\"itemName\":[\"Chips\"],\"itemConsumeStatus\":[false],\"itemAddMethod\":[\"my_account\"]}", "wait 0.5",
+        Client.Start(GameStatics.lobbyScene);
+        Client.Run("set UserStatics.id 5", "reply GetMyItems {\"status\":true,\"itemId\":[5],\"purchaseId\":[50],\"itemName\":[\"Chips\"],\"itemConsumeStatus\":[false],\"itemAddMethod\":[\"my_account\"]}", "wait 2",
             "push NewItemInInventory {\"itemId\":7,\"purchaseId\":70,\"itemName\":\"Ticket\",\"itemAddMethod\":\"awarded\"}", "wait 0.5",
             "reply ConsumeItemFromInventory {\"status\":true}", "call MyItem#1.Consume", "push InventoryItemUpdate {\"purchaseId\":50}", "wait 1");
         var items = Get<MyItemsCollection>();
+        Assert.Equal(5, Last("GetMyItems").GetInt("userid"));
         Assert.Equal(2, items.GetItemsCount());
         Assert.Equal(50, Last("ConsumeItemFromInventory").GetInt("purchaseId"));
         Assert.True(((MyItemData)items.list[0]).itemConsumeStatus);

@@ -18,7 +18,7 @@ public class QuavoRixJobTests
     {
         Client.Start("QuavoRixLobby");
         Client.Run("set UserStatics.isGuest false", "set UserStatics.username alice", "set Cashier.availableCashBalance 5000",
-            "call GamesListCollectionFilterLobby.cashSwitch.Set true", "wait 1", Rooms, "wait 1");
+            "wait 1", Rooms, "wait 1");
     }
 
     static void Room()
@@ -34,6 +34,22 @@ public class QuavoRixJobTests
         Assert.Contains("Lobby", Find<ServerConnection>().currentRooms);
         var view = Find<GamesListCollection>().GetComponent<UICollectionViewBase>();
         Assert.Equal(new[] { true, false }, view.items.Select(i => i.view.gameObject.activeSelf));
+    }
+
+    // LobbyShop talks over the lobby's connection, which LobbyConnection joined: chip mode refuses, cash mode pays out.
+    [Fact]
+    public void LobbyShopRefusesChipDepositAndPaysOutOverTheLobbysConnection()
+    {
+        Lobby();
+        Client.Run("set LobbyShop.chipSw.toggle true", "click LobbyShop.depositBtn");
+        Assert.True(Find<Popup>().gameObject.activeSelf);
+        Assert.DoesNotContain(GameServer.Requests, r => r.Cmd == "GetAgentInfo");
+        Client.Run("set LobbyShop.chipSw.toggle false", "call LobbyShop.agentPayoutPanel.Activate", "set LobbyShop.agentPayoutAmtUIInput 20",
+            "set LobbyShop.agentPayoutNameUIInput A", "set LobbyShop.agentPayoutAccNoUIInput 9", "set LobbyShop.agentPayoutBankUIInput B", "set LobbyShop.agentPayoutBICUIInput C",
+            "click LobbyShop.agentPayoutButton", "wait 1");
+        var payout = GameServer.Requests.Last(r => r.Cmd == "Payout");
+        Assert.Equal(20.0, payout.Params.GetDouble("requestAmount"));
+        Assert.Equal("alice", payout.User);
     }
 
     [Fact]
@@ -93,7 +109,10 @@ public class QuavoRixJobTests
         var panel = Find<BettingPanel>();
         panel.OnUninteractableButtonClicked();
         Assert.Equal("select_bet_category_first", Toast.lastMessage);
-        Client.Run("click UICollectionViewBase#2.items[1].view", "wait 0.1", "set BettingPanel.selectedBetInputField 9000");
+        Client.Run("click UICollectionViewBase#2.items[1].view", "wait 0.1", "click BettingPanel.amtButtons[1]", "click BettingPanel.amtButtons[2]", "wait 0.1");
+        Assert.Equal(2000, panel.selectedBetAmount.Value);
+        Assert.False(panel.amtButtons[2].interactable);
+        Client.Run("set BettingPanel.selectedBetInputField 9000");
         Assert.Equal(5000, panel.selectedBetAmount.Value);
         var board = panel.availableNBets.GetComponent<UICollectionViewBase>();
         Assert.False(board.items.Single(i => ((BetListItemData)i.data).betType1 == BetType.RangeF).view.IsSelectable());
