@@ -38,11 +38,11 @@ static class Program
         Environment.Exit(0);
     }
 
+    static readonly System.Collections.Generic.List<System.Diagnostics.Process> opened = new System.Collections.Generic.List<System.Diagnostics.Process>();
+
     // The OS starts a program of the client's folder (file:///<folder>/<Name>.exe) opened by URL: here the host again,
     // on scene <Name>, with the script named by the environment variable HOST_SCRIPT_<Name> (if any). The program's own
     // name (<productName>.exe s_<code>) starts it on scene Redirect with that argument.
-    static readonly System.Collections.Generic.List<System.Diagnostics.Process> opened = new System.Collections.Generic.List<System.Diagnostics.Process>();
-
     static void OpenProgram(string url)
     {
         var p = ProgramStart(url);

@@ -45,7 +45,9 @@ static partial class Scenes
             None("MyBetHistoryCollection.session"); Paths.Walk("GameResultPanelKorea.resultBalls").set(Enumerable.Range(0, 5).Select(_ => new uNumber()).ToArray());
             Add(((Transform)Paths.Value("AdminMessageCollection.messagesList.template")).gameObject, "AdminMessageView");
             Add(((Transform)Paths.Value("UserMessageCollection.messagesList.template")).gameObject, "UserMessageView");
-            SwitchGroup("GamesListCollectionFilterLobby.cashSwitch GamesListCollectionFilterLobby.chipSwitch"); },
+            var money = (QuavoRix.GamesListCollectionFilterLobby)Paths.Value("GamesListCollectionFilterLobby");
+            Add(money.gameObject, "UISwitchGroup");
+            money.cashSwitch.toggle.isOn = true; },
         ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
         ["QuavoRixGameRoom"] = RoomViews,
         ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },
@@ -349,15 +351,6 @@ static partial class Scenes
     {
         var g = new GameObject("Group").AddComponent<UnityEngine.UI.ToggleGroup>();
         foreach (var t in toggles.Split(' ')) ((UnityEngine.UI.Toggle)Paths.Value(t)).group = g;
-    }
-
-    // Switches (paths) under one group, the first one on.
-    static void SwitchGroup(string switches)
-    {
-        var all = switches.Split(' ').Select(p => (UISwitch)Paths.Value(p)).ToArray();
-        var g = Child(all[0].transform.parent, "Switches").AddComponent<UISwitchGroup>();
-        foreach (var sw in all) sw.transform.SetParent(g.transform, false);
-        all[0].toggle.isOn = true;
     }
 
     static GameObject Root(string name)
