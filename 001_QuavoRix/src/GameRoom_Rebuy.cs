@@ -37,6 +37,9 @@ public partial class GameRoom_Rebuy : MonoBehaviour {
     }
 
     void OnDisable() {
+        slider.OnValueChange -= OnSliderChange;
+        closeBtn.onClick.RemoveListener(Close);
+        rebuyButton.onClick.RemoveListener(Rebuy);
         Cashier.onChipBalanceUpdated -= OnBalanceUpdated;
         Cashier.onCashBalanceUpdated -= OnBalanceUpdated;
     }

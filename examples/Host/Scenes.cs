@@ -47,7 +47,13 @@ static partial class Scenes
             Add(((Transform)Paths.Value("UserMessageCollection.messagesList.template")).gameObject, "UserMessageView");
             var money = (QuavoRix.GamesListCollectionFilterLobby)Paths.Value("GamesListCollectionFilterLobby");
             Add(money.gameObject, "UISwitchGroup");
-            money.cashSwitch.toggle.isOn = true; },
+            money.cashSwitch.toggle.isOn = true;
+            // The second list's all/cash/chip switches in a group of their own (game-type switches outside it), all on.
+            var games = (QuavoRix.GamesFilter)Paths.Value("GamesFilter");
+            var moneyGroup = Child(games.transform, "Money");
+            foreach (var s in new[] { games.allSwitch, games.cashSwitch, games.chipSwitch }) s.transform.SetParent(moneyGroup.transform, false);
+            Add(moneyGroup, "UISwitchGroup");
+            games.allSwitch.toggle.isOn = true; },
         ["MobileLobby"] = () => View("GamesListCollection", "GamesListItem"),
         ["QuavoRixGameRoom"] = RoomViews,
         ["QuavoRixGameRoomTest"] = () => { RoomViews(); Add(((Component)Paths.Walk("MachineAnimationsController").value).gameObject, "MachineAnimationsControllerTest"); },

@@ -36,6 +36,20 @@ public class QuavoRixJobTests
         Assert.Equal(new[] { true, false }, view.items.Select(i => i.view.gameObject.activeSelf));
     }
 
+    // The second room list shows every room on arrival; its chip switch turns all off and hides the cash room; a row joins.
+    [Fact]
+    public void GamesCollectionShowsAllRoomsFiltersByChipAndJoinsFromItsRow()
+    {
+        Lobby();
+        var view = Find<GamesCollection>().GetComponent<UICollectionViewBase>();
+        Assert.Equal(new[] { true, true }, view.items.Select(i => i.view.gameObject.activeSelf));
+        Client.Run("call GamesFilter.chipSwitch.Set true");
+        Assert.False(Find<GamesFilter>().allSwitch.isOn);
+        Assert.Equal(new[] { false, true }, view.items.Select(i => i.view.gameObject.activeSelf));
+        Client.Run("set Cashier.chipBalance 500", "click UICollectionViewBase#1.items[1].view.joinBtn", "wait 1");
+        Assert.Equal("qr2", Find<GameSession>().roomName);
+    }
+
     // LobbyShop talks over the lobby's connection, which LobbyConnection joined: chip mode refuses, cash mode pays out.
     [Fact]
     public void LobbyShopRefusesChipDepositAndPaysOutOverTheLobbysConnection()

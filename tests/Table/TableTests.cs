@@ -182,12 +182,14 @@ public class TableTests
     }
 
     // The old rebuy panel: the buy-in follows the slider from the table's minimum (within 4 big blinds while a hand runs);
-    // a refused Rebuy closes the panel, while a refused RebuyChips keeps the rebuy screen open with an error popup.
+    // opened a second time, one click sends one Rebuy; a refused Rebuy closes the panel, while a refused RebuyChips keeps
+    // the rebuy screen open with an error popup.
     [Fact]
     public void RebuyPanel()
     {
         StartTable(Info.Replace("\"moneyType", "\"minBuyIn\":\"100\",\"maxBuyIn\":\"1000\",\"bigBlind\":\"10\",\"moneyType"), "wait 1",
-            "set Cashier.chipBalance 700", "call GameRoom.rebuy.Open", "set GameRoom.rebuy.slider.targetSlider 0.5",
+            "set Cashier.chipBalance 700", "call GameRoom.rebuy.Open", "click GameRoom.rebuy.closeBtn", "call GameRoom.rebuy.Open",
+            "set GameRoom.rebuy.slider.targetSlider 0.5",
             "reply Rebuy {\"status\":false,\"message\":\"refused\"}", "click GameRoom.rebuy.rebuyButton");
         var rebuy = Get<GameRoom>().rebuy;
         Assert.Equal("$ 120.00", rebuy.sliderValueText.text);
