@@ -20,7 +20,7 @@ public class NewProgressBar : ProgressBar {
             foreBrush = new SolidBrush(this.ForeColor);
         }
 
-        Rectangle bounds = e.ClipRectangle;
+        Rectangle bounds = this.ClientRectangle;
         int oldWidth = bounds.Width;
         // Fill width scales with Value/Maximum: 300 px wide at 25 of 100 gives 75 px.
         bounds.Width = (int)(bounds.Width * ((double)Value / Maximum));
