@@ -77,6 +77,12 @@ public class PokerTableTests
         Client.Run("wait 0.2");
         Assert.Equal(new[] { "(Int32) faceUpCard: 31" }, Sent("SelectFaceUpCard"));
         Assert.False(popup.panel.isActive);
+        // the three-card game: no discard, the face-up card is picked after five seconds as well
+        Open("Seven Stud");
+        Push("PlayerCards {\"distributionCards\":true,\"playersName\":[\"alice\",\"bob\",\"carol\"],\"cards\":[\"11,21,31\",\"-1,-1,-1\",\"-1,-1,-1\"]}",
+            "StartCardSelectionTimer {}");
+        Client.Run("wait 3");
+        Assert.Equal(new[] { "(Int32) faceUpCard: 32" }, Sent("SelectFaceUpCard"));
     }
 
     [Theory]

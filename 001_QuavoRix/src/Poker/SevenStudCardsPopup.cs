@@ -237,9 +237,7 @@ namespace Poker {
 						}
 						panel.Activate();
 					}
-					if( SevenStudCardsData.instance.isFourCardGame.Value ) {
-						new Delayed.Action( AutoFaceUp, 5 );
-					}
+					new Delayed.Action( AutoFaceUp, 5 );
 				} else if( SevenStudCardsData.instance.faceUpRoundState.Value == ProcessState.Finished ) {
 					isFaceUpRound.Value = false;
 					isDiscardingRound.Value = false;
