@@ -240,6 +240,8 @@ namespace Poker
             if(temp1 > 0)
             {
                temp = i % 3;
+               if(temp >= betChipsStacks.Length)
+                  temp = 0;
                try
                {
                   betChipsStacks[temp].gameObject.SetActive(true);
@@ -255,8 +257,6 @@ namespace Poker
                   Transform trans = OPool.Spawn("chips", "chip" + chipsAvailable[i].ToString(), new Vector3(0f, (float)((float)betChipsStacks[temp].childCount * chipDistance), 0f), betChipsStacks[temp]);
                   trans.localScale = new Vector3(1f, 1f, 1f);
                }
-               if(temp >= betChipsStacks.Length)
-                  temp = 0;
             }
          }
    
@@ -276,8 +276,8 @@ namespace Poker
       
       public void ChipsStacksToCentre()
       {
-         // Returns only when there is neither a first stack nor a pot transform.
-         if(!(betChipsStacks.HasItem(0) || potTransform != null))
+         // Returns when there is no first stack or no pot transform.
+         if(!(betChipsStacks.HasItem(0) && potTransform != null))
          {
             return;
          }
