@@ -69,13 +69,13 @@ namespace Poker
         }
         void OnBettingRoundOver()
         {
-            // When the chips are inactive this returns early, so the round total is not reset.
+            // The round total is reset first; inactive chips are not moved.
+            totalRoundBetAmount.Value = 0;
             if (!playerBetChips.gameObject.activeInHierarchy)
             {
                 return;
             }
             playerBetChips.MoveChipsToTarget();
-            totalRoundBetAmount.Value = 0;
         }
     }
 
