@@ -30,6 +30,7 @@ namespace Poker {
 			if( muckSw ) {
 				muckSw.Set( false );
 			}
+			requestSent.Value = false;
 			if( ShowMuckData.instance != null ) {
 				ShowMuckData.instance.ShowMuckUpdated += ShowMuckUpdated;
 			}
@@ -64,8 +65,8 @@ namespace Poker {
 		}
 
 		private void SendRequest( bool canShow ) {
-			// Clicks are ignored until ShowMuckUpdated clears the flag; without a reply, no
-			// further request is sent.
+			// Clicks are ignored until ShowMuckUpdated or the next activation clears the flag;
+			// without either, no further request is sent.
 			if( !requestSent.Value ) {
 				Table.instance.serverConnection.SendMessageToServer( "ShowOrMuck", Table.instance.roomName, SFSHandlers.ShowMuckExtData.GetOutObject( canShow ) );
 				requestSent.Value = true;
