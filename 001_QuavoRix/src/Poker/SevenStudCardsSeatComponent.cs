@@ -166,7 +166,7 @@ namespace Poker {
 						} else {
 							// Writes only when the displayed value differs from the data, so
 							// unchanged cards are not set again.
-							var changed = (int)cards[i].playingCard.number.Value != itm.cards[i];
+							var changed = cards[i].playingCard != null && (int)cards[i].playingCard.number.Value != itm.cards[i];
 							if( changed ) {
 								int val = itm.cards[i];
 								// Until the face-up round finishes, every real card (>= 0) is
@@ -253,7 +253,7 @@ namespace Poker {
 				int count = SevenStudCardsData.instance.GetItemsCount();
 				float duration = SevenStudCardsData.instance.distributeAnimationDuration;
 				for( int i = 0; i < cards.Length; i++ ) {
-					if( cards.HasItem( i ) ) {
+					if( cards[i].distributeAnimation != null ) {
 						cards[i].distributeAnimation.duration = duration;
 						// Cards are dealt round-robin. Card i of the player at distributeOrder
 						// starts at (count * i + distributeOrder) * duration. With 4 players,
