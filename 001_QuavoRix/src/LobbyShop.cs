@@ -284,8 +284,8 @@ public class LobbyShop : MonoBehaviour
         var sfsObject = new SFSObject();
         sfsObject.PutInt("fromUserId", fromId);
         sfsObject.PutInt("toUserId", toId);
-        // The amount travels as a string formatted in the current culture, not as a double.
-        sfsObject.PutUtfString("amount", amount.ToString());
+        // The amount travels as a string formatted in the invariant culture, not as a double.
+        sfsObject.PutUtfString("amount", amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
         serverConnection.SendMessageToServerAwaited("DepositAmount", string.Empty, sfsObject, OnFundTransferRequestSuccess, OnFundTransferRequestFailure);
         LoadingIndicator.StaticInstance.AddProccess("fundTransfer", "HIDDEN");
     }

@@ -117,7 +117,7 @@ public class Lobby_SendGift : MonoBehaviour
         reqObj.PutUtfString("toUserName", toPlayer);
         reqObj.PutUtfString("moneyType", "real_money");
         // The amount is sent as a UTF string, not as a double.
-        reqObj.PutUtfString("amount", amt.ToString());
+        reqObj.PutUtfString("amount", amt.ToString(System.Globalization.CultureInfo.InvariantCulture));
         SFS.CallExtension("FundTransfer", reqObj, OnFundTransfer, OnFundTransferFail);
         // Stays disabled until one of the two callbacks re-enables it, which blocks repeat sends
         // while the call is pending.

@@ -185,7 +185,7 @@ public class Lobby_Shop : MonoBehaviour
 		SFSObject dataObj = new SFSObject();
         dataObj.PutInt("fromUserId", fromId);
         dataObj.PutInt("toUserId", toId);
-        dataObj.PutUtfString("amount", amount.ToString());
+        dataObj.PutUtfString("amount", amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
         SFS.CallExtension("DepositAmount", dataObj, OnFundTransferRequestSuccess, OnFundTransferRequestFailure);
 		// Both callbacks remove the same "fundTransfer" key. Changing it in one place only would
 		// leave the hidden loading process registered.

@@ -106,15 +106,18 @@ public class LobbyJobsTests
         Assert.Equal("Item purchased successfully", Get<Popup>().message.text);
     }
 
+    // The amount is typed as the device's culture writes it and goes out with a decimal point.
     [Theory]
-    [InlineData("abc", null)]
-    [InlineData("25", "DepositAmount")]
-    public void ShopDepositThroughTheAgent(string amount, string cmd)
+    [InlineData("abc", "en-US", null)]
+    [InlineData("25", "en-US", "25")]
+    [InlineData("2,5", "de-DE", "2.5")]
+    public void ShopDepositThroughTheAgent(string amount, string culture, string sent)
     {
         Lobby("reply GetAgentInfo {\"status\":true,\"agentId\":[7],\"agentName\":[\"Bob\"],\"bankName\":[\"First\"],\"bankAcNo\":[\"111\"],\"bankSwiftBIC\":[\"B\"],\"bankAddress\":[\"1\"],\"bankCountry\":[\"FR\"]}",
-            "call Lobby_Shop.agentDepositPanel.Activate", "wait 1", "set Lobby_Shop.agentDepositAmtInput " + amount, "click Lobby_Shop.agentDepositButton");
+            "call Lobby_Shop.agentDepositPanel.Activate", "wait 1");
+        Client.RunInCulture(culture, "set Lobby_Shop.agentDepositAmtInput " + amount, "click Lobby_Shop.agentDepositButton");
         Assert.Equal("111", Get<Lobby_Shop>().agentAccNoText.text);
-        Assert.Equal(cmd != null, GameServer.Requests.Any(r => r.Cmd == "DepositAmount" && r.Params.GetInt("toUserId") == 7 && r.Params.GetUtfString("amount") == amount));
+        Assert.Equal(sent != null, GameServer.Requests.Any(r => r.Cmd == "DepositAmount" && r.Params.GetInt("toUserId") == 7 && r.Params.GetUtfString("amount") == sent));
     }
 
     [Theory]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -52,6 +53,13 @@ namespace Tests {
         // Runs host script lines (reply, push, web, set, click, call, key, wait...).
         public static void Run(params string[] lines) {
             new Script(lines, Web).Run();
+        }
+
+        // Script lines run on a device whose culture is the named one (e.g. "de-DE", a comma for the decimal point).
+        public static void RunInCulture(string culture, params string[] lines) {
+            var was = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+            try { Run(lines); } finally { CultureInfo.CurrentCulture = was; }
         }
 
         // Frames at the pace of the clock, for what crosses a socket: its reading thread needs real time between frames.

@@ -12,14 +12,14 @@ namespace SFSHandlers
         }
 
         /// <summary>
-        /// The stake goes out as text through double.ToString, which formats with the current
+        /// The stake goes out as text through double.ToString, which formats with the invariant
         /// culture. The seat number stays an int.
         /// </summary>
         public static SFSObject GetOutObject(double amt, int seatIndex)
         {
             var data = new SFSObject();
             data.PutInt("userDBId", UserStatics.id);
-            data.PutUtfString("gameAmt", amt.ToString());
+            data.PutUtfString("gameAmt", amt.ToString(System.Globalization.CultureInfo.InvariantCulture));
             data.PutInt("seatNumber", seatIndex);
             return data;
         }
