@@ -21,6 +21,7 @@ public class Lobby_SendGift : MonoBehaviour
 
     string msg = "Install the greatest poker game yet! JALRAVO!!";
     string link = "http://www.poker-studio.example";
+    bool transferPending;
     private void OnEnable()
     {
         Cashier.CashierUpdateStarted += OnCashierUpdateStart;
@@ -78,13 +79,13 @@ public class Lobby_SendGift : MonoBehaviour
     void OnCashierUpdateStart()
     {
         // The button stays disabled while the cashier refresh runs, and OnCashierUpdateFinish
-        // re-enables it.
+        // re-enables it unless a transfer is still pending.
         transferFundButton.interactable = false;
     }
     void OnCashierUpdateFinish()
     {
         availableAmtText.text = Cashier.availableCashBalance.ToFormattedString(true);
-        transferFundButton.interactable = true;
+        transferFundButton.interactable = !transferPending;
     }
     public void OnTransferFundBtnClick()
     {
@@ -122,10 +123,12 @@ public class Lobby_SendGift : MonoBehaviour
         // Stays disabled until one of the two callbacks re-enables it, which blocks repeat sends
         // while the call is pending.
         transferFundButton.interactable = false;
+        transferPending = true;
     }
 
     void OnFundTransfer(Sfs2X.Entities.Data.SFSObject dataObj)
     {
+        transferPending = false;
         transferFundButton.interactable = true;
         // The fields clear only on success, so after a failure the entries remain for another try.
         transferPlayerIdField.text = string.Empty;
@@ -135,6 +138,7 @@ public class Lobby_SendGift : MonoBehaviour
     }
     void OnFundTransferFail(string error)
     {
+        transferPending = false;
         transferFundButton.interactable = true;
         // The server's error string is used as a localization key, with the generic error message
         // as the fallback.

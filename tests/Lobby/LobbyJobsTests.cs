@@ -135,6 +135,18 @@ public class LobbyJobsTests
         if (toast != null) Assert.Equal(toast, Toast.lastMessage);
     }
 
+    // Typed on a comma-decimal device, the amount goes out with a point; a cashier refresh while the transfer is unanswered
+    // leaves the button off, so a second click sends nothing.
+    [Fact]
+    public void TransferIsSentOnceWithADecimalPointWhileUnanswered()
+    {
+        Lobby("reply UserCashierInfo {\"availableAmount\":150.5,\"chipsAmount\":1.0,\"totalAmount\":1.0,\"pendingAmount\":0.0,\"goldBalance\":0.0,\"ticket\":0.0,\"XP\":0}",
+            "call Lobby_SendGift.transferFundsPanel.Activate", "wait 1", "set Lobby_SendGift.transferPlayerIdField bob");
+        Client.RunInCulture("de-DE", "set Lobby_SendGift.transferAmtField 2,5", "click Lobby_SendGift.transferFundButton",
+            "call Cashier.UpdateInfo", "wait 1", "click Lobby_SendGift.transferFundButton", "wait 1");
+        Assert.Equal("2.5", Assert.Single(GameServer.Requests, r => r.Cmd == "FundTransfer").Params.GetUtfString("amount"));
+    }
+
     [Fact]
     public void InventoryLoadsAfterJoiningListsConsumesAndMarksConsumed()
     {
