@@ -68,6 +68,8 @@ public class LobbyShop : MonoBehaviour
         {
             agentPayoutPanel.Activated -= OnAgentPayoutScreenOpen;
         }
+        depositBtn.onClick.RemoveListener(DepositBtnClick);
+        withdrawBtn.onClick.RemoveListener(WithdrawBtnClick);
     }
 
     /// <summary>

@@ -50,7 +50,9 @@ public class QuavoRixJobTests
         Assert.Equal("qr2", Find<GameSession>().roomName);
     }
 
-    // LobbyShop talks over the lobby's connection, which LobbyConnection joined: chip mode refuses, cash mode pays out.
+    // LobbyShop talks over the lobby's connection, which LobbyConnection joined: chip mode refuses; cash mode, after the shop
+    // was switched off and on, asks for the agent once and deposits (a comma-decimal device's amount goes out with a point);
+    // it pays out.
     [Fact]
     public void LobbyShopRefusesChipDepositAndPaysOutOverTheLobbysConnection()
     {
@@ -58,6 +60,12 @@ public class QuavoRixJobTests
         Client.Run("set LobbyShop.chipSw.toggle true", "click LobbyShop.depositBtn");
         Assert.True(Find<Popup>().gameObject.activeSelf);
         Assert.DoesNotContain(GameServer.Requests, r => r.Cmd == "GetAgentInfo");
+        Client.Run("set LobbyShop.enabled false", "set LobbyShop.enabled true", "set LobbyShop.chipSw.toggle false",
+            "reply GetAgentInfo {\"status\":true,\"agentId\":[7],\"agentName\":[\"Bob\"],\"bankName\":[\"First\"],\"bankAcName\":[\"Bob\"],\"bankAcNo\":[\"111\"],\"bankSwiftBIC\":[\"B\"],\"bankAddress\":[\"1\"],\"bankCountry\":[\"FR\"]}",
+            "click LobbyShop.depositBtn", "wait 1");
+        Assert.Single(GameServer.Requests, r => r.Cmd == "GetAgentInfo");
+        Client.RunInCulture("de-DE", "set LobbyShop.agentDepositAmtUIInput 2,5", "click LobbyShop.agentDepositButton", "wait 1");
+        Assert.Equal("2.5", GameServer.Requests.Last(r => r.Cmd == "DepositAmount").Params.GetUtfString("amount"));
         Client.Run("set LobbyShop.chipSw.toggle false", "call LobbyShop.agentPayoutPanel.Activate", "set LobbyShop.agentPayoutAmtUIInput 20",
             "set LobbyShop.agentPayoutNameUIInput A", "set LobbyShop.agentPayoutAccNoUIInput 9", "set LobbyShop.agentPayoutBankUIInput B", "set LobbyShop.agentPayoutBICUIInput C",
             "click LobbyShop.agentPayoutButton", "wait 1");
