@@ -1289,6 +1289,7 @@ public class Lobby_TableOptions : MonoBehaviour {
         else
         {
             Logs.Add.Error("GameId invalid. Failed to proceed with the request of creating the table");
+            loadingIndicator.RemoveProccess("pCreate");
             return;
         }
 

@@ -95,6 +95,7 @@ public class TableOptionsTests
     [InlineData(3, 0, "Fri", "selectMoneyType")]
     [InlineData(3, 1, "", "enterName")]
     [InlineData(3, 1, "Fri", null)]
+    [InlineData(4, 1, "Fri", "")]
     public void CreatePrivateTableNeedsAGameMoneyTypeAndName(int game, int money, string name, string toast)
     {
         Lobby("call Lobby_TableOptions.OpenListView", "set Lobby_TableOptions.gamesNameDropdown " + game, "set Lobby_TableOptions.money_DD_LW " + money,
@@ -104,6 +105,7 @@ public class TableOptionsTests
         if (Toast.lastMessage == "") Client.Run("call Lobby_TableOptions.OnCreateTableButtonClicked");
         Assert.Equal(toast ?? "", Toast.lastMessage);
         Assert.Equal(toast == null, GameServer.Requests.Any(r => r.Cmd == "PrivateTableCreation"));
+        Assert.NotEqual("Creating Table...", o.loadingIndicator.messageText.text);
         if (toast != null) return;
         Assert.Equal("CREATE SEVEN STUD TABLE", o.createPanelTitleText.text);
         Assert.Equal(new[] { 3, 4, 2, 1 }, new[] { "gameId", "cardType", "gameTypeId", "maxPlayer" }.Select(Last("PrivateTableCreation").GetInt));
