@@ -270,7 +270,7 @@ public class LobbyShop : MonoBehaviour
             return;
         }
 
-        if (_amount == 0)
+        if (_amount <= 0)
         {
             Toast.Show(Localization.GetStringFormat("enterValidX", "Please enter valid {0}", "amount"));
             return;
@@ -352,7 +352,7 @@ public class LobbyShop : MonoBehaviour
             return;
         }
 
-        if (_amount == 0)
+        if (_amount <= 0)
         {
             Toast.Show(Localization.GetStringFormat("enterValidX", "Please enter valid {0}", "amount"));
             return;

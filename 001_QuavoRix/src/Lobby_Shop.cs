@@ -439,7 +439,7 @@ public class Lobby_Shop : MonoBehaviour
 	#region Deposit funds via agent
 	/// <summary>
 	/// The InputField is preferred when assigned; otherwise the UIInputField is read. An unparsable
-	/// amount or zero shows a toast and sends nothing.
+	/// amount or one of zero or less shows a toast and sends nothing.
 	/// </summary>
 	public void OnDepositViaAgentButtonClick()
 	{
@@ -456,7 +456,7 @@ public class Lobby_Shop : MonoBehaviour
 			return;
 		}
 
-		if (amt == 0) {
+		if (amt <= 0) {
 			Toast.Show(Localization.GetStringFormat("enterValidX", "Please enter valid {0}", "amount"));
 			return;
 		}
@@ -521,7 +521,7 @@ public class Lobby_Shop : MonoBehaviour
 			return;
 		}
 
-		if (amt == 0) {
+		if (amt <= 0) {
 			Toast.Show(Localization.GetStringFormat("enterValidX", "Please enter valid {0}", "amount"));
 			return;
 		}
