@@ -68,6 +68,8 @@ public class LobbyShop : MonoBehaviour
         {
             agentPayoutPanel.Activated -= OnAgentPayoutScreenOpen;
         }
+        depositBtn.onClick.RemoveListener(DepositBtnClick);
+        withdrawBtn.onClick.RemoveListener(WithdrawBtnClick);
     }
 
     /// <summary>
@@ -268,7 +270,7 @@ public class LobbyShop : MonoBehaviour
             return;
         }
 
-        if (_amount == 0)
+        if (_amount <= 0)
         {
             Toast.Show(Localization.GetStringFormat("enterValidX", "Please enter valid {0}", "amount"));
             return;
@@ -284,8 +286,8 @@ public class LobbyShop : MonoBehaviour
         var sfsObject = new SFSObject();
         sfsObject.PutInt("fromUserId", fromId);
         sfsObject.PutInt("toUserId", toId);
-        // The amount travels as a string formatted in the current culture, not as a double.
-        sfsObject.PutUtfString("amount", amount.ToString());
+        // The amount travels as a string formatted in the invariant culture, not as a double.
+        sfsObject.PutUtfString("amount", amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
         serverConnection.SendMessageToServerAwaited("DepositAmount", string.Empty, sfsObject, OnFundTransferRequestSuccess, OnFundTransferRequestFailure);
         LoadingIndicator.StaticInstance.AddProccess("fundTransfer", "HIDDEN");
     }
@@ -350,7 +352,7 @@ public class LobbyShop : MonoBehaviour
             return;
         }
 
-        if (_amount == 0)
+        if (_amount <= 0)
         {
             Toast.Show(Localization.GetStringFormat("enterValidX", "Please enter valid {0}", "amount"));
             return;

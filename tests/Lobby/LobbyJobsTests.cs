@@ -106,15 +106,18 @@ public class LobbyJobsTests
         Assert.Equal("Item purchased successfully", Get<Popup>().message.text);
     }
 
+    // The amount is typed as the device's culture writes it and goes out with a decimal point.
     [Theory]
-    [InlineData("abc", null)]
-    [InlineData("25", "DepositAmount")]
-    public void ShopDepositThroughTheAgent(string amount, string cmd)
+    [InlineData("abc", "en-US", null)]
+    [InlineData("25", "en-US", "25")]
+    [InlineData("2,5", "de-DE", "2.5")]
+    public void ShopDepositThroughTheAgent(string amount, string culture, string sent)
     {
         Lobby("reply GetAgentInfo {\"status\":true,\"agentId\":[7],\"agentName\":[\"Bob\"],\"bankName\":[\"First\"],\"bankAcNo\":[\"111\"],\"bankSwiftBIC\":[\"B\"],\"bankAddress\":[\"1\"],\"bankCountry\":[\"FR\"]}",
-            "call Lobby_Shop.agentDepositPanel.Activate", "wait 1", "set Lobby_Shop.agentDepositAmtInput " + amount, "click Lobby_Shop.agentDepositButton");
+            "call Lobby_Shop.agentDepositPanel.Activate", "wait 1");
+        Client.RunInCulture(culture, "set Lobby_Shop.agentDepositAmtInput " + amount, "click Lobby_Shop.agentDepositButton");
         Assert.Equal("111", Get<Lobby_Shop>().agentAccNoText.text);
-        Assert.Equal(cmd != null, GameServer.Requests.Any(r => r.Cmd == "DepositAmount" && r.Params.GetInt("toUserId") == 7 && r.Params.GetUtfString("amount") == amount));
+        Assert.Equal(sent != null, GameServer.Requests.Any(r => r.Cmd == "DepositAmount" && r.Params.GetInt("toUserId") == 7 && r.Params.GetUtfString("amount") == sent));
     }
 
     [Theory]
@@ -130,6 +133,18 @@ public class LobbyJobsTests
         Assert.Equal("150.5", Get<Lobby_SendGift>().availableAmtText.text);
         Assert.Equal(toast == null, GameServer.Requests.Any(r => r.Cmd == "FundTransfer" && r.Params.GetUtfString("toUserName") == "bob" && r.Params.GetUtfString("amount") == "50"));
         if (toast != null) Assert.Equal(toast, Toast.lastMessage);
+    }
+
+    // Typed on a comma-decimal device, the amount goes out with a point; a cashier refresh while the transfer is unanswered
+    // leaves the button off, so a second click sends nothing.
+    [Fact]
+    public void TransferIsSentOnceWithADecimalPointWhileUnanswered()
+    {
+        Lobby("reply UserCashierInfo {\"availableAmount\":150.5,\"chipsAmount\":1.0,\"totalAmount\":1.0,\"pendingAmount\":0.0,\"goldBalance\":0.0,\"ticket\":0.0,\"XP\":0}",
+            "call Lobby_SendGift.transferFundsPanel.Activate", "wait 1", "set Lobby_SendGift.transferPlayerIdField bob");
+        Client.RunInCulture("de-DE", "set Lobby_SendGift.transferAmtField 2,5", "click Lobby_SendGift.transferFundButton",
+            "call Cashier.UpdateInfo", "wait 1", "click Lobby_SendGift.transferFundButton", "wait 1");
+        Assert.Equal("2.5", Assert.Single(GameServer.Requests, r => r.Cmd == "FundTransfer").Params.GetUtfString("amount"));
     }
 
     [Fact]
