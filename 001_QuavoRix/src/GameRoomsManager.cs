@@ -153,9 +153,9 @@ public class GameRoomsManager : MonoBehaviour {
 					findInfo.wastedResponse--;
 					break;
 				case MsgCode.ClientToServer.GetPendingRequest:
-					// Hands out the newest pending request and removes it from the list.
-					var lastReq = pendingRequests[pendingRequests.Count - 1];
-					pendingRequests.RemoveAt(pendingRequests.Count - 1);
+					// Hands out the newest pending request and removes it from the list (an empty one when none is left).
+					var lastReq = pendingRequests.Count > 0 ? pendingRequests[pendingRequests.Count - 1] : new TableRequestData();
+					if (pendingRequests.Count > 0) pendingRequests.RemoveAt(pendingRequests.Count - 1);
 					server.SendArray(clientIndex, MsgCode.root, MsgCode.ServerToClient.PendingRequest, lastReq.ToJson());
 					break;
 				case MsgCode.ClientToServer.OpenRoom:

@@ -19,7 +19,7 @@ public class TableTests
         Client.Run(lines);
     }
 
-    // The lobby keeps the request for the window it opens, hands it out once, brings an open table's window to the front,
+    // The lobby keeps the request for the window it opens, hands it out once (then an empty one), brings an open table's window to the front,
     // polls the windows and drops one that stops answering.
     [Fact]
     public void OpenTableWindowFromTheLobby()
@@ -35,6 +35,9 @@ public class TableTests
         Client.SleepUntil(() => got.Any(m => m.StartsWith("GRM|2")));
         Assert.Equal("T1", TableRequestData.FromJson(got.First(m => m.StartsWith("GRM|2")).Substring(6)).roomName);
         Assert.Empty(GameRoomsManager.pendingRequests);
+        window.SendArray("GRM", "8");
+        Client.SleepUntil(() => got.Count(m => m.StartsWith("GRM|2")) == 2);
+        Assert.Null(TableRequestData.FromJson(got.Last(m => m.StartsWith("GRM|2")).Substring(6)).roomName);
         window.SendArray("GRM", "4", "T1");
         Client.SleepUntil(() => Get<GameRoomsManager>().openedRooms.Count > 0);
         Client.Run("call GameRoom.RequestGameStart {\"roomName\":\"T1\"}");
