@@ -210,10 +210,10 @@ public class GameRoomsManager : MonoBehaviour {
 			//Remove room requests that are not responding.
 			for (int i = openedRooms.Count - 1; i >= 0; i--) {
 				if (openedRooms[i].wastedResponse > 2) {
-					// The room is left on both connections because the entry does not record which
-					// of the two joined it.
-					gameroomConnection.LeaveRoom(openedRooms[i].sfsRoomName);
-					tournaemntGameRoomConnection.LeaveRoom(openedRooms[i].sfsRoomName);
+					// The room is left on both connections (each that is assigned) because the entry does
+					// not record which of the two joined it.
+					if (gameroomConnection != null) gameroomConnection.LeaveRoom(openedRooms[i].sfsRoomName);
+					if (tournaemntGameRoomConnection != null) tournaemntGameRoomConnection.LeaveRoom(openedRooms[i].sfsRoomName);
 					openedRooms.RemoveAt(i);
 				}
 			}

@@ -20,11 +20,12 @@ public class TableTests
     }
 
     // The lobby keeps the request for the window it opens, hands it out once (then an empty one), brings an open table's window to the front,
-    // polls the windows and drops one that stops answering.
+    // polls the windows and drops one that stops answering (with no tournament connection).
     [Fact]
     public void OpenTableWindowFromTheLobby()
     {
         Client.Start(GameStatics.lobbyScene);
+        Get<GameRoomsManager>().tournaemntGameRoomConnection = null;
         var window = new GameObject("window").AddComponent<LocalTCPClient>();
         window.port = 61301;
         var got = new List<string>();
