@@ -57,7 +57,7 @@ public class GameRoomsManager : MonoBehaviour {
 		public LocalTCPServer localTCPServer;
 		public int localTCPClientIndex;
 		/// <summary>
-		/// Goes up once per poll tick and down once per CurrentRoomInfo reply. A value above 2
+		/// Goes up once per poll tick and down once per CurrentRoomInfo reply (not below 0). A value above 2
 		/// means the window has missed about three polls in a row.
 		/// </summary>
 		public byte wastedResponse;
@@ -150,7 +150,7 @@ public class GameRoomsManager : MonoBehaviour {
 						findInfo = new OpenGameRoomsInfo();
 					}
 					findInfo.sfsRoomName = strings[2];
-					findInfo.wastedResponse--;
+					if (findInfo.wastedResponse > 0) findInfo.wastedResponse--;
 					break;
 				case MsgCode.ClientToServer.GetPendingRequest:
 					// Hands out the newest pending request and removes it from the list (an empty one when none is left).

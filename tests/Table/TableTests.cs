@@ -50,7 +50,8 @@ public class TableTests
         Object.Destroy(window.gameObject);
     }
 
-    // A window that changes to a room another window shows closes that other window; a left room is dropped.
+    // Windows that register on a poll and answer it stay; a window that changes to a room another window shows closes that
+    // other window; a left room is dropped.
     [Fact]
     public void RoomChangedAndLeft()
     {
@@ -63,11 +64,12 @@ public class TableTests
             int w = i;
             windows[w] = new GameObject("window" + w).AddComponent<LocalTCPClient>();
             windows[w].port = 61301;
-            windows[w].ArrayMessageReceived += m => { got[w].Add(string.Join("|", m)); if (m[1] == "1") windows[w].SendArray("GRM", "7", rooms[w]); };
-            windows[w].SendArray("GRM", "4", rooms[w]);
+            windows[w].ArrayMessageReceived += m => { got[w].Add(string.Join("|", m)); if (m[1] != "1") return; if (got[w].Count(s => s == "GRM|1") == 1) windows[w].SendArray("GRM", "4", rooms[w]); windows[w].SendArray("GRM", "7", rooms[w]); };
+            windows[w].Connect();
         }
         var grm = Get<GameRoomsManager>();
-        Client.SleepUntil(() => grm.openedRooms.Count == 2);
+        Client.SleepUntil(() => got.All(g => g.Count(s => s == "GRM|1") >= 3));
+        Assert.Equal(2, grm.openedRooms.Count);
         rooms[0] = "T2";
         windows[0].SendArray("GRM", "6", "T2");
         Assert.True(Client.SleepUntil(() => got[1].Contains("GRM|9")));
