@@ -196,7 +196,7 @@ public class GameRoom : MonoBehaviour {
                     }
                 }
 
-                print(localTcpClient.port);
+                if (localTcpClient != null) { print(localTcpClient.port); }
                 serverConnection.username = UserStatics.username;
                 serverConnection.Connect(StartGame, FailedToStartTheGame);
             } else {

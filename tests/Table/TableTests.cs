@@ -81,6 +81,16 @@ public class TableTests
         foreach (var w in windows) Object.Destroy(w.gameObject);
     }
 
+    // A table window without the local link to the lobby still connects and joins.
+    [Fact]
+    public void JoinWithoutTheLobbyLink()
+    {
+        Client.Start("PokerRoom");
+        Get<GameRoom>().localTcpClient = null;
+        Client.Run("set UserStatics.username alice", "call GameRoom.StartGame {\"roomName\":\"T1\"}", "wait 1");
+        Assert.True(Get<GameRoom>().roomJoined);
+    }
+
     [Fact]
     public void PlayAtATable()
     {
