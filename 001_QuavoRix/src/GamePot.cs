@@ -214,6 +214,8 @@ public class GamePot : MonoBehaviour
                 cg = pots[i].transform.GetComponent<CanvasGroup>();
             }
             catch { cg = pots[i].transform.gameObject.AddComponent<CanvasGroup>(); }
+            if (cg == null)
+                cg = pots[i].transform.gameObject.AddComponent<CanvasGroup>();
 
             // After cleanup, every pot fades from 1 to 0 over 0.5 seconds. These fades stay in
             // distAnims and are stopped on the next call.
@@ -255,6 +257,8 @@ public class GamePot : MonoBehaviour
                         cg = t.GetComponent<CanvasGroup>();
                     }
                     catch { cg = t.gameObject.AddComponent<CanvasGroup>(); }
+                    if (cg == null)
+                        cg = t.gameObject.AddComponent<CanvasGroup>();
 
                     // Each winner element fades out over 1 second while it moves from the pot to
                     // the winner's seat.
