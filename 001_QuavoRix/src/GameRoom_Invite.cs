@@ -40,6 +40,7 @@ public class GameRoom_Invite : MonoBehaviour {
             var item = friendsList.AddNewItem().GetComponent<FriendItem>();
             FriendsCollection.PopuplateItem(item, i);
         }
+        FilterFriends();
     }
 
     void OnSearchInputChanged(string s) {
