@@ -41,6 +41,10 @@ public class GameSeatLayoutSwitch : MonoBehaviour
     }
     void Update()
     {
+        if (transform.parent == null)
+        {
+            return;
+        }
         // Closes 30% of the remaining gap each frame, so the speed depends on the frame rate.
         transform.position = Vector3.Lerp(transform.position, transform.parent.position, 0.3f);
     }
