@@ -57,7 +57,7 @@ public class GameRoomsManager : MonoBehaviour {
 		public LocalTCPServer localTCPServer;
 		public int localTCPClientIndex;
 		/// <summary>
-		/// Goes up once per poll tick and down once per CurrentRoomInfo reply. A value above 2
+		/// Goes up once per poll tick and down once per CurrentRoomInfo reply (not below 0). A value above 2
 		/// means the window has missed about three polls in a row.
 		/// </summary>
 		public byte wastedResponse;
@@ -150,12 +150,12 @@ public class GameRoomsManager : MonoBehaviour {
 						findInfo = new OpenGameRoomsInfo();
 					}
 					findInfo.sfsRoomName = strings[2];
-					findInfo.wastedResponse--;
+					if (findInfo.wastedResponse > 0) findInfo.wastedResponse--;
 					break;
 				case MsgCode.ClientToServer.GetPendingRequest:
-					// Hands out the newest pending request and removes it from the list.
-					var lastReq = pendingRequests[pendingRequests.Count - 1];
-					pendingRequests.RemoveAt(pendingRequests.Count - 1);
+					// Hands out the newest pending request and removes it from the list (an empty one when none is left).
+					var lastReq = pendingRequests.Count > 0 ? pendingRequests[pendingRequests.Count - 1] : new TableRequestData();
+					if (pendingRequests.Count > 0) pendingRequests.RemoveAt(pendingRequests.Count - 1);
 					server.SendArray(clientIndex, MsgCode.root, MsgCode.ServerToClient.PendingRequest, lastReq.ToJson());
 					break;
 				case MsgCode.ClientToServer.OpenRoom:
@@ -210,10 +210,10 @@ public class GameRoomsManager : MonoBehaviour {
 			//Remove room requests that are not responding.
 			for (int i = openedRooms.Count - 1; i >= 0; i--) {
 				if (openedRooms[i].wastedResponse > 2) {
-					// The room is left on both connections because the entry does not record which
-					// of the two joined it.
-					gameroomConnection.LeaveRoom(openedRooms[i].sfsRoomName);
-					tournaemntGameRoomConnection.LeaveRoom(openedRooms[i].sfsRoomName);
+					// The room is left on both connections (each that is assigned) because the entry does
+					// not record which of the two joined it.
+					if (gameroomConnection != null) gameroomConnection.LeaveRoom(openedRooms[i].sfsRoomName);
+					if (tournaemntGameRoomConnection != null) tournaemntGameRoomConnection.LeaveRoom(openedRooms[i].sfsRoomName);
 					openedRooms.RemoveAt(i);
 				}
 			}

@@ -19,12 +19,13 @@ public class TableTests
         Client.Run(lines);
     }
 
-    // The lobby keeps the request for the window it opens, hands it out once, brings an open table's window to the front,
-    // polls the windows and drops one that stops answering.
+    // The lobby keeps the request for the window it opens, hands it out once (then an empty one), brings an open table's window to the front,
+    // polls the windows and drops one that stops answering (with no tournament connection).
     [Fact]
     public void OpenTableWindowFromTheLobby()
     {
         Client.Start(GameStatics.lobbyScene);
+        Get<GameRoomsManager>().tournaemntGameRoomConnection = null;
         var window = new GameObject("window").AddComponent<LocalTCPClient>();
         window.port = 61301;
         var got = new List<string>();
@@ -35,6 +36,9 @@ public class TableTests
         Client.SleepUntil(() => got.Any(m => m.StartsWith("GRM|2")));
         Assert.Equal("T1", TableRequestData.FromJson(got.First(m => m.StartsWith("GRM|2")).Substring(6)).roomName);
         Assert.Empty(GameRoomsManager.pendingRequests);
+        window.SendArray("GRM", "8");
+        Client.SleepUntil(() => got.Count(m => m.StartsWith("GRM|2")) == 2);
+        Assert.Null(TableRequestData.FromJson(got.Last(m => m.StartsWith("GRM|2")).Substring(6)).roomName);
         window.SendArray("GRM", "4", "T1");
         Client.SleepUntil(() => Get<GameRoomsManager>().openedRooms.Count > 0);
         Client.Run("call GameRoom.RequestGameStart {\"roomName\":\"T1\"}");
@@ -46,7 +50,8 @@ public class TableTests
         Object.Destroy(window.gameObject);
     }
 
-    // A window that changes to a room another window shows closes that other window; a left room is dropped.
+    // Windows that register on a poll and answer it stay; a window that changes to a room another window shows closes that
+    // other window; a left room is dropped.
     [Fact]
     public void RoomChangedAndLeft()
     {
@@ -59,11 +64,12 @@ public class TableTests
             int w = i;
             windows[w] = new GameObject("window" + w).AddComponent<LocalTCPClient>();
             windows[w].port = 61301;
-            windows[w].ArrayMessageReceived += m => { got[w].Add(string.Join("|", m)); if (m[1] == "1") windows[w].SendArray("GRM", "7", rooms[w]); };
-            windows[w].SendArray("GRM", "4", rooms[w]);
+            windows[w].ArrayMessageReceived += m => { got[w].Add(string.Join("|", m)); if (m[1] != "1") return; if (got[w].Count(s => s == "GRM|1") == 1) windows[w].SendArray("GRM", "4", rooms[w]); windows[w].SendArray("GRM", "7", rooms[w]); };
+            windows[w].Connect();
         }
         var grm = Get<GameRoomsManager>();
-        Client.SleepUntil(() => grm.openedRooms.Count == 2);
+        Client.SleepUntil(() => got.All(g => g.Count(s => s == "GRM|1") >= 3));
+        Assert.Equal(2, grm.openedRooms.Count);
         rooms[0] = "T2";
         windows[0].SendArray("GRM", "6", "T2");
         Assert.True(Client.SleepUntil(() => got[1].Contains("GRM|9")));
@@ -73,6 +79,16 @@ public class TableTests
         Client.SleepUntil(() => grm.openedRooms.Count == 1);
         Assert.Single(grm.openedRooms);
         foreach (var w in windows) Object.Destroy(w.gameObject);
+    }
+
+    // A table window without the local link to the lobby still connects and joins.
+    [Fact]
+    public void JoinWithoutTheLobbyLink()
+    {
+        Client.Start("PokerRoom");
+        Get<GameRoom>().localTcpClient = null;
+        Client.Run("set UserStatics.username alice", "call GameRoom.StartGame {\"roomName\":\"T1\"}", "wait 1");
+        Assert.True(Get<GameRoom>().roomJoined);
     }
 
     [Fact]
