@@ -195,7 +195,10 @@ public class LoginManager : MonoBehaviour {
     }
 
     PlayerPrefs.SetString("SavedUserName", UserNameField.text);
-    PlayerPrefs.SetString("SavedPassword", PasswordField.text);
+    if(rememberMe.isOn)
+      PlayerPrefs.SetString("SavedPassword", PasswordField.text);
+    else
+      PlayerPrefs.DeleteKey("SavedPassword");
     print("saved password");
   }
 

@@ -54,13 +54,16 @@ public class LoginTests
     }
 
     [Fact]
-    public void RememberMeFillsTheFieldsWhenTheLoginSceneOpensAgain()
+    public void RememberMeFillsTheFieldsWhenTheLoginSceneOpensAgainAndOffKeepsNoPassword()
     {
         LogIn(Alice, "set LoginManager.rememberMe true");
         Run("load " + GameStatics.loginScene, "wait 1");
         var login = Object.FindObjectOfType<LoginManager>();
         Assert.Equal("alice", login.UserNameField.text);
         Assert.Equal("secret", login.PasswordField.text);
+        Run("set LoginManager.rememberMe false", "click LoginManager.loginButton", "wait 1");
+        Assert.Equal(GameStatics.lobbyScene, SceneManager.GetActiveScene().name);
+        Assert.False(PlayerPrefs.HasKey("SavedPassword"));
     }
 
     [Fact]
