@@ -22,7 +22,9 @@ public class PasswordEncryptor: MonoBehaviour{
       SimpleJSON.JSONNode data = SimpleJSON.JSONNode.Parse(www.text);
       if(data["status"].AsBool) {
         action.Invoke(data["message"].Value);
+        yield break;
       }
     }
+    action.Invoke(null);
   }
 }
