@@ -60,18 +60,18 @@ namespace SFSHandlers
             dataObject.PutUtfString("deviceType", deviceType);
             dataObject.PutUtfString("browserType", "Unity");
             dataObject.PutUtfString("ipAddress", CustomUtility.GetIPAddress());
-            dataObject.PutInt("avtarId", 14);
+            dataObject.PutInt("avtarId", avatarId);
             dataObject.PutByte("actionType", 0);
             return dataObject;
         }
 
         /// <summary>
-        /// Split point is Length / 2 with integer division. Both Substring calls take that many
-        /// characters.
+        /// Split point is Length / 2 with integer division. The second half takes the rest, so an
+        /// odd length puts the extra character there.
         /// </summary>
         static string[] Pass(string p)
         {
-            return new string[] { p.Substring(0, p.Length / 2), p.Substring(p.Length / 2, p.Length / 2) };
+            return new string[] { p.Substring(0, p.Length / 2), p.Substring(p.Length / 2) };
         }
     }
 }
