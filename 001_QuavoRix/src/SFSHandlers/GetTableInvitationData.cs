@@ -47,13 +47,13 @@ namespace SFSHandlers
 
         public static SFSObject OutObject()
         {
-            // Built once and then reused, so it keeps the user id seen on the first call even if
-            // UserStatics.id changes later.
+            // Built once and then reused; the user id is set on every call, so it follows
+            // UserStatics.id.
             if (_OutObject == null)
             {
                 _OutObject = new SFSObject();
-                _OutObject.PutInt("userId", UserStatics.id);
             }
+            _OutObject.PutInt("userId", UserStatics.id);
 
             return _OutObject;
         }
