@@ -298,8 +298,8 @@ namespace SFSHandlers
 
         public BalanceTransferUpdateData(SFSObject dataObject)
         {
-            updateType = dataObject.GetIntSafe("transferType");
-            transferType = dataObject.GetIntSafe("updateType");
+            updateType = dataObject.GetIntSafe("updateType");
+            transferType = dataObject.GetIntSafe("transferType");
             updateMoneyType = dataObject.GetUtfStringSafe("updateMoneyType");
             updateAmt = dataObject.GetDoubleSafe("updateAmt");
             currBal = dataObject.GetUtfStringSafe("currBal");
