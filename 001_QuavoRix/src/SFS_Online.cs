@@ -675,6 +675,8 @@ public class SFS_Online : SFS
 						successCallback.Invoke(_dataObject);
 					}
 				}
+
+				break;
 			}
 		}
 	}
