@@ -854,6 +854,7 @@ public class SFS_Online : SFS
 
 		joinRoomSuccessAction = null;
 		joinRoomFailureAction = null;
+		joinRoomFailureAction2 = null;
 		waitingForCallback = false;
 
 		// The player list for currentRoom is refreshed before RoomJoined listeners run.
@@ -893,8 +894,9 @@ public class SFS_Online : SFS
 				Logs.Add.Info("Couldn't join the room\n" + error, gameObject);
 			}
 
-			leaveRoomSuccessAction = null;
-			leaveRoomFailureAction = null;
+			joinRoomSuccessAction = null;
+			joinRoomFailureAction = null;
+			joinRoomFailureAction2 = null;
 		}
 	}
 

@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using Xunit;
 using static Tests.Client;
 
 // SFS.CallExtension through SFS_Online: the reply of the call's command ends it, error keys make it fail, 10 s without
-// a reply make it fail with "Timeout".
+// a reply make it fail with "Timeout"; and its room joins.
 [Collection("Engine")]
 public class SFSOnlineCallTests
 {
@@ -18,13 +19,39 @@ public class SFSOnlineCallTests
     }
 
     [Fact]
-    public void ReplyIsMatchedByCommand()
+    public void ReplyIsMatchedByCommandAndEndsItsOldestCall()
     {
+        var later = new List<int>();
         Call("GetNews", "push Other {\"status\":true}", "wait 1");
         Assert.Null(ok ?? failed);
+        SFS.CallExtension("GetNews", new SFSObject(), o => later.Add(2));
+        SFS.CallExtension("GetNews", new SFSObject(), o => later.Add(3));
         Run("push GetNews {\"status\":true,\"n\":1}", "wait 1");
         Assert.Contains("n", ok);
         Assert.Null(failed);
+        Assert.Empty(later);
+        Run("push GetNews {\"status\":true}", "wait 1");
+        Assert.Equal(new[] { 2 }, later);
+    }
+
+    // A join the server refuses (the user logged out just before it) ends with its own failure callback only.
+    [Fact]
+    public void FailedRoomJoinCallsOnlyItsOwnFailureCallback()
+    {
+        var calls = new List<string>();
+        Start(GameStatics.loginScene);
+        Run("wait 1");
+        SFS.current.JoinRoomDefinition("A", "", false, () => calls.Add("A joined"), e => calls.Add("A failed"));
+        Run("wait 0.5");
+        SFS.Logout();
+        SFS.SwitchRoom("B", null, () => calls.Add("B failed"));
+        Run("wait 0.5");
+        SFS.Login(string.Empty, string.Empty, "Tp_Zn_Registration");
+        Run("wait 0.5");
+        SFS.Logout();
+        SFS.current.JoinRoomDefinition("C", "", false, null, e => calls.Add("C failed: " + e));
+        Run("wait 0.5");
+        Assert.Equal(new[] { "A joined", "B failed", "C failed: Not logged in" }, calls);
     }
 
     [Theory]
