@@ -73,14 +73,13 @@ public class AutoUpdate : MonoBehaviour
             if (jSONNode["result"].AsBool)
             {
                 string apkVersion = (string)jSONNode["apk_version"];
-                apkVersion = apkVersion.Replace(".", string.Empty);
-                int versionNo = int.Parse(apkVersion);
+                System.Version versionNo = new System.Version(apkVersion);
 
-                string localAppVersion = Application.version.Replace(".", string.Empty);
+                System.Version localAppVersion = new System.Version(Application.version);
 
                 print(string.Format("response version {0}, app version {1}", versionNo, localAppVersion));
 
-                if (int.Parse(localAppVersion) < versionNo)
+                if (localAppVersion < versionNo)
                 {
                     Popup.Show("Update Available!", "Please download the latest version to continue enjoying the best of the game!", "Download", () =>
                     {

@@ -131,6 +131,15 @@ public class LoginTests
     }
 
     [Fact]
+    public void UpdateCheckComparesTheVersionsPartByPart()
+    {
+        Start(GameStatics.loadingScene);
+        try { Run("env UNITY_APP_VERSION 1.2.3", "web /index.php/Web_service/get_version {\"result\":true,\"apk_version\":\"1.10\"}", "wait 1"); }
+        finally { Run("env UNITY_APP_VERSION"); }
+        Assert.Equal("Update Available!", Object.FindObjectOfType<Popup>().title.text);
+    }
+
+    [Fact]
     public void UpdateCheckWithoutAnAnswerOffersRetry()
     {
         Start(GameStatics.loadingScene);
