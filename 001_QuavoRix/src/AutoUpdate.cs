@@ -93,6 +93,10 @@ public class AutoUpdate : MonoBehaviour
                     OnVersionVerified();
                 }
             }
+            else
+            {
+                checkingVersion = false;
+            }
         }
     }
 
