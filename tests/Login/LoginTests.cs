@@ -54,13 +54,16 @@ public class LoginTests
     }
 
     [Fact]
-    public void RememberMeFillsTheFieldsWhenTheLoginSceneOpensAgain()
+    public void RememberMeFillsTheFieldsWhenTheLoginSceneOpensAgainAndOffKeepsNoPassword()
     {
         LogIn(Alice, "set LoginManager.rememberMe true");
         Run("load " + GameStatics.loginScene, "wait 1");
         var login = Object.FindObjectOfType<LoginManager>();
         Assert.Equal("alice", login.UserNameField.text);
         Assert.Equal("secret", login.PasswordField.text);
+        Run("set LoginManager.rememberMe false", "click LoginManager.loginButton", "wait 1");
+        Assert.Equal(GameStatics.lobbyScene, SceneManager.GetActiveScene().name);
+        Assert.False(PlayerPrefs.HasKey("SavedPassword"));
     }
 
     [Fact]
@@ -125,6 +128,15 @@ public class LoginTests
         for (int i = 0; i < 100 && Object.FindObjectOfType<Popup>() == null; i++) { System.Threading.Thread.Sleep(20); Run("wait 1"); }
         Assert.Equal("Download Complete!", Object.FindObjectOfType<Popup>().title.text);
         Assert.Equal("APK", File.ReadAllText(Path.Combine(Application.persistentDataPath, "QuavoRix.apk")));
+    }
+
+    [Fact]
+    public void UpdateCheckComparesTheVersionsPartByPart()
+    {
+        Start(GameStatics.loadingScene);
+        try { Run("env UNITY_APP_VERSION 1.2.3", "web /index.php/Web_service/get_version {\"result\":true,\"apk_version\":\"1.10\"}", "wait 1"); }
+        finally { Run("env UNITY_APP_VERSION"); }
+        Assert.Equal("Update Available!", Object.FindObjectOfType<Popup>().title.text);
     }
 
     [Fact]
