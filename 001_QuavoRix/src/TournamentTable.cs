@@ -733,6 +733,8 @@ public class TournamentTable : MonoBehaviour
 				SetSpectatorMode(false);
 			}
 		}
+		StopCoroutine("OnTPI_c");
+		StartCoroutine("OnTPI_c");
 	}
     
 	IEnumerator OnTPI_c()

@@ -9,8 +9,8 @@ using Xunit;
 public class TournamentTableTests
 {
     // Info: the start countdown and add-on; a worse rank turns the arrow down; a break level shows its popup; add-on asks
-    // the server; a room switch renames the table; a tournament over without winners leaves for the lobby, keeping the
-    // tournament for the lobby's login.
+    // the server; a room switch renames the table; a players list without the user ends the run; a tournament over
+    // without winners leaves for the lobby, keeping the tournament for the lobby's login.
     [Fact]
     public void TournamentTableFollowsTheTournamentAndLeavesWithARedirect()
     {
@@ -27,6 +27,8 @@ public class TournamentTableTests
             "push RoomSwitch {\"tournamentId\":11,\"previousTable\":\"Tour_11_1\",\"currentTable\":\"Tour_11_2\"} Tour_11_1", "wait 0.5");
         Assert.Equal(("BREAK", "3 - 20/40", 1500.0), (t.currentLevelText1.text, t.timerPopupGoldText.text, (double)t.addOnAmt.Value));
         Assert.Equal("Tour_11_2", t.gameroom.sfsRoomName);
+        Client.Run("push PlayersInfo {\"playersName\":[\"bob\"]}", "wait 3.5");
+        Assert.Equal((true, "Tough Luck!"), (t.gameroom.quitPrompt.active, t.gameroom.quitPrompt.title.text));
         Client.Run("push TournamentWinner {\"tournamentId\":11}", "wait 0.5", "click Popup.button1");
         Assert.True(EngineLoop.quitRequested);
         Assert.Equal(11, LocalData.Load<TournamentPage.RedirectRequest>("tournamentdata").tournamentId);
