@@ -47,6 +47,9 @@ public class TournamentPlayersCollection : UICollectionBase
         {
             serverConnection.ServerMessageReceived += OnExtensionResponseReceived;
         }
+        // A refresh whose wait was stopped by a deactivation is waited for again.
+        if (cr_queue != null)
+            cr_queue    = StartCoroutine("Queue_c");
     }
 
     private void OnDisable()

@@ -76,6 +76,16 @@ public class TournamentLobbyTests
         Assert.Equal(new[] { 1, 2, 3, 4 }, ranks);
     }
 
+    // A player update waits a second before reloading; a deactivation in that second only delays the reload.
+    [Fact]
+    public void PlayersReloadAfterAnUpdateInterruptedByADeactivation()
+    {
+        Players(GameStatics.TournamentStatus.Live, "{\"tournamentId\":5,\"dbResult\":true,\"userName\":[]}");
+        Client.Run("push TourPlayerUpdate {\"tournamentId\":5}", "wait 0.5", "call TournamentPlayersCollection.gameObject.SetActive false",
+            "call TournamentPlayersCollection.gameObject.SetActive true");
+        Assert.True(Client.SleepUntil(() => GameServer.Requests.Count(r => r.Cmd == "GetTournamentPlayer") == 2));
+    }
+
     static TournamentPlayersCollection Players(GameStatics.TournamentStatus status, string reply)
     {
         Client.Start(GameStatics.lobbyScene);
