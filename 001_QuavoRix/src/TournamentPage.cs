@@ -397,7 +397,7 @@ public class TournamentPage : MonoBehaviour
         StartCoroutine("TimeoutInfo");
     }
 
-    System.Collections.IEnumerable TimeoutInfo()
+    System.Collections.IEnumerator TimeoutInfo()
     {
         yield return new WaitForSeconds(5f);
 
@@ -406,6 +406,7 @@ public class TournamentPage : MonoBehaviour
     
     void OnGetTournamentInfo(SFSObject dataObj)
     {
+        StopCoroutine("TimeoutInfo");
         loadingIndicatorDetails.SetActive(false);
 
         if (dataObj.GetBool("detailResult"))
