@@ -280,6 +280,11 @@ public class QuavoRixJobTests
         Assert.Contains("Lobby", Find<ServerConnection>().currentRooms);
         Assert.Contains(GameServer.Requests, r => r.Cmd == "GetLanguage" && r.Room == "Lobby");
         Assert.Equal(new[] { "alice", "5000" }, new[] { "userName", "userCash" }.Select(f => Paths.Value("GamePlayManager." + f + ".Value").ToString()));
+        // Enabled again while in the zone, in the Lobby and then in no room: each time it joins the Lobby.
+        Client.Run("set GamePlayManager.enabled false", "set GamePlayManager.enabled true", "wait 1", "call ServerConnection.LeaveRoom Lobby",
+            "set GamePlayManager.enabled false", "set GamePlayManager.enabled true", "wait 1");
+        Assert.Equal(3, GameServer.Requests.Count(r => r.Cmd == "GetLanguage"));
+        Assert.Contains("Lobby", Find<ServerConnection>().currentRooms);
         Client.Run("call GamePlayManager.OnLogOutBtnClick", "wait 2");
         Assert.False(manager);
         Assert.Contains("Lobby", Find<ServerConnection>().currentRooms);

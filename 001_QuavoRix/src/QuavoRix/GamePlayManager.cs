@@ -40,8 +40,10 @@ namespace QuavoRix
                     print ("leaving Room");
                     this.serverConnection.LeaveRoom (this.serverConnection.currentRooms [0]);
 
-                    this.Invoke ("OnZoneSuccess", 1);
+                    this.OnZoneSuccess (string.Empty);
                 }
+                else
+                    this.OnZoneSuccess (string.Empty);
             }
 
             print ("Lobby zone: " + this.serverConnection.currentZone + " :: room: " +
