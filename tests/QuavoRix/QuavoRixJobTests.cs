@@ -154,14 +154,15 @@ public class QuavoRixJobTests
             "push WinnerInfo {\"winnerName\":[\"dave\",\"dave\",\"erin\"],\"wonBetType\":[\"ob\",\"p_hb\",\"eb\"],\"wonBetAmt\":[\"1000\",\"500\",\"2000\"]} Lobby",
             "call MyBetsCallManager.cashPanel.Activate", "call MyBetsCallManager.GotoPage 2", "wait 0.5",
             "reply GetUserBetHistory {\"status\":true,\"noOfRec\":45,\"stageNo\":[117],\"betType\":[\"hb\"],\"betAmt\":[\"500\"],\"betMul\":[\"1.95\"],\"betTime\":[\"2030-01-01 11:45:00\"]}",
-            "call MyBetHistoryCollection.moneySelection.Select 1", "wait 0.5", "click MyBetHistoryCollection.pageJumpWidget.nextButton", "wait 0.5");
+            "call MyBetHistoryCollection.moneySelection.Select 1", "wait 0.5", "click MyBetHistoryCollection.pageJumpWidget.nextButton", "wait 0.5",
+            "click MyBetHistoryCollection.pageJumpWidget.nextButton", "click MyBetHistoryCollection.pageJumpWidget.prevButton", "wait 0.5");
         Assert.Equal(new[] { "0" }, Find<GameLogoSpriteCollection>().sprites.Select(s => s.name));
         var korea = Find<GameResultPanelKorea>();
         Assert.Equal(("#77", 4.0, 27.0), (korea.stageId.Value, korea.resultQuavoRix.Value, korea.resultBalls[4].Value));
         var winners = Find<RealtimeWinnersCollection>().list.Cast<BetListItemData>();
         Assert.Equal(new[] { ("dave", 1500.0), ("erin", 2000.0) }, winners.Select(w => (w.username, w.winAmount)));
         var asked = GameServer.Requests.Where(r => r.Cmd == "GetUserBetHistory").Select(r => r.Params).ToList();
-        Assert.Equal(new[] { "real_money 0", "real_money 40", "virtual_money 0", "virtual_money 20" }, asked.Select(p => p.GetUtfString("moneyType") + " " + p.GetInt("recStartIdx")));
+        Assert.Equal(new[] { "real_money 0", "real_money 40", "virtual_money 0", "virtual_money 20", "virtual_money 40", "virtual_money 0" }, asked.Select(p => p.GetUtfString("moneyType") + " " + p.GetInt("recStartIdx")));
         Assert.DoesNotContain(asked, p => p.ContainsKey("stageNo"));
         Assert.Equal(975, Find<MyBetHistoryCollection>().list.Cast<MyBetHistoryItemData>().Single().maxWinAmount);
     }
@@ -171,22 +172,24 @@ public class QuavoRixJobTests
     {
         Room();
         Client.Run("reply StageHistory {\"noOfRec\":45,\"stageNoInfo\":[99],\"normalBallInfo\":[\"1,2,3,4,5\"],\"quavoRixInfo\":[7]}",
-            "call StageRecordCollection.FetchRecords 1", "wait 0.5",
+            "call StageRecordCollection.FetchRecords 0", "call StageRecordCollection.FetchRecords 1", "wait 0.5",
             "push WinnerInfo {\"stageNo\":119,\"winBalls\":[3,9,14,21,27],\"winPowBall\":4,\"winnerName\":[\"bob\"],\"wonBetType\":[\"ob\"],\"wonBetAmt\":[\"3900\"]} qr1",
             "reply StageWinnerHistory {\"stageNo\":118,\"winBalls\":[1,2,3,4,5],\"winPowBall\":9,\"winnerName\":[\"carol\",\"\"],\"wonBetType\":[\"eb\",\"ob\"],\"wonBetAmt\":[\"1950\",\"0\"]}",
             "wait 0.5", "click StageRecordPanel.jumpWidget.prevButton",
             "reply BetHistory {\"noOfRec\":41,\"stageNoInfo\":[80],\"linkStageNoInfo\":[0],\"userBetType\":[\"eb,p_hb,eb\"],\"userBetAmt\":[\"1000,2000,1000\"],\"wonAmt\":[\"1950,0,1950\"]}",
-            "call BettingRecordCollection.FetchRecords 2", "wait 0.5");
-        Assert.Equal(20, GameServer.Requests.Single(r => r.Cmd == "StageHistory").Params.GetInt("recStartIdx"));
+            "call BettingRecordCollection.FetchRecords 1", "call BettingRecordCollection.FetchRecords 2", "wait 0.5");
+        // Two quick page switches: the rows of the last reply only.
+        Assert.Equal(new[] { 0, 20 }, GameServer.Requests.Where(r => r.Cmd == "StageHistory").Select(r => r.Params.GetInt("recStartIdx")));
         var row = Object.FindObjectsOfType<StageRecordItem>().Single(v => v.data != null);
         Assert.Equal(("0", 15.0), (row.pBall.number.format, row.nBallsSum.Value));
         Assert.Equal("0", Find<StageResultPanel>().pBall.number.format);
         var panel = Find<StageRecordPanel>();
         Assert.Equal(118, GameServer.Requests.Single(r => r.Cmd == "StageWinnerHistory").Params.GetInt("stageNo"));
         Assert.Equal((118.0, 1), (panel.stageNumber.Value, panel.betCollection.GetItemsCount()));
-        Assert.Equal(40, GameServer.Requests.Single(r => r.Cmd == "BetHistory").Params.GetInt("recStartIdx"));
+        Assert.Equal(new[] { 20, 40 }, GameServer.Requests.Where(r => r.Cmd == "BetHistory").Select(r => r.Params.GetInt("recStartIdx")));
+        Assert.Equal(1, Find<BettingRecordCollection>().GetItemsCount());
         var rec = Find<BettingRecordCollection>().GetItem<BettingRecordItemData>(0);
-        Assert.Equal(("eb p_hb", 3900.0, 4000.0), (string.Join(" ", rec.betCodes), rec.winAmounts[0], rec.totalBetAmt));
+        Assert.Equal(("eb p_hb", 3900.0, 2000.0, 4000.0), (string.Join(" ", rec.betCodes), rec.winAmounts[0], rec.betAmounts[0], rec.totalBetAmt));
     }
 
     [Fact]

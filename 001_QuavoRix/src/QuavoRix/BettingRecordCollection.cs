@@ -88,6 +88,7 @@ namespace QuavoRix
         {
             UILogger.Log("OnGetData" + obj.GetDumpFull());
 
+            ClearList();
             status.Value = string.Empty;
             BetHistoryExtData data = new BetHistoryExtData(obj);
 
@@ -102,9 +103,8 @@ namespace QuavoRix
                 double[] betAmt = data.userBetAmt[i].SplitToDoubleArray(-1);
                 double[] winAmt = data.wonAmt[i].SplitToDoubleArray(-1);
 
-                // A bet code repeated within one stage is merged into one entry. Win amounts are
-                // added together, but the entry keeps the first bet amount. Both totals still
-                // count every occurrence.
+                // A bet code repeated within one stage is merged into one entry. Bet and win
+                // amounts are added together, and both totals count every occurrence.
                 for (int k = 0; k < betType.Length; k++)
                 {
                     int index = record.betCodes.IndexOf(betType[k]);
@@ -116,6 +116,7 @@ namespace QuavoRix
                     }
                     else
                     {
+                        record.betAmounts[index] += betAmt.GetSafe(k);
                         record.winAmounts[index] += winAmt.GetSafe(k);
                     }
                     record.totalBetAmt += betAmt.GetSafe(k);

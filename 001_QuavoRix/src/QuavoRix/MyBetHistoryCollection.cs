@@ -173,6 +173,7 @@ namespace QuavoRix {
 		/// <param name="obj">Object.</param>
 
 		void OnGetData(SFSObject obj) {
+			ClearList ();
 			status.Value = string.Empty;
 			var data = new GetUserBetHistoryExtData (obj);
 

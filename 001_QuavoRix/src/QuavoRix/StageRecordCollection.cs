@@ -98,6 +98,7 @@ namespace QuavoRix
         private void OnGetData(SFSObject obj)
         {
             UILogger.Log("OnGetData" + obj.GetDumpFull());
+            ClearList();
             status.Value = string.Empty;
             StageHistoryExtData data = new StageHistoryExtData(obj);
             UILogger.Log(data.stageNoInfo.Length.ToString());
