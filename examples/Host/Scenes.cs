@@ -45,6 +45,7 @@ static partial class Scenes
             None("MyBetHistoryCollection.session"); Paths.Walk("GameResultPanelKorea.resultBalls").set(Enumerable.Range(0, 5).Select(_ => new uNumber()).ToArray());
             Add(((Transform)Paths.Value("AdminMessageCollection.messagesList.template")).gameObject, "AdminMessageView");
             Add(((Transform)Paths.Value("UserMessageCollection.messagesList.template")).gameObject, "UserMessageView");
+            Deactivate("CustomerMsgDetailsPanel.detailsPanel");
             var money = (QuavoRix.GamesListCollectionFilterLobby)Paths.Value("GamesListCollectionFilterLobby");
             Add(money.gameObject, "UISwitchGroup");
             money.cashSwitch.toggle.isOn = true;

@@ -271,7 +271,7 @@ public class QuavoRixJobTests
         var cell = Find<CustomerCenterCell>();
         cell.data = admin.messages[0];
         Client.Run("click CustomerCenterCell.btn");
-        Assert.Equal(("Welcome", "Hi", 11.0), (cell.detailsPanel.msgTitle.Value, cell.detailsPanel.msgDetails.Value, cell.detailsPanel.number.Value));
+        Assert.Equal(("Welcome", "Hi", 11.0, true), (cell.detailsPanel.msgTitle.Value, cell.detailsPanel.msgDetails.Value, cell.detailsPanel.number.Value, cell.detailsPanel.detailsPanel.isActive));
     }
 
     [Fact]

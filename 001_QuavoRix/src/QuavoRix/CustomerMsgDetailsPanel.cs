@@ -19,6 +19,7 @@ namespace QuavoRix
             this.posted.Value = data.senderName;
             this.dateTime.Value = data.messageCreationTime;
             this.msgDetails.Value = data.messageText;
+            this.detailsPanel.Activate();
         }
     }
 }
