@@ -171,6 +171,12 @@ public class QuavoRixJobTests
     public void RoomRecordsPageStagesWinnersAndBetHistory()
     {
         Room();
+        // Colour entries for both ball kinds holding the same numbers: each ball takes its own kind's.
+        var colors = ScriptableObject.CreateInstance<BallColorResources>();
+        colors.colors = new[] { (BallType.Power, Color.red), (BallType.Normal, Color.blue) }
+            .Select(c => new BallColorResources.ColorRes { ballType = c.Item1, numbers = new[] { 1, 9 }, color = c.Item2 }).ToArray();
+        var result = Find<StageResultPanel>();
+        foreach (var ball in result.nBalls.Append(result.pBall)) ball.colorRes = colors;
         Client.Run("reply StageHistory {\"noOfRec\":45,\"stageNoInfo\":[99],\"normalBallInfo\":[\"1,2,3,4,5\"],\"quavoRixInfo\":[7]}",
             "call StageRecordCollection.FetchRecords 0", "call StageRecordCollection.FetchRecords 1", "wait 0.5",
             "push WinnerInfo {\"stageNo\":119,\"winBalls\":[3,9,14,21,27],\"winPowBall\":4,\"winnerName\":[\"bob\"],\"wonBetType\":[\"ob\"],\"wonBetAmt\":[\"3900\"]} qr1",
@@ -182,7 +188,7 @@ public class QuavoRixJobTests
         Assert.Equal(new[] { 0, 20 }, GameServer.Requests.Where(r => r.Cmd == "StageHistory").Select(r => r.Params.GetInt("recStartIdx")));
         var row = Object.FindObjectsOfType<StageRecordItem>().Single(v => v.data != null);
         Assert.Equal(("0", 15.0), (row.pBall.number.format, row.nBallsSum.Value));
-        Assert.Equal("0", Find<StageResultPanel>().pBall.number.format);
+        Assert.Equal(("0", Color.blue, Color.red), (result.pBall.number.format, result.nBalls[0].color.Value, result.pBall.color.Value));
         var panel = Find<StageRecordPanel>();
         Assert.Equal(118, GameServer.Requests.Single(r => r.Cmd == "StageWinnerHistory").Params.GetInt("stageNo"));
         Assert.Equal((118.0, 1), (panel.stageNumber.Value, panel.betCollection.GetItemsCount()));

@@ -17,15 +17,16 @@ namespace QuavoRix
         public ColorRes[] colors;
 
         /// <summary>
-        /// Returns the color of the first entry whose list holds the number. An entry with no
-        /// numbers is a fallback; a later fallback replaces an earlier one, and white is returned
-        /// when no entry applies.
+        /// Returns the color of the first entry of the ball's type whose list holds the number. An
+        /// entry with no numbers is a fallback; a later fallback replaces an earlier one, and white
+        /// is returned when no entry applies.
         /// </summary>
         public Color GetColor(BallType ballType, int number)
         {
             Color c = Color.white;
             foreach (ColorRes col in colors)
             {
+                if (col.ballType != ballType) continue;
                 if((col.numbers == null || col.numbers.Length == 0))
                 {
                     c = col.color;
