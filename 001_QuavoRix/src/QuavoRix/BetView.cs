@@ -167,9 +167,9 @@ namespace QuavoRix
                     switch (this.betTypeNameRule)
                     {
                         case BetTypeNameRule.ShortIfCombo:
-                            // The length counts None entries too, so a single bet padded with None
-                            // still gets short names.
-                            if (this.betTypes.Length>1)
+                            // Only entries other than None count, so a single bet padded with None
+                            // gets its full name.
+                            if (Array.FindAll(this.betTypes, b => b != BetType.None).Length>1)
                             {
                                 goto case BetTypeNameRule.Short;
                             }

@@ -516,7 +516,7 @@ namespace QuavoRix
 		/// </summary>
 		private IEnumerator Bet_c() {
 			while (true) {
-				if (bettingAllowed) {
+				if (bettingAllowed && bets.Count > 0) {
 					List<string> betTypes = new List<string>();
 					List<double> betAmts = new List<double>();
 

@@ -39,9 +39,9 @@ namespace QuavoRix
 
 					while ((line = sr.ReadLine()) != null){
 						// Each line is a name then a password, split on single spaces. Lines with
-						// fewer than two parts are skipped.
+						// fewer than two parts, or with a name read before, are skipped.
 						string[] temp = line.Split(' ');
-						if (temp.Length > 1) {
+						if (temp.Length > 1 && !passwords.ContainsKey(temp[0])) {
 							availableBotNames.Add(temp[0]);
 							passwords.Add(temp[0], temp[1]);
 						}
