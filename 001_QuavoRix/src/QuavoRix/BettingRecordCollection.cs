@@ -64,6 +64,7 @@ namespace QuavoRix
 
         public void FetchStageRecord(int stageNo)
         {
+            requestedPage = 0;
             GetData(BetHistoryExtData.OutObject(0, 1, stageNo));
         }
 

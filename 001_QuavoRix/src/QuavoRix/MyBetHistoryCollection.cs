@@ -150,6 +150,7 @@ namespace QuavoRix {
 		}
 
 		public void FetchRecords(string stageNo) {
+			requestedPage = 0;
 			GetData (
 				GetUserBetHistoryExtData.OutObject (selectedMoneyType, targetRoom, 
 					Extensions.ParseToInt (stageNo, -1),

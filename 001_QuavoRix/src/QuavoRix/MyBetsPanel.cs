@@ -148,9 +148,8 @@ namespace QuavoRix
         public void FetchStageRecord(string stageNo)
         {
             int no = -1;
-            // On failure TryParse leaves 0, so text that is not a number fetches stage 0. Only
-            // negative numbers reach the toast.
-            int.TryParse(stageNo, out no);
+            // Text that is not a number, like a negative number, reaches the toast.
+            if (!int.TryParse(stageNo, out no)) no = -1;
             if (no >= 0)
             {
                 FetchStageRecord(no);
@@ -338,7 +337,7 @@ namespace QuavoRix
 
             // Live bets always follow the session's current stage, whatever page was open.
             stageId.Value = session.stageId.Value;
-            jumpWidget.UpdateWidget(session.stageNumber, session.stageNumber);
+            jumpWidget.UpdateWidget(session.stageNumber - 1, session.stageNumber);
 
             {
                 betsCollection.ClearList();

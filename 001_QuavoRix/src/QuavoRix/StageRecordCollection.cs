@@ -80,6 +80,7 @@ namespace QuavoRix
 
         public void FetchStageRecord(int stageNo)
         {
+            requestedPage = 0;
             // The single-stage request is sent 0.1 seconds later.
             new Delayed.Action(() =>
             {
