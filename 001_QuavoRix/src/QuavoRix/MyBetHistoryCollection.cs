@@ -150,6 +150,7 @@ namespace QuavoRix {
 		}
 
 		public void FetchRecords(string stageNo) {
+			requestedPage = 0;
 			GetData (
 				GetUserBetHistoryExtData.OutObject (selectedMoneyType, targetRoom, 
 					Extensions.ParseToInt (stageNo, -1),
@@ -173,6 +174,7 @@ namespace QuavoRix {
 		/// <param name="obj">Object.</param>
 
 		void OnGetData(SFSObject obj) {
+			ClearList ();
 			status.Value = string.Empty;
 			var data = new GetUserBetHistoryExtData (obj);
 

@@ -80,6 +80,7 @@ namespace QuavoRix
 
         public void FetchStageRecord(int stageNo)
         {
+            requestedPage = 0;
             // The single-stage request is sent 0.1 seconds later.
             new Delayed.Action(() =>
             {
@@ -98,6 +99,7 @@ namespace QuavoRix
         private void OnGetData(SFSObject obj)
         {
             UILogger.Log("OnGetData" + obj.GetDumpFull());
+            ClearList();
             status.Value = string.Empty;
             StageHistoryExtData data = new StageHistoryExtData(obj);
             UILogger.Log(data.stageNoInfo.Length.ToString());
