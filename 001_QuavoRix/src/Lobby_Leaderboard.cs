@@ -157,11 +157,11 @@ public class Lobby_Leaderboard : MonoBehaviour
 		if(lastsortingId1 == sortingId1 && lastsortingId2 == sortingId2)
 			return;
 
-		lastsortingId1 = sortingId1;
-		lastsortingId2 = sortingId2;
-
 		if(loadingProcesses != 0)
 			return;
+
+		lastsortingId1 = sortingId1;
+		lastsortingId2 = sortingId2;
 
 		leaderboardDataTitle.Value = Localization.GetString(leaderboardDataTitlesKey[sortingId2], leaderboardDataTitles[sortingId2]);
 
@@ -171,7 +171,7 @@ public class Lobby_Leaderboard : MonoBehaviour
 		myEntry.data.Value		= 0;
 
 		if(myEntry.chipImage != null)
-			myEntry.chipImage.SetActive(potLeadersToggle.isOn || chipsLeadersToggle.isOn);
+			myEntry.chipImage.SetActive(sortingId2 > 1);
 
 		SFSObject dataObj = new SFSObject();
 		dataObj.PutInt("sortingId1", lastsortingId1);
@@ -233,12 +233,14 @@ public class Lobby_Leaderboard : MonoBehaviour
 				item.bgColor = listeItemsBgColors[i % listeItemsBgColors.Length];
 
 				if(item.chipImage != null)
-					item.chipImage.SetActive(potLeadersToggle.isOn || chipsLeadersToggle.isOn);
+					item.chipImage.SetActive(lastsortingId2 > 1);
 			}
 		}
 
 		for(int i = Mathf.Max(0, leaderboardData.ids.Length - 1); i < rankedEntries.Length; i++)
 			rankedEntries[i].gameObject.SetActive(false);
+
+		GetLeaderboard();
 	}
 
 	public void OnGetLeaderboardFail(string error)
@@ -249,5 +251,7 @@ public class Lobby_Leaderboard : MonoBehaviour
 
 		for(int i = 0; i < rankedEntries.Length; i++)
 			rankedEntries[i].gameObject.SetActive(false);
+
+		GetLeaderboard();
 	}
 }

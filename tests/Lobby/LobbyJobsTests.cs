@@ -34,7 +34,7 @@ public class LobbyJobsTests
     public void LeaderboardAsksBoardAndTypeAndGuestIsAskedToLogIn()
     {
         Lobby("reply LeaderBoard {\"dbResult\":true,\"userIds\":[5,7],\"userRanks\":[5,1],\"userNames\":[\"alice\",\"bob\"],\"leaderBoardData\":[12,80]}",
-            "call Lobby_Leaderboard.leaderboardPanel.Activate", "wait 1", "click Lobby_Leaderboard.potLeadersToggle", "wait 1");
+            "call Lobby_Leaderboard.leaderboardPanel.Activate", "wait 1", "click Lobby_Leaderboard.chipsLeadersToggle", "click Lobby_Leaderboard.potLeadersToggle", "wait 1");
         var board = Get<Lobby_Leaderboard>();
         Assert.Equal(2, Last("LeaderBoard").GetInt("sortingId2"));
         Assert.Equal("alice", board.myEntry.username.Value);
@@ -44,6 +44,18 @@ public class LobbyJobsTests
         Assert.True(board.globalToggle.isOn);
         Assert.Equal(sent, GameServer.Requests.Count);
         Assert.True(Get<Popup>().gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LeaderboardWithTypeSwitchesAsksTheSwitchedType()
+    {
+        Lobby("reply LeaderBoard {\"dbResult\":true,\"userIds\":[5,7],\"userRanks\":[5,1],\"userNames\":[\"alice\",\"bob\"],\"leaderBoardData\":[12,80]}");
+        var board = Get<Lobby_Leaderboard>();
+        board.handsLeadersToggle = board.potLeadersToggle = board.chipsLeadersToggle = null;
+        Client.Run("call Lobby_Leaderboard.leaderboardPanel.Activate", "wait 1", "call Lobby_Leaderboard.potLeadersSwitch.Set true", "wait 1");
+        Assert.Equal(2, Last("LeaderBoard").GetInt("sortingId2"));
+        Assert.Equal("bob", board.leaderboardList.items[0].GetComponent<LeaderboardItem>().username.Value);
+        Assert.True(board.myEntry.chipImage.activeSelf);
     }
 
     [Theory]
