@@ -37,8 +37,8 @@ public class Lobby_Help : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The flag blocks a second request while one is pending. Success clears it, so the next open
-	/// fetches again.
+	/// The flag blocks a second request while one is pending. Success and failure clear it, so the
+	/// next open fetches again.
 	/// </summary>
 	public void OnHelpScreenOpen() {
 		if (!requestedHelpCategories) {
@@ -91,6 +91,8 @@ public class Lobby_Help : MonoBehaviour {
 		LoadedHelpData.mainCategories.Add ("Request");
 		LoadedHelpData.subCategories.Add (string.Empty);
 
+		requestedHelpCategories = false;
+
 		PopulateLoadedHelpData ();
 	}
 
@@ -98,6 +100,7 @@ public class Lobby_Help : MonoBehaviour {
 	{
 		HelpItem defaultItem = null;
 		mainCategoryItemsList.ClearItems ();
+		mainCategory_ItemsDictionary.Clear ();
 
 		for (int i = 0; i < LoadedHelpData.mainCategories.Count; i++) 
 		{
@@ -133,8 +136,8 @@ public class Lobby_Help : MonoBehaviour {
 			}
 		}
 
-		// On the first build the "Request" entry comes first with an empty subcategory, so it
-		// becomes the default and the support form opens.
+		// The "Request" entry comes first with an empty subcategory, so it becomes the default
+		// and the support form opens.
 		OnHelpItemClick (defaultItem);
 	}
 

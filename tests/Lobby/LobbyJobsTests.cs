@@ -102,6 +102,16 @@ public class LobbyJobsTests
         if (toast != null) Assert.Equal(toast, Toast.lastMessage);
     }
 
+    [Fact]
+    public void HelpOpenedAgainAfterAFailureOrALoadAsksAgainAndRebuilds()
+    {
+        Lobby("reply GetScreenCategories {\"status\":false}", "call Lobby_Help.OnHelpScreenOpen", "wait 1",
+            "reply GetScreenCategories {\"tableId\":[11,12],\"mainCategory\":[\"Rules\",\"Cashier\"],\"subCategory\":[\"Omaha\",\"\"]}",
+            "call Lobby_Help.OnHelpScreenOpen", "wait 1", "call Lobby_Help.OnHelpScreenOpen", "wait 1");
+        Assert.Equal(3, GameServer.Requests.Count(r => r.Cmd == "GetScreenCategories"));
+        Assert.Equal(new[] { "REQUEST", "RULES", "CASHIER" }, Get<Lobby_Help>().mainCategoryItemsList.items.Select(i => i.GetComponent<HelpItem>().titleText.text));
+    }
+
     [Theory]
     [InlineData(150.5, true)]
     [InlineData(150.51, false)]
