@@ -506,9 +506,11 @@ public class Lobby_Profile : MonoBehaviour {
 		}
 		// Both encryptions run at once and may finish in either order; whichever finishes second
 		// sends the change request.
+		oldEncryptedPass = newEncryptedPass = string.Empty;
 		new RestAPI.EncryptedPassword(GameStatics.PassEncryptUrl, UIcurrentPassField.text, OnEncryptCurrentPasswordSuccess, OnPasswordChangeFailure);
 		new RestAPI.EncryptedPassword(GameStatics.PassEncryptUrl, UInewPassField.text, OnEncryptNewPasswordSuccess, OnPasswordChangeFailure);
-		// One indicator entry per encryption request; each success handler removes its own.
+		// One indicator entry per encryption request; each success handler removes its own, the
+		// failure handler both.
 		loadingIndicator.AddProccess("editPass1", "HIDDEN");
 		loadingIndicator.AddProccess("editPass2", "HIDDEN");
 	}
@@ -546,6 +548,8 @@ public class Lobby_Profile : MonoBehaviour {
 	}
 
 	void OnPasswordChangeFailure(string error) {
+		loadingIndicator.RemoveProccess("editPass1");
+		loadingIndicator.RemoveProccess("editPass2");
 		loadingIndicator.RemoveProccess("editPass3");
 		// The error string is used as a localization key, with the generic error message as
 		// fallback.

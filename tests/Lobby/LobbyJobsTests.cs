@@ -76,6 +76,20 @@ public class LobbyJobsTests
     }
 
     [Fact]
+    public void ProfilePasswordFailuresEndTheLoadingAndASecondSaveSendsOnce()
+    {
+        Lobby("web /index.php/Web_service/pass_encrypt {\"status\":\"false\",\"message\":\"no\"}", "reply EditProfile {\"status\":false}",
+            "call Lobby_Profile.editPassPanel.Activate", "set Lobby_Profile.currentPassField secret1", "set Lobby_Profile.newPassField newpass1",
+            "set Lobby_Profile.confirmPassField newpass1", "click Lobby_Profile.savePassBtn", "wait 1");
+        var processes = (System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>)Paths.Value("LoadingIndicator.processes");
+        Assert.DoesNotContain(processes, p => p.Key.StartsWith("editPass"));
+        Client.Run("web /index.php/Web_service/pass_encrypt {\"status\":\"true\",\"message\":\"ZW5j\"}", "click Lobby_Profile.savePassBtn", "wait 1",
+            "click Lobby_Profile.savePassBtn", "wait 1");
+        Assert.Equal(2, GameServer.Requests.Count(r => r.Cmd == "EditProfile"));
+        Assert.DoesNotContain(processes, p => p.Key.StartsWith("editPass"));
+    }
+
+    [Fact]
     public void ProfileDetailsAndNationalitySearch()
     {
         Lobby("reply GetUserProfileDetails {\"status\":true,\"userName\":\"alice\",\"emailId\":\"a@b.example\",\"nationalityName\":\"France\",\"dob\":\"1990-03-07\"}",
