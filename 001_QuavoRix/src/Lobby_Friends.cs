@@ -138,8 +138,9 @@ public class Lobby_Friends : MonoBehaviour {
 				newItem.UpdateButtons ("blocked");
 		}
 
-		// Must run after the rows are added, because the status only counts active rows.
-		UpdateListStatusText ();
+		// Must run after the rows are added: the search text hides the rows it does not match, and
+		// the status only counts active rows.
+		FilterList ();
 	}
 
 	/// <summary>

@@ -226,7 +226,8 @@ public class LobbyJobsTests
     {
         Lobby("call Lobby_Friends.friendsPanel.Activate", Friends, "wait 1", "click Lobby_Friends.pendingFrListToggle", "wait 0.1",
             "reply UpdateFriendRequestStatus {\"status\":true}", "click FriendItem#1.AcceptButton", "wait 1", "click Lobby_Friends.allFrListToggle", "wait 0.1",
-            "set Lobby_Friends.searchField car", "click FriendItem#2.BlockButton", "wait 1", "set Lobby_Friends.searchField zed");
+            "set Lobby_Friends.searchField car", "click FriendItem#2.BlockButton", "wait 1", "set Lobby_Friends.searchField zed",
+            "click Lobby_Friends.onlineFrListToggle", "wait 0.1");
         var sent = GameServer.Requests.Where(r => r.Cmd == "UpdateFriendRequestStatus").Select(r => r.Params.GetUtfString("friendName") + r.Params.GetInt("reStatus"));
         Assert.Equal(new[] { "dave1", "carol3" }, sent);
         Assert.Equal("No friends to display", Get<Lobby_Friends>().listStatus.Value);
