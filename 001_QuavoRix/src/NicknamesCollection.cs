@@ -10,7 +10,7 @@ public class NicknamesCollection : UICollectionBase
 
     private void OnEnable()
     {
-        for (int i = 0; i < maxNames; i++)
+        for (int i = GetItemsCount(); i < maxNames; i++)
         {
             AddItem(new NicknameItemData() { nickname = string.Empty, isPreferred = false });
         }

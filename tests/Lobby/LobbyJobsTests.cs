@@ -186,7 +186,8 @@ public class LobbyJobsTests
     [Fact]
     public void NicknameTypedBecomesPreferredAndDeleteClearsIt()
     {
-        Lobby("call NicknameItem#1.OnInputFieldEnter Ace", "call NicknameItem#2.OnInputFieldEnter King");
+        Lobby("call NicknameItem#1.OnInputFieldEnter Ace", "call NicknameItem#2.OnInputFieldEnter King",
+            "call NicknamesCollection.gameObject.SetActive false", "call NicknamesCollection.gameObject.SetActive true");
         var names = Get<NicknamesCollection>();
         Assert.Equal(14, names.GetItemsCount());
         Assert.Equal("King", names.preferredNickname);
