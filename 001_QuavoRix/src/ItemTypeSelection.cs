@@ -50,7 +50,7 @@ public class ItemTypeSelection : DynamicOptions
         });
         d.Add(new DynamicOption
         {
-            id = 4,
+            id = 5,
             key = "avatar",
             name = Localization.GetString("avatar", "Avatar"),
         });
