@@ -5,16 +5,16 @@ public class LogoutTimeFormat : TimespanToStringFormater
 {
 	public override string GetString( TimeSpan timeSpan  )
 	{
-		if(timeSpan.TotalDays > 30 )
+		if(timeSpan.TotalDays >= 30 )
 		{
 			// Whole 30-day blocks are rounded down, so 75 days gives "More than 2 Month".
 			return Localization.GetStringFormat( "morethanXmonth" , "More than {0} Month" , new string[]{ Math.Floor(timeSpan.TotalDays/30 ).ToString()} );
 		}
-		else if(timeSpan.TotalDays < 30 && timeSpan.TotalHours > 24 )
+		else if(timeSpan.TotalDays < 30 && timeSpan.TotalHours >= 24 )
 		{
 			return Localization.GetStringFormat( "morethanXdays" , "More than {0} Days" , new string[]{ Math.Floor(timeSpan.TotalDays).ToString() } );
 		}
-		else if( timeSpan.TotalHours < 24 && timeSpan.TotalMinutes > 60 )
+		else if( timeSpan.TotalHours < 24 && timeSpan.TotalMinutes >= 60 )
 		{
 			// Hours are taken from the total and minutes only from the remainder, so 1 h 5 m gives
 			// "1H:5M".

@@ -146,6 +146,7 @@ public class NewsCollection : UICollectionBase
             if (((NewsItemData)list[i]).newsId == data.newsId)
             {
                 RemoveItem(i);
+                i--;
             }
         }
     }
