@@ -19,6 +19,9 @@ public class FriendsCollection : MonoBehaviour, ICounterProvider
     public static GameRoom gameRoom;
     public static ServerRoomInstance serverRoom;
 
+    // The room connections OnEnable subscribed to; OnDisable unsubscribes these, whatever the rooms are then.
+    ServerConnection gameRoomConnection, serverRoomConnection;
+
 	/// <summary>
 	/// Only the room connections that exist at enable time are subscribed. A room assigned later
 	/// gets no handler until the component is re-enabled.
@@ -29,11 +32,13 @@ public class FriendsCollection : MonoBehaviour, ICounterProvider
 
         if (gameRoom != null && gameRoom.serverConnection != null)
         {
+            gameRoomConnection = gameRoom.serverConnection;
             gameRoom.serverConnection.ServerMessageReceived += OnExtensionResponseReceived;
         }
 
         if(serverRoom != null && serverRoom.serverConnection != null)
         {
+            serverRoomConnection = serverRoom.serverConnection;
             serverRoom.serverConnection.ServerMessageReceived += OnExtensionResponseReceived;
         }
     }
@@ -47,14 +52,14 @@ public class FriendsCollection : MonoBehaviour, ICounterProvider
     {
         SFS.ExtensionResponseReceived -= OnExtensionResponseReceived;
 
-        if (gameRoom != null && gameRoom.serverConnection != null)
+        if (gameRoomConnection != null)
         {
-            gameRoom.serverConnection.ServerMessageReceived -= OnExtensionResponseReceived;
+            gameRoomConnection.ServerMessageReceived -= OnExtensionResponseReceived;
         }
 
-        if (serverRoom != null && serverRoom.serverConnection != null)
+        if (serverRoomConnection != null)
         {
-            serverRoom.serverConnection.ServerMessageReceived -= OnExtensionResponseReceived;
+            serverRoomConnection.ServerMessageReceived -= OnExtensionResponseReceived;
         }
     }
 
