@@ -34,7 +34,7 @@ public class LobbyJobsTests
     public void LeaderboardAsksBoardAndTypeAndGuestIsAskedToLogIn()
     {
         Lobby("reply LeaderBoard {\"dbResult\":true,\"userIds\":[5,7],\"userRanks\":[5,1],\"userNames\":[\"alice\",\"bob\"],\"leaderBoardData\":[12,80]}",
-            "call Lobby_Leaderboard.leaderboardPanel.Activate", "wait 1", "click Lobby_Leaderboard.potLeadersToggle", "wait 1");
+            "call Lobby_Leaderboard.leaderboardPanel.Activate", "wait 1", "click Lobby_Leaderboard.chipsLeadersToggle", "click Lobby_Leaderboard.potLeadersToggle", "wait 1");
         var board = Get<Lobby_Leaderboard>();
         Assert.Equal(2, Last("LeaderBoard").GetInt("sortingId2"));
         Assert.Equal("alice", board.myEntry.username.Value);
@@ -44,6 +44,18 @@ public class LobbyJobsTests
         Assert.True(board.globalToggle.isOn);
         Assert.Equal(sent, GameServer.Requests.Count);
         Assert.True(Get<Popup>().gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LeaderboardWithTypeSwitchesAsksTheSwitchedType()
+    {
+        Lobby("reply LeaderBoard {\"dbResult\":true,\"userIds\":[5,7],\"userRanks\":[5,1],\"userNames\":[\"alice\",\"bob\"],\"leaderBoardData\":[12,80]}");
+        var board = Get<Lobby_Leaderboard>();
+        board.handsLeadersToggle = board.potLeadersToggle = board.chipsLeadersToggle = null;
+        Client.Run("call Lobby_Leaderboard.leaderboardPanel.Activate", "wait 1", "call Lobby_Leaderboard.potLeadersSwitch.Set true", "wait 1");
+        Assert.Equal(2, Last("LeaderBoard").GetInt("sortingId2"));
+        Assert.Equal("bob", board.leaderboardList.items[0].GetComponent<LeaderboardItem>().username.Value);
+        Assert.True(board.myEntry.chipImage.activeSelf);
     }
 
     [Theory]
@@ -61,6 +73,20 @@ public class LobbyJobsTests
         if (toast == null) Assert.Contains("passReq", Get<Popup>().message.text);
         else Assert.Equal(toast, Toast.lastMessage);
         if (sent) Assert.Equal("ZW5j", Last("EditProfile").GetUtfString("newPassword"));
+    }
+
+    [Fact]
+    public void ProfilePasswordFailuresEndTheLoadingAndASecondSaveSendsOnce()
+    {
+        Lobby("web /index.php/Web_service/pass_encrypt {\"status\":\"false\",\"message\":\"no\"}", "reply EditProfile {\"status\":false}",
+            "call Lobby_Profile.editPassPanel.Activate", "set Lobby_Profile.currentPassField secret1", "set Lobby_Profile.newPassField newpass1",
+            "set Lobby_Profile.confirmPassField newpass1", "click Lobby_Profile.savePassBtn", "wait 1");
+        var processes = (System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>)Paths.Value("LoadingIndicator.processes");
+        Assert.DoesNotContain(processes, p => p.Key.StartsWith("editPass"));
+        Client.Run("web /index.php/Web_service/pass_encrypt {\"status\":\"true\",\"message\":\"ZW5j\"}", "click Lobby_Profile.savePassBtn", "wait 1",
+            "click Lobby_Profile.savePassBtn", "wait 1");
+        Assert.Equal(2, GameServer.Requests.Count(r => r.Cmd == "EditProfile"));
+        Assert.DoesNotContain(processes, p => p.Key.StartsWith("editPass"));
     }
 
     [Fact]
@@ -88,6 +114,16 @@ public class LobbyJobsTests
         Assert.Equal(new[] { "REQUEST", "RULES", "CASHIER" }, Get<Lobby_Help>().mainCategoryItemsList.items.Select(i => i.GetComponent<HelpItem>().titleText.text));
         Assert.Equal(toast == null, GameServer.Requests.Any(r => r.Cmd == "UserHelpRequest"));
         if (toast != null) Assert.Equal(toast, Toast.lastMessage);
+    }
+
+    [Fact]
+    public void HelpOpenedAgainAfterAFailureOrALoadAsksAgainAndRebuilds()
+    {
+        Lobby("reply GetScreenCategories {\"status\":false}", "call Lobby_Help.OnHelpScreenOpen", "wait 1",
+            "reply GetScreenCategories {\"tableId\":[11,12],\"mainCategory\":[\"Rules\",\"Cashier\"],\"subCategory\":[\"Omaha\",\"\"]}",
+            "call Lobby_Help.OnHelpScreenOpen", "wait 1", "call Lobby_Help.OnHelpScreenOpen", "wait 1");
+        Assert.Equal(3, GameServer.Requests.Count(r => r.Cmd == "GetScreenCategories"));
+        Assert.Equal(new[] { "REQUEST", "RULES", "CASHIER" }, Get<Lobby_Help>().mainCategoryItemsList.items.Select(i => i.GetComponent<HelpItem>().titleText.text));
     }
 
     [Theory]
@@ -165,7 +201,8 @@ public class LobbyJobsTests
     [Fact]
     public void NicknameTypedBecomesPreferredAndDeleteClearsIt()
     {
-        Lobby("call NicknameItem#1.OnInputFieldEnter Ace", "call NicknameItem#2.OnInputFieldEnter King");
+        Lobby("call NicknameItem#1.OnInputFieldEnter Ace", "call NicknameItem#2.OnInputFieldEnter King",
+            "call NicknamesCollection.gameObject.SetActive false", "call NicknamesCollection.gameObject.SetActive true");
         var names = Get<NicknamesCollection>();
         Assert.Equal(14, names.GetItemsCount());
         Assert.Equal("King", names.preferredNickname);
@@ -205,7 +242,8 @@ public class LobbyJobsTests
     {
         Lobby("call Lobby_Friends.friendsPanel.Activate", Friends, "wait 1", "click Lobby_Friends.pendingFrListToggle", "wait 0.1",
             "reply UpdateFriendRequestStatus {\"status\":true}", "click FriendItem#1.AcceptButton", "wait 1", "click Lobby_Friends.allFrListToggle", "wait 0.1",
-            "set Lobby_Friends.searchField car", "click FriendItem#2.BlockButton", "wait 1", "set Lobby_Friends.searchField zed");
+            "set Lobby_Friends.searchField car", "click FriendItem#2.BlockButton", "wait 1", "set Lobby_Friends.searchField zed",
+            "click Lobby_Friends.onlineFrListToggle", "wait 0.1");
         var sent = GameServer.Requests.Where(r => r.Cmd == "UpdateFriendRequestStatus").Select(r => r.Params.GetUtfString("friendName") + r.Params.GetInt("reStatus"));
         Assert.Equal(new[] { "dave1", "carol3" }, sent);
         Assert.Equal("No friends to display", Get<Lobby_Friends>().listStatus.Value);
