@@ -94,7 +94,9 @@ public class TableTests
     [Fact]
     public void PlayAtATable()
     {
-        StartTable("push TurnStatus {\"whoseTurn\":\"alice\",\"counter\":2,\"bettingTimer\":10,\"currentBet\":\"10\"} T1", "wait 1",
+        // on a device whose culture writes a decimal comma, the amount still goes out with a point
+        StartTable();
+        Client.RunInCulture("de-DE", "push TurnStatus {\"whoseTurn\":\"alice\",\"counter\":2,\"bettingTimer\":10,\"currentBet\":\"10.5\"} T1", "wait 1",
             "call GameTable.mySeat.turnPanel.Check", "call GameTable.mySeat.turnPanel.Call", "call GameTable.mySeat.turnPanel.Call");
         var table = Get<GameTable>();
         Assert.Equal(GameTable.MyState.Player, table.myCurrentState);
@@ -103,7 +105,7 @@ public class TableTests
         var bets = GameServer.Requests.Where(r => r.Cmd == "PlaceBet").ToList();
         Assert.Single(bets);
         Assert.Equal("call", bets[0].Params.GetUtfString("betType"));
-        Assert.Equal("10", bets[0].Params.GetUtfString("betAmt"));
+        Assert.Equal("10.5", bets[0].Params.GetUtfString("betAmt"));
     }
 
     // Each pot's winners get the server's shares: a split side pot pays both.

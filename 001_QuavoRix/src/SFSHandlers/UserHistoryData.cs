@@ -442,15 +442,15 @@ namespace SFSHandlers
         }
 
         /// <summary>
-        /// amount goes out as text from double.ToString(), not as a double. userName falls back to
-        /// the signed-in user when null or empty.
+        /// amount goes out as text from double.ToString() in the invariant culture, not as a double.
+        /// userName falls back to the signed-in user when null or empty.
         /// </summary>
         public static SFSObject OutObject(int fromId, int toId, double amount, string username)
         {
             SFSObject dataObject = new SFSObject();
             dataObject.PutInt("fromUserId", fromId);
             dataObject.PutInt("toUserId", toId);
-            dataObject.PutUtfString("amount", amount.ToString());
+            dataObject.PutUtfString("amount", amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
             dataObject.PutUtfString("userName", string.IsNullOrEmpty(username) ? UserStatics.username : username);
 
             return dataObject;
@@ -513,12 +513,12 @@ namespace SFSHandlers
 
         /// <summary>
         /// Instance method, so an object must exist before building the request. The new limit goes
-        /// out as text from double.ToString().
+        /// out as text from double.ToString() in the invariant culture.
         /// </summary>
         public SFSObject GetOutObj(double newLimit)
         {
             SFSObject obj = new SFSObject();
-            obj.PutUtfString("loseLimit", newLimit.ToString());
+            obj.PutUtfString("loseLimit", newLimit.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return obj;
         }
     }
