@@ -149,7 +149,7 @@ namespace QuavoRix
         {
             int no = -1;
             // Text that is not a number, like a negative number, reaches the toast.
-            if (!int.TryParse(stageNo, out no)) no = -1;
+            no = stageNo.ParseToInt(-1);
             if (no >= 0)
             {
                 FetchStageRecord(no);

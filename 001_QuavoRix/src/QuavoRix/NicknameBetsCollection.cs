@@ -101,7 +101,7 @@ namespace QuavoRix
         public void FetchStageRecord(string stageNo)
         {
             int stageId = -1;
-            if (!int.TryParse(stageNo, out stageId)) stageId = -1;
+            stageId = stageNo.ParseToInt(-1);
             if (stageId >= 0)
             {
                 FetchStageRecord(stageId);
