@@ -2,7 +2,6 @@ using System.Collections;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
-using Scrollulator = uScroller;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Util;
@@ -130,14 +129,14 @@ public class GameRoom : MonoBehaviour {
         });
     }
 
-    void LocalTcpClient_MessageReceived(string obj) {
+    void LocalTcpClient_TableRequestDataReceived(string obj) {
         try {
             var trd = JsonUtility.FromJson<TableRequestData>(obj);
             if (trd != null) {
                 //Stop waiting for request data
                 StopCoroutine("TableReqDataWait");
 
-                localTcpClient.MessageReceived -= LocalTcpClient_MessageReceived;
+                localTcpClient.MessageReceived -= LocalTcpClient_TableRequestDataReceived;
                 localTcpClient.Disconnect();
 
                 StartGame(trd);

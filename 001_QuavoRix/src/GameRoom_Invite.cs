@@ -1,5 +1,4 @@
 using System.Text;
-using Scrollulator = uScroller;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Sfs2X.Entities.Data;
 
-using Scrollulator = uScroller;
 
 public class GameRoom_Jackpot : MonoBehaviour {
     public GameRoom gameRoom;

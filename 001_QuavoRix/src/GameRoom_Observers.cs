@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Scrollulator = uScroller;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using Math = System.Math;
 using UnityEngine;
-using Scrollulator = uScroller;
 using UnityEngine.UI;
 
 using Sfs2X.Entities.Data;
@@ -12,7 +11,7 @@ public partial class GameRoom_Rebuy : MonoBehaviour {
     public Button closeBtn;
 
     public Button rebuyButton;
-    public Scrollulator balleceText;
+    public uScroller balleceText;
     public Text balanceLoadingText;
 
     //Buy chip button
@@ -71,9 +70,9 @@ public partial class GameRoom_Rebuy : MonoBehaviour {
         }
         slider.Reset();
 
-        var q = gameRoom.table.gameInfo.moneyType.Equals("real_money") ? Cashier.availableCashBalance : "cash".Equals(n) ? Cashier.availableCashBalance : Cashier.chipBalance;
-        minBuyIn = gameRoom.table.gameInfo.minBuyIn > q ? (float)q : (float)gameRoom.table.gameInfo.minBuyIn;
-        maxBuyIn = gameRoom.table.gameInfo.maxBuyIn > q ? (float)q : (float)gameRoom.table.gameInfo.maxBuyIn;
+        var balance = gameRoom.table.gameInfo.moneyType.Equals("real_money") ? Cashier.availableCashBalance : "cash".Equals(n) ? Cashier.availableCashBalance : Cashier.chipBalance;
+        minBuyIn = gameRoom.table.gameInfo.minBuyIn > balance ? (float)balance : (float)gameRoom.table.gameInfo.minBuyIn;
+        maxBuyIn = gameRoom.table.gameInfo.maxBuyIn > balance ? (float)balance : (float)gameRoom.table.gameInfo.maxBuyIn;
         if (gameRoom.table.thisSeat != null && gameRoom.table.thisSeat.roomUserInfo != null) {
             maxBuyIn = gameRoom.table.thisSeat.roomUserInfo.rebuy;
         }
