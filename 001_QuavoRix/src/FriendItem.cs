@@ -204,7 +204,7 @@ public class FriendItem : MonoBehaviour
 
         switch (requestStatus)
         {
-            case -1:
+            case (int)FriendRelation.RequestSent:
                 if (PendingIndicator != null)
                     PendingIndicator.SetActive(true);
 
@@ -212,7 +212,7 @@ public class FriendItem : MonoBehaviour
                     RemoveButton.gameObject.SetActive(true);
                 break;
 
-            case 0:
+            case (int)FriendRelation.RequestPending:
                 if (AcceptButton != null)
                     AcceptButton.gameObject.SetActive(true);
 
@@ -221,7 +221,7 @@ public class FriendItem : MonoBehaviour
 
                 break;
 
-            case 1:
+            case (int)FriendRelation.Friends:
                 if (RemoveButton != null)
                     RemoveButton.gameObject.SetActive(true);
 
@@ -230,7 +230,7 @@ public class FriendItem : MonoBehaviour
 
                 break;
 
-            case 2:
+            case (int)FriendRelation.NotFriends:
                 if (AddButton != null)
                     AddButton.gameObject.SetActive(true);
 
@@ -239,7 +239,7 @@ public class FriendItem : MonoBehaviour
 
                 break;
 
-            case 3:
+            case (int)FriendRelation.BlockedHere:
                 if (UnblockButton != null)
                     UnblockButton.gameObject.SetActive(true);
 
@@ -319,25 +319,25 @@ public class FriendItem : MonoBehaviour
     public void PopulateData()
     {
 
-        userId = data.userId as int? ?? 0;
-        username.Value = data.username as string;
+        userId = data.userId;
+        username.Value = data.username;
 
-        level.Value = data.level as string;
-        sinceDate = data.sinceDate as string;
-        avatarUrl = data.avatarUrl as string;
-        isOnline.Value = data.isOnline as bool? ?? false;
-        currentGame = data.currentGame as string;
-        requestId = data.requestId as int? ?? 0;
-        requestStatus = data.requestStatus as int? ?? 0;
+        level.Value = data.level;
+        sinceDate = data.sinceDate;
+        avatarUrl = data.avatarUrl;
+        isOnline.Value = data.isOnline;
+        currentGame = data.currentGame;
+        requestId = data.requestId;
+        requestStatus = data.requestStatus;
         isActive = data.isOnline;
 
         // The numeric requestStatus is cast directly to FriendRelation, so the server's status
         // numbers must match the enum's values.
-        relation.Value = (FriendRelation)(data.requestStatus as int? ?? (int)FriendRelation.Unknown);
+        relation.Value = (FriendRelation)data.requestStatus;
 
-        country.Value = data.country as string;
+        country.Value = data.country;
         // When countryFlagUrl is null, concatenation yields just the base URL.
-        countryFlag.url = GameStatics.BaseURLFlags + data.countryFlagUrl as string;
+        countryFlag.url = GameStatics.BaseURLFlags + data.countryFlagUrl;
 
         Extensions.SetActiveCollection(onDataObjects, true);
         Extensions.SetActiveCollection(onDataNullObjects, false);
@@ -364,8 +364,8 @@ public class FriendItem : MonoBehaviour
 
             level.Value = data.level;
             requestId = data.requestId;
-            sinceDate = data.sinceDate as string;
-            currentGame = data.currentGame as string;
+            sinceDate = data.sinceDate;
+            currentGame = data.currentGame;
         }
 
         relation.Value = (FriendRelation.Unknown);

@@ -151,7 +151,7 @@ public class FriendsCollection : MonoBehaviour, ICounterProvider
 
             // Only valid rows with status 0 count as pending. For example, three valid rows with
             // statuses 0, 1 and 0 give a count of 2.
-            if(getFriendsData.requestStatus[i] == 0) {
+            if(getFriendsData.requestStatus[i] == (int)FriendRelation.RequestPending) {
                 pendingFriends++;
             }
             

@@ -481,9 +481,9 @@ public class GameSeat : MonoBehaviour
     /// </summary>
     public void UpdateChipsStack(double newBetAmount)
     {
-        double i = newBetAmount;
+        double remainingAmount = newBetAmount;
         int at = 0;
-        float tcs = 6;
+        float chipSpacing = 6;
         int currentQty = 0;
         for (int a = 0; a < betChipsStacks.Length; a++)
         {
@@ -509,8 +509,8 @@ public class GameSeat : MonoBehaviour
         }
         for (int a = chipsAvailable.Count - 1; a >= 0; a--)
         {
-            currentQty = (int)(i / chipsAvailable[a]);
-            i = i % chipsAvailable[a];
+            currentQty = (int)(remainingAmount / chipsAvailable[a]);
+            remainingAmount = remainingAmount % chipsAvailable[a];
             if (currentQty > 0)
             {
                 at = a / 4;
@@ -518,7 +518,7 @@ public class GameSeat : MonoBehaviour
                 for (int b = 0; b < currentQty; b++)
                 {
                     OPool.Spawn("chips", "chip" + chipsAvailable[a].ToString(),
-                        new Vector3(0, betChipsStacks[at].childCount * tcs, 0),
+                        new Vector3(0, betChipsStacks[at].childCount * chipSpacing, 0),
                         betChipsStacks[at], true).transform.localScale = new Vector3(1, 1, 1);
                 }
                 if (at >= betChipsStacks.Length)
@@ -546,7 +546,7 @@ public class GameSeat : MonoBehaviour
         placedBetAmt.Value = 0;
         for (int a = 0; a < betChipsStacks.Length; a++)
         {
-            var b = new Interpolate.Position(
+            new Interpolate.Position(
                 betChipsStacks[a].parent,
                 betChipsStacks[a].parent.position,
                 gameTable.totalPotText.transform.parent.position, 0.6f);

@@ -184,14 +184,14 @@ public class LobbyShop : MonoBehaviour
 
     void OnAgentBankNameChanged(int v)
     {
-        var bCount = agentBankCountryDD.options[agentBankCountryDD.value].text;
+        var bankCountry = agentBankCountryDD.options[agentBankCountryDD.value].text;
         var bName = agentBankNameDD.options[agentBankNameDD.value].text;
 
         for (int i = 0; i < agentInfoData.bankCountry.Length; i++)
         {
             // Matches on country as well as name, because the same bank name can appear under
             // several countries; the first match wins.
-            if (agentInfoData.bankName[i].Equals(bName) && agentInfoData.bankCountry[i].Equals(bCount))
+            if (agentInfoData.bankName[i].Equals(bName) && agentInfoData.bankCountry[i].Equals(bankCountry))
             {
                 FillAgentDetails(i);
                 break;
@@ -212,16 +212,16 @@ public class LobbyShop : MonoBehaviour
         {
             // Countries are de-duplicated and kept in first-seen order, so option 0 is
             // bankCountry[0].
-            List<string> bankCounts = new List<string>();
+            List<string> bankCountries = new List<string>();
             for (int i = 0; i < agentInfoData.bankCountry.Length; i++)
             {
-                if (!bankCounts.Contains(agentInfoData.bankCountry[i]))
+                if (!bankCountries.Contains(agentInfoData.bankCountry[i]))
                 {
-                    bankCounts.Add(agentInfoData.bankCountry[i]);
+                    bankCountries.Add(agentInfoData.bankCountry[i]);
                 }
             }
             agentBankCountryDD.ClearOptions();
-            agentBankCountryDD.AddOptions(bankCounts);
+            agentBankCountryDD.AddOptions(bankCountries);
             agentBankCountryDD.value = 0;
             OnAgentBankCountryChanged(0);
         }

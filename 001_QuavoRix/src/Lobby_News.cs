@@ -131,10 +131,10 @@ public class Lobby_News : MonoBehaviour
 			if(fromLobbyNews && LoadedData.showInLobby[i] == 0)
 				continue;
 
-			NewsItem item2   = popupNewsList.AddNewItem().GetComponent<NewsItem>();
+			NewsItem popupItem   = popupNewsList.AddNewItem().GetComponent<NewsItem>();
 
-			if(item.id == item2.id)
-				siblingIndex = item2.transform.GetSiblingIndex();
+			if(item.id == popupItem.id)
+				siblingIndex = popupItem.transform.GetSiblingIndex();
 		}
 
 		popupHorizontalScrollSnap.StartingScreen = siblingIndex;

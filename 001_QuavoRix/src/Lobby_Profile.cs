@@ -304,7 +304,6 @@ public class Lobby_Profile : MonoBehaviour {
 
 	#region Avatar List
 	void LoadAvatars() {
-		var obj = new SFSObject();
 		SFS.CallExtension("GetAllAvtars", SFSHandlers.GetAllAvatarsData.OutObject(),
 			OnLoadAvatarsSuccess, OnLoadAvatarsFailure);
 		loadingIndicator.AddProccess("avatars", "Loading Avatars...");

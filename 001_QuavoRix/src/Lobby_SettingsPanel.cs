@@ -45,12 +45,12 @@ public class Lobby_SettingsPanel : MonoBehaviour {
 	}
 
 	public IEnumerator AnimateSlider_c(Slider slider, float to) {
-		float lf = 0;
+		float elapsed = 0;
 		// Runs for about one second of frame time; each frame closes 30% of the remaining gap, so
 		// after 10 frames about 0.7^10 ≈ 3% is left.
-		while (lf < 1) {
+		while (elapsed < 1) {
 			slider.value = Mathf.Lerp(slider.value, to, 0.3f);
-			lf += Time.deltaTime;
+			elapsed += Time.deltaTime;
 			yield return null;
 		}
 		sliderAnims.Remove(slider);

@@ -1262,8 +1262,6 @@ public class Lobby_TableOptions : MonoBehaviour {
         }
         else
         {
-            string errorMsg = "There's a problem on our end. We'll fix it very soon!";
-
             Popup.Show("Oops!", "Couldn't Create The Table!\n" + "There's a problem on our end. We'll fix it very soon!", "Ok", Popup.Dismiss);
         }
 
@@ -1410,23 +1408,23 @@ public class Lobby_TableOptions : MonoBehaviour {
 
         for (int i = 0; i < gameTableId.Length; i++)
         {
-            string ol = "NL";
+            string limitShort = "NL";
             // The check is case-insensitive and tests "fix" before "pot", so a name with both gets
             // FL. "Pot Limit" gives PL, and anything matching neither gets NL.
             if (limit[i].ToLower().Contains("fix"))
             {
-                ol = "FL";
+                limitShort = "FL";
             }
             else if (limit[i].ToLower().Contains("pot"))
             {
-                ol = "PL";
+                limitShort = "PL";
             }
 
             // Rows alternate between listItemColors[0] and [1], so at least two colors are needed.
             // All the table arrays are read in parallel by index.
             tablesList.AddNewItem().GetComponent<TableListItem>().UpdateItem(
                 tableName[i],
-                displayTableName[i], stakes[i], minBuyIn[i].ToFormattedString(), ol, speed[i], totalJoinPlayers[i], maxPlayer[i], cardType[i],
+                displayTableName[i], stakes[i], minBuyIn[i].ToFormattedString(), limitShort, speed[i], totalJoinPlayers[i], maxPlayer[i], cardType[i],
                 listItemColors[i % 2]
             );
         }

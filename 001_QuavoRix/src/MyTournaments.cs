@@ -42,7 +42,7 @@ public class MyTournaments : MonoBehaviour {
     public uNumber winRate;
 
     private SFSHandlers.TournamentHistoryData data;
-    private int i;
+    private int upcomingIndex;
 
     /// <summary>
     /// The Activated handler is attached only while this component is enabled, so a disabled
@@ -70,13 +70,13 @@ public class MyTournaments : MonoBehaviour {
     }
 
     /// <summary>
-    /// i is set to -1 because UpdateView increments before reading, so the first pass shows entry
+    /// upcomingIndex is set to -1 because UpdateView increments before reading, so the first pass shows entry
     /// 0. Stopping first keeps a single rotation running.
     /// </summary>
     private void OnGetMyTournaments(SFSObject dataObject) {
         loadingIndicator.RemoveProccess("gMyTour");
         data = new SFSHandlers.TournamentHistoryData(dataObject);
-        i = -1;
+        upcomingIndex = -1;
         StopCoroutine("UpdateView_c");
         StartCoroutine("UpdateView_c");
     }
@@ -88,7 +88,7 @@ public class MyTournaments : MonoBehaviour {
     private void OnGetMyTournamentsFail(string error) {
         loadingIndicator.RemoveProccess("gMyTour");
         data = new SFSHandlers.TournamentHistoryData(new SFSObject());
-        i = -1;
+        upcomingIndex = -1;
         StopCoroutine("UpdateView_c");
         StartCoroutine("UpdateView_c");
         Toast.Show(Localization.CommonStrings.ErrorMessage(error));
@@ -117,9 +117,9 @@ public class MyTournaments : MonoBehaviour {
     }
 
     private void UpdateView() {
-        // i goes back to -1 so rotation restarts from entry 0 once entries appear.
+        // upcomingIndex goes back to -1 so rotation restarts from entry 0 once entries appear.
         if(data == null || data.currentTourId.Length == 0) {
-            i = -1;
+            upcomingIndex = -1;
             upcomingName.Value = "--";
             upcomingImage.url = string.Empty;
             upcomingLiveTime.stringValue = string.Empty;
@@ -130,18 +130,18 @@ public class MyTournaments : MonoBehaviour {
         } else {
             // Advances one entry per call and wraps to 0. For example, with 3 entries the panel
             // shows 0, 1, 2, 0, and so on.
-            i++;
+            upcomingIndex++;
 
-            // The wrap also covers a list that shrank on reload while i pointed past its end.
-            if(i >= data.currentTourId.Length || i < 0)
-                i = 0;
+            // The wrap also covers a list that shrank on reload while upcomingIndex pointed past its end.
+            if(upcomingIndex >= data.currentTourId.Length || upcomingIndex < 0)
+                upcomingIndex = 0;
 
-            upcomingName.Value      = data.currentTourName[i];
-            upcomingImage.url       = GameStatics.BaseURLTournamentImages + data.currentTourImage1[i];
-            upcomingLiveTime.stringValue    = data.currentTourStartTime[i];
-            upcomingRegEndTime.stringValue  = data.currentTourRegEndTime[i];
-            upcomingEnrolled.Value  = string.Format("{0} / {1}", data.currentTourEnrolledPlayerCount[i], data.currentTourMaxAllowedPlayer[i]);
-            upcomingBuyIn.Value     = data.currentTourBuyIn[i];
+            upcomingName.Value      = data.currentTourName[upcomingIndex];
+            upcomingImage.url       = GameStatics.BaseURLTournamentImages + data.currentTourImage1[upcomingIndex];
+            upcomingLiveTime.stringValue    = data.currentTourStartTime[upcomingIndex];
+            upcomingRegEndTime.stringValue  = data.currentTourRegEndTime[upcomingIndex];
+            upcomingEnrolled.Value  = string.Format("{0} / {1}", data.currentTourEnrolledPlayerCount[upcomingIndex], data.currentTourMaxAllowedPlayer[upcomingIndex]);
+            upcomingBuyIn.Value     = data.currentTourBuyIn[upcomingIndex];
             upcomingPanel.Activate();
         }
 
@@ -176,11 +176,11 @@ public class MyTournaments : MonoBehaviour {
     }
 
     /// <summary>
-    /// i must point into the current list. Stopping the rotation pins i to the entry the popup
+    /// upcomingIndex must point into the current list. Stopping the rotation pins upcomingIndex to the entry the popup
     /// refers to until the user confirms or cancels.
     /// </summary>
     public void OnUnregisterButtonClick() {
-        if(i >= 0 && i < data.currentTourId.Length) {
+        if(upcomingIndex >= 0 && upcomingIndex < data.currentTourId.Length) {
             StopCoroutine("UpdateView_c");
             Popup.Show(Localization.GetString("are_you_sure", "Are you sure?"), 
                        Localization.GetString("cancel_register_string", "Are you sure, cancel this registeration?"),
@@ -192,14 +192,14 @@ public class MyTournaments : MonoBehaviour {
     }
 
     /// <summary>
-    /// Uses the i that was pinned when the button was clicked. The button stays disabled until a
+    /// Uses the upcomingIndex that was pinned when the button was clicked. The button stays disabled until a
     /// reply or failure, which blocks repeat requests, and rotation resumes at once.
     /// </summary>
     public void ConfirmUnregister() {
         if(serverConnection != null)
-            serverConnection.SendMessageToServerAwaited("RegisterUnregisterTournament", LobbyMain.room, SFSHandlers.RegisterUnregisterTournamentData.OutObject(data.currentTourId[i], false, false), OnUnregister, OnUnregisterFail);
+            serverConnection.SendMessageToServerAwaited("RegisterUnregisterTournament", LobbyMain.room, SFSHandlers.RegisterUnregisterTournamentData.OutObject(data.currentTourId[upcomingIndex], false, false), OnUnregister, OnUnregisterFail);
         else
-            SFS.CallExtension("RegisterUnregisterTournament", SFSHandlers.RegisterUnregisterTournamentData.OutObject(data.currentTourId[i], false, false), OnUnregister, OnUnregisterFail);
+            SFS.CallExtension("RegisterUnregisterTournament", SFSHandlers.RegisterUnregisterTournamentData.OutObject(data.currentTourId[upcomingIndex], false, false), OnUnregister, OnUnregisterFail);
         unregisterButton.interactable = false;
 
         Popup.Dismiss();
