@@ -13,7 +13,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using SmartFoxClient = Sfs2X.SmartFox;
 
 /// <summary>
 /// SmartFoxServer connection component. The client is static and shared, while listener

@@ -40,15 +40,15 @@ public class SceneRedirect : MonoBehaviour
             return;
         }
 
-        int num = -1;
-        // On parse failure TryParse sets num to 0, not -1, so a non-numeric code tries scene
+        int sceneId = -1;
+        // On parse failure TryParse sets sceneId to 0, not -1, so a non-numeric code tries scene
         // identifier 0 first.
-        int.TryParse(sceneIndex, out num);
-        if (num >= 0)
+        int.TryParse(sceneIndex, out sceneId);
+        if (sceneId >= 0)
         {
             try
             {
-                string sceneName = GameScenes.GetSceneName((GameScenes.Identifier)num);
+                string sceneName = GameScenes.GetSceneName((GameScenes.Identifier)sceneId);
                 if (!string.IsNullOrEmpty(sceneName))
                 {
                     SceneManager.LoadScene(sceneName);

@@ -60,40 +60,40 @@ public class TournamentFilterListPC : UICollectionViewFiterMethod
     public void OnSaveFilterClick() {
         // An empty field counts as 0. A min of 10 with an empty max therefore fails the check as
         // 10 > 0.
-        double prevMinBuyIn = 0;
-        double prevMaxBuyIn = 0;
+        double newMinBuyIn = 0;
+        double newMaxBuyIn = 0;
         if (!string.IsNullOrEmpty(minBuyInField.text)) {
-            prevMinBuyIn = Double.Parse(minBuyInField.text);
+            newMinBuyIn = Double.Parse(minBuyInField.text);
         }
         if (!string.IsNullOrEmpty(maxBuyInField.text)) {
-            prevMaxBuyIn = Double.Parse(maxBuyInField.text);
+            newMaxBuyIn = Double.Parse(maxBuyInField.text);
         }
-        if (prevMinBuyIn > prevMaxBuyIn) {
+        if (newMinBuyIn > newMaxBuyIn) {
             Toast.Show(Localization.GetString("max_buyin_less_min_buyin", "Max buy-in should less than min buy-in"));
             return;
         }
-        double prevMinPrizePool = 0;
-        double prevMaxPrizePool = 0;
+        double newMinPrizePool = 0;
+        double newMaxPrizePool = 0;
         if (!string.IsNullOrEmpty(minPrizePoolField.text)) {
-            prevMinPrizePool = Double.Parse(minPrizePoolField.text);
+            newMinPrizePool = Double.Parse(minPrizePoolField.text);
         }
         if (!string.IsNullOrEmpty(maxPrizePoolField.text)) {
-            prevMaxPrizePool = Double.Parse(maxPrizePoolField.text);
+            newMaxPrizePool = Double.Parse(maxPrizePoolField.text);
         }
-        if (prevMinPrizePool > prevMaxPrizePool) {
+        if (newMinPrizePool > newMaxPrizePool) {
             Toast.Show(Localization.GetString("max_prize_less_min_prize", "Max prize should less than min prize"));
             return;
         }
 
-        int prevMinPlayers = 0;
-        int prevMaxPlayers = 0;
+        int newMinPlayers = 0;
+        int newMaxPlayers = 0;
         if (!string.IsNullOrEmpty(minPlayersField.text)) {
-            prevMinPlayers = Int32.Parse(minPlayersField.text);
+            newMinPlayers = Int32.Parse(minPlayersField.text);
         }
         if (!string.IsNullOrEmpty(maxPlayersField.text)) {
-            prevMaxPlayers = Int32.Parse(maxPlayersField.text);
+            newMaxPlayers = Int32.Parse(maxPlayersField.text);
         }
-        if (prevMinPlayers > prevMaxPlayers) {
+        if (newMinPlayers > newMaxPlayers) {
             Toast.Show(Localization.GetString("max_players_less_min_players", "Max players should less than min players"));
             return;
         }
@@ -111,12 +111,12 @@ public class TournamentFilterListPC : UICollectionViewFiterMethod
             }
         }
 
-        minBuyIn = prevMinBuyIn;
-        maxBuyIn = prevMaxBuyIn;
-        minPrizePool = prevMinPrizePool;
-        maxPrizePool = prevMaxPrizePool;
-        minPlayers = prevMinPlayers;
-        maxPlayers = prevMaxPlayers;
+        minBuyIn = newMinBuyIn;
+        maxBuyIn = newMaxBuyIn;
+        minPrizePool = newMinPrizePool;
+        maxPrizePool = newMaxPrizePool;
+        minPlayers = newMinPlayers;
+        maxPlayers = newMaxPlayers;
 
         Filter();
         filterPanel.Deactivate();

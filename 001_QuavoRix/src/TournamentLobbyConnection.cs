@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -16,20 +15,20 @@ public class TournamentLobbyConnection : MonoBehaviour
 		{
 			// Removing a newly built delegate in OnDisable still works, because C# delegates with
 			// the same target and method compare equal.
-			this.serverConnection.ConnectionLost += new Action<string>(this.OnConnectionFailed);
+			this.serverConnection.ConnectionLost += this.OnConnectionFailed;
 		}
 		// The static SFS event is subscribed even when serverConnection is set, so either source
 		// can raise the lost-connection popup.
-		SFS.ConnectionToServerLost += new Action<string>(this.OnConnectionFailed);
+		SFS.ConnectionToServerLost += this.OnConnectionFailed;
     }
 
     private void OnDisable()
     {
 		if (this.serverConnection != null)
 		{
-			this.serverConnection.ConnectionLost -= new Action<string>(this.OnConnectionFailed);
+			this.serverConnection.ConnectionLost -= this.OnConnectionFailed;
 		}
-		SFS.ConnectionToServerLost -= new Action<string>(this.OnConnectionFailed);
+		SFS.ConnectionToServerLost -= this.OnConnectionFailed;
     }
 
     /// <summary>
@@ -49,7 +48,7 @@ public class TournamentLobbyConnection : MonoBehaviour
     {
         if (this.serverConnection != null)
         {
-            CollectionExt.GetDump((IEnumerable)this.serverConnection.currentRooms);
+            CollectionExt.GetDump(this.serverConnection.currentRooms);
             // Once connected is true, all checks are skipped, so every OnEnable raises
             // OnConnectionEvent and Cashier.UpdateInfo again.
             if (!this.connected)
@@ -58,15 +57,15 @@ public class TournamentLobbyConnection : MonoBehaviour
                 {
                     // The username has to be set before Connect is called.
                     this.serverConnection.username = UserStatics.username;
-                    this.serverConnection.Connect(new Action<string>(this.Connect), new Action<string>(this.OnConnectionFailed));
+                    this.serverConnection.Connect(this.Connect, this.OnConnectionFailed);
                 }
                 else if (string.IsNullOrEmpty(this.serverConnection.currentZone))
                 {
-                    this.serverConnection.JoinZone(LobbyMain.zone, string.Empty, string.Empty, new Action<string>(this.Connect), new Action<string>(this.OnConnectionFailed));
+                    this.serverConnection.JoinZone(LobbyMain.zone, string.Empty, string.Empty, this.Connect, this.OnConnectionFailed);
                 }
                 else if (!this.serverConnection.currentRooms.Contains(LobbyMain.room))
                 {
-                    this.serverConnection.JoinRoom(LobbyMain.room, new Action<string>(this.Connect), new Action<string>(this.OnConnectionFailed), string.Empty);
+                    this.serverConnection.JoinRoom(LobbyMain.room, this.Connect, this.OnConnectionFailed, string.Empty);
                 }
                 else
                 {
@@ -83,17 +82,17 @@ public class TournamentLobbyConnection : MonoBehaviour
         {
             if (!SFS.connectedToServer)
             {
-                SFS.Connect(new Action(this.Connect), new Action<string>(this.OnConnectionFailed));
+                SFS.Connect(this.Connect, this.OnConnectionFailed);
             }
             else if (!SFS.loggedIn)
             {
-                SFS.Login(string.Empty, string.Empty, LobbyMain.zone, new Action(this.Connect), new Action<string>(this.OnConnectionFailed));
+                SFS.Login(string.Empty, string.Empty, LobbyMain.zone, this.Connect, this.OnConnectionFailed);
             }
             else if (SFS.currentRoom == null || !SFS.currentRoom.Name.Equals(LobbyMain.room))
             {
                 // SwitchRoom takes a parameterless failure callback, which is why the no-argument
                 // OnConnectionFailed overload exists.
-                SFS.SwitchRoom(LobbyMain.room, new Action(this.Connect), new Action(this.OnConnectionFailed));
+                SFS.SwitchRoom(LobbyMain.room, this.Connect, this.OnConnectionFailed);
             }
             else
             {
@@ -122,7 +121,7 @@ public class TournamentLobbyConnection : MonoBehaviour
     /// </summary>
     private void OnConnectionFailed(string error)
     {
-        Popup.Show(Localization.CommonStrings.errorTitle, Localization.GetString("connection_lost", "Connection Lost", false), Localization.CommonStrings.exit, new Action(Application.Quit), null, null, null);
+        Popup.Show(Localization.CommonStrings.errorTitle, Localization.GetString("connection_lost", "Connection Lost", false), Localization.CommonStrings.exit, Application.Quit, null, null, null);
     }
 
     private void OnApplicationQuit()

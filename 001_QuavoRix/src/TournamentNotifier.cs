@@ -59,9 +59,9 @@ public class TournamentNotifier : MonoBehaviour
         joinButton.onClick.RemoveListener(OnJoinBtnClick);
     }
 
-    private void ServerConnection_ServerMessageReceived(string arg1, string arg2, Sfs2X.Entities.Data.SFSObject arg3)
+    private void ServerConnection_ServerMessageReceived(string cmd, string roomName, Sfs2X.Entities.Data.SFSObject dataObj)
     {
-        SFS_ExtensionResponseReceived(arg1, arg3);
+        SFS_ExtensionResponseReceived(cmd, dataObj);
     }
 
     void SFS_ExtensionResponseReceived(string cmd, SFSObject dataObj)

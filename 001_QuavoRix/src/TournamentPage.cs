@@ -184,7 +184,7 @@ public class TournamentPage : MonoBehaviour
             // Handled before the tournamentId filter below, because this reply carries the id that
             // OnGetTournamentInfo then takes as the page's own.
             case "GetTournamentInfo":
-                OnGetTournamentInfo((SFSObject) _dataObject);
+                OnGetTournamentInfo(_dataObject);
                 return;
         }
 
@@ -739,10 +739,8 @@ public class TournamentPage : MonoBehaviour
     /// </summary>
     void UpdateNextBreakTimer()
     {
-        DateTime startTime = DateTime.Now;
-
-        TournamentBlindItem nextBreak = null;
-        int nextBreakIndex = 0;
+        TournamentBlindItem activeItem = null;
+        int minutesToBreak = 0;
 
         if (blindsList.items.Count > 0 && statusCode == GameStatics.TournamentStatus.Live)
         {
@@ -751,23 +749,23 @@ public class TournamentPage : MonoBehaviour
                 TournamentBlindItem ti = blindsList.items[i].GetComponent<TournamentBlindItem>();
                 if(ti.selected.Value)
                 {
-                    nextBreak = ti;
+                    activeItem = ti;
                 }
 
-                if(nextBreak == null)
+                if(activeItem == null)
                 {
                     continue;
                 }
 
                 if(ti.Level == 0)
                 {
-                    nextBreakStartTime.Value = DateTime.Now.Add(new TimeSpan(0, nextBreakIndex, 0));
+                    nextBreakStartTime.Value = DateTime.Now.Add(new TimeSpan(0, minutesToBreak, 0));
 
                     break;
                 }
                 else
                 {
-                    nextBreakIndex += (int) ti.timeGap.Value;
+                    minutesToBreak += (int) ti.timeGap.Value;
                 }
             }
         }

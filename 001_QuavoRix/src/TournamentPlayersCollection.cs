@@ -131,7 +131,7 @@ public class TournamentPlayersCollection : UICollectionBase
             string[]        avatars     = dataObj.GetUtfStringArray("userAvatar");
             double[]        chips       = dataObj.GetDoubleArraySafe("userChips", 0);
             int[]           ranks       = dataObj.GetIntArray("userRank");
-            string[]        tYablesIds  = dataObj.GetUtfStringArray("tableName");
+            string[]        tableNames  = dataObj.GetUtfStringArray("tableName");
             double[]        wonAmount   = dataObj.GetDoubleArraySafe("wonAmount", usernames != null ? usernames.Length : 0);
 
             // Every array is indexed by the same i as usernames, so the server must send them all
@@ -168,7 +168,7 @@ public class TournamentPlayersCollection : UICollectionBase
                     _playerData.username                    = usernames[i];
                     _playerData.avatar                      = avatars[i];
                     _playerData.rank                        = ranks[i];
-                    _playerData.tableSfsRoomName            = tYablesIds[i];
+                    _playerData.tableSfsRoomName            = tableNames[i];
                     _playerData.wonAmount                   = wonAmount[i];
 
                     // The status overrides run after the server values are copied, so a refresh
