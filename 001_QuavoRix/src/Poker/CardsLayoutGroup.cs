@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Poker
 {
 	/// <summary>
-	/// Lays out a hand of cards by its state; cl holds the active cards while a layout runs.
+	/// Lays out a hand of cards by its state; activeChildren holds the active cards while a layout runs.
 	/// </summary>
 	public abstract class CardsLayoutGroup : LayoutGroup
 	{
@@ -19,15 +19,15 @@ namespace Poker
 
 		public State state;
 
-		protected List<RectTransform> cl = new List<RectTransform>();
+		protected List<RectTransform> activeChildren = new List<RectTransform>();
 
 		public override void SetLayoutHorizontal()
 		{
-			cl.Clear();
+			activeChildren.Clear();
 			for (int i = 0; i < transform.childCount; i++)
 			{
 				var c = transform.GetChild(i) as RectTransform;
-				if (c != null && c.gameObject.activeSelf) cl.Add(c);
+				if (c != null && c.gameObject.activeSelf) activeChildren.Add(c);
 			}
 		}
 

@@ -108,9 +108,9 @@ namespace Poker
          }
       }
 
-      void OnPlayerBet(string arg1, PlayerBetData arg2)
+      void OnPlayerBet(string userName, PlayerBetData betData)
       {
-         if(CompareUsername(arg1)) 
+         if(CompareUsername(userName)) 
          {
             if (betAnimation != null)
             {
@@ -133,15 +133,15 @@ namespace Poker
 
 				AudioClip clip = null;
             // Your own seat prefers the ChipsMine clip and falls back to the generic Chips clip.
-            // arg2 must be non-null whenever arg1 matches this seat.
+            // betData must be non-null whenever userName matches this seat.
             if(seat.isMine.Value)
             {
-               clip = BetSounds.instance.GetClip(arg2.lastBetType, BetSounds.ClipType.ChipsMine);
+               clip = BetSounds.instance.GetClip(betData.lastBetType, BetSounds.ClipType.ChipsMine);
             }
 
             if(clip == null)
             {
-					clip = BetSounds.instance.GetClip(arg2.lastBetType, BetSounds.ClipType.Chips);
+					clip = BetSounds.instance.GetClip(betData.lastBetType, BetSounds.ClipType.Chips);
             }
 
             if(clip != null)
@@ -154,10 +154,10 @@ namespace Poker
 				switch(seat.avatarCategory.value)
 				{
 					case AvatarCategory.Male:
-						clip = BetSounds.instance.GetClip(arg2.lastBetType, BetSounds.ClipType.Male);
+						clip = BetSounds.instance.GetClip(betData.lastBetType, BetSounds.ClipType.Male);
 						break;
 					case AvatarCategory.Female:
-						clip = BetSounds.instance.GetClip(arg2.lastBetType, BetSounds.ClipType.Female);
+						clip = BetSounds.instance.GetClip(betData.lastBetType, BetSounds.ClipType.Female);
 						break;
 				}
 

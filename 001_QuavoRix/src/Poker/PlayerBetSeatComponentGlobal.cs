@@ -201,9 +201,9 @@ namespace Poker
       public void UpdateChipsStack(double newBetAmount)
       {
          double newAmtBal = newBetAmount;
-         int temp = 0;
+         int stackIndex = 0;
          float chipDistance = 6f;
-         int temp1 = 0;
+         int chipCount = 0;
          for(int i = 0; i < betChipsStacks.Length; i++)
          {
             // Every existing chip is returned to the pool first, so stacks never accumulate across
@@ -235,26 +235,26 @@ namespace Poker
          for(int i = (chipsAvailable.Count - 1); i >= 0; i--)
          {
             // Any fractional remainder below 1 spawns no chip.
-            temp1 = (int)(newAmtBal / chipsAvailable[i]);
+            chipCount = (int)(newAmtBal / chipsAvailable[i]);
             newAmtBal = newAmtBal % chipsAvailable[i];
-            if(temp1 > 0)
+            if(chipCount > 0)
             {
-               temp = i % 3;
-               if(temp >= betChipsStacks.Length)
-                  temp = 0;
+               stackIndex = i % 3;
+               if(stackIndex >= betChipsStacks.Length)
+                  stackIndex = 0;
                try
                {
-                  betChipsStacks[temp].gameObject.SetActive(true);
+                  betChipsStacks[stackIndex].gameObject.SetActive(true);
                }
                catch (System.Exception)
                {
-                  Debug.LogErrorFormat("gp: {0} ci:{1} | si: {2}", gameObject.name, transform.parent.GetSiblingIndex(), temp);
+                  Debug.LogErrorFormat("gp: {0} ci:{1} | si: {2}", gameObject.name, transform.parent.GetSiblingIndex(), stackIndex);
                }
-               for(int j = 0; j < temp1; j++)
+               for(int j = 0; j < chipCount; j++)
                {
                   // Each chip sits 6 units above the previous one, based on the stack's current
                   // child count.
-                  Transform trans = OPool.Spawn("chips", "chip" + chipsAvailable[i].ToString(), new Vector3(0f, (float)((float)betChipsStacks[temp].childCount * chipDistance), 0f), betChipsStacks[temp]);
+                  Transform trans = OPool.Spawn("chips", "chip" + chipsAvailable[i].ToString(), new Vector3(0f, betChipsStacks[stackIndex].childCount * chipDistance, 0f), betChipsStacks[stackIndex]);
                   trans.localScale = new Vector3(1f, 1f, 1f);
                }
             }

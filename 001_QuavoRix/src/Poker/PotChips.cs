@@ -143,9 +143,8 @@ namespace Poker
 
         void ClearChips()
         {
-            int childC = transform.childCount - 1;
             // Iterates backwards and skips the template child.
-            for (int i = childC; i >= 0; i--)
+            for (int i = transform.childCount - 1; i >= 0; i--)
             {
                 if (transform.GetChild(i) != chipPrefab.transform)
                 {
@@ -188,8 +187,6 @@ namespace Poker
             {
                 return;
             }
-
-            var cacheAmount = amount;
 
             int chips = 0;
             for (int i = 0; i < availableChips.Count; i++)
@@ -240,9 +237,9 @@ namespace Poker
         Vector2 GetRandomPos()
         {
             var spawnArea = Mathf.Min(spawnRange.x, spawnRange.y) / (Rand.GetBool(10) ? 2 : 5);
-            var r = Rand.GetFloat(1f) * 2.0f * Mathf.PI;
-            var r2 = spawnArea * Mathf.Sqrt(Rand.GetFloat(1f));
-            return new Vector2(r2 * Mathf.Cos(r), r2 * Mathf.Sin(r));
+            var angle = Rand.GetFloat(1f) * 2.0f * Mathf.PI;
+            var radius = spawnArea * Mathf.Sqrt(Rand.GetFloat(1f));
+            return new Vector2(radius * Mathf.Cos(angle), radius * Mathf.Sin(angle));
         }
 
         /// <summary>
@@ -270,7 +267,7 @@ namespace Poker
             distributeParent.transform.localPosition = Vector3.zero;
             distributeParent.GetComponent<CanvasGroup>().alpha = 1;
             int count = 0;
-            Transform targetTMP = null;
+            Transform chipStack = null;
 
             int w = (int)(chipPrefab.transform as RectTransform).sizeDelta.x;
             int h = (int)(chipPrefab.transform as RectTransform).sizeDelta.y;
@@ -292,21 +289,21 @@ namespace Poker
                     }
                     if (count == 0)
                     {
-                        targetTMP = new GameObject(item.name, typeof(RectTransform)).transform;
-                        targetTMP.SetParent(distributeParent.transform);
-                        targetTMP.localPosition = Vector3.zero;
-                        targetTMP.localScale = Vector3.one;
+                        chipStack = new GameObject(item.name, typeof(RectTransform)).transform;
+                        chipStack.SetParent(distributeParent.transform);
+                        chipStack.localPosition = Vector3.zero;
+                        chipStack.localScale = Vector3.one;
                     }
                     // Keeps the chip's world position, so the stacking tween starts where the chip
                     // currently is.
-                    item.transform.SetParent(targetTMP, true);
+                    item.transform.SetParent(chipStack, true);
                     item.StopAnim();
                     item.space = CurveTween.Space.Local;
                     item.initialDleay = 0;
                     item.duration = 0.5f;
                     item.startPoint.valAbsolute = item.transform.localPosition;
                     // childCount already includes this chip, so a stack rises 5, 10, 15 and so on.
-                    item.endPoint.valAbsolute = new Vector3(0, 5 * targetTMP.childCount, 0);
+                    item.endPoint.valAbsolute = new Vector3(0, 5 * chipStack.childCount, 0);
                     item.StartAnim();
 
                     count++;

@@ -1005,15 +1005,15 @@ namespace Poker
 				var firstOpeningPlayerIndex = 0;
 				var openingIndex = 0;
 
-				var lbu = PlayersBetData.instance.lastBetPlayer;
+				var lastBetPlayer = PlayersBetData.instance.lastBetPlayer;
 
                 var stringBuilder = new StringBuilder();
-				stringBuilder.AppendFormat("LastBetPlayer {0}\n", lbu.WithColorTag(Color.magenta));
+				stringBuilder.AppendFormat("LastBetPlayer {0}\n", lastBetPlayer.WithColorTag(Color.magenta));
 
 				SeatsData.instance.IterateAllItems<SeatData>(
 					(SeatData sd) =>
 					{
-						if (sd.username.Equals(lbu))
+						if (sd.username.Equals(lastBetPlayer))
 						{
 							firstOpeningPlayerIndex = sd.index;
 						}
@@ -1286,10 +1286,10 @@ namespace Poker
 					{
 						if (Table.instance.gameType.Value == GameStatics.GameType.Texas)
 						{
-							var items = TexasCardsData.instance.GetItem(wd.username);
-							if (items != null)
+							var playerCards = TexasCardsData.instance.GetItem(wd.username);
+							if (playerCards != null)
 							{
-								wd.handRank = items.handRank;
+								wd.handRank = playerCards.handRank;
 							}
 
 							// "Fold" is used as the rank only when no rank is known and the player
@@ -1301,10 +1301,10 @@ namespace Poker
 						}
 						else if (Table.instance.gameType.Value == GameStatics.GameType.Badugi)
 						{
-							var items = BadugiCardsData.instance.GetItem(wd.username);
-							if (items != null)
+							var playerCards = BadugiCardsData.instance.GetItem(wd.username);
+							if (playerCards != null)
 							{
-								wd.handRank = items.handRank;
+								wd.handRank = playerCards.handRank;
 							}
 
 							if (string.IsNullOrEmpty(wd.handRank) && wd.netAmount <= 0)
@@ -1314,10 +1314,10 @@ namespace Poker
 						}
 						else if (Table.instance.gameType.Value == GameStatics.GameType.SevenStud)
 						{
-							var items = SevenStudCardsData.instance.GetItem(wd.username);
-							if (items != null)
+							var playerCards = SevenStudCardsData.instance.GetItem(wd.username);
+							if (playerCards != null)
 							{
-								wd.handRank = items.handRank;
+								wd.handRank = playerCards.handRank;
 							}
 
 							if (string.IsNullOrEmpty(wd.handRank) && wd.netAmount <= 0)

@@ -38,12 +38,12 @@ namespace Poker
                 float total_width = 0f;
                 // Width is every card's spacing plus only the last card's width, e.g. spacings
                 // 0,30,30 and last width 80 give 140.
-                for (int i = 0; i < this.cl.Count; i++)
+                for (int i = 0; i < this.activeChildren.Count; i++)
                 {
                     total_width += this.GetSpacing(i);
-                    if (i == this.cl.Count - 1)
+                    if (i == this.activeChildren.Count - 1)
                     {
-                        total_width += cl[i].rect.width;
+                        total_width += activeChildren[i].rect.width;
                     }
                 }
                 // get end x
@@ -60,23 +60,23 @@ namespace Poker
             }
 
             // set child pos
-            for (int i = 0; i < this.cl.Count; i++)
+            for (int i = 0; i < this.activeChildren.Count; i++)
             {
                 // Spacing is added before placing, so card 0 is offset by its own spacing too.
                 x += this.GetSpacing(i);
-                SetChildAlongAxis(cl[i], 0, x);
+                SetChildAlongAxis(activeChildren[i], 0, x);
             }
         }
 
         public override void SetLayoutVertical()
         {
             // default
-            for (int i = 0; i < this.cl.Count; i++)
+            for (int i = 0; i < this.activeChildren.Count; i++)
             {
-                SetChildAlongAxis(cl[i], 1, 0f);
+                SetChildAlongAxis(activeChildren[i], 1, 0f);
             }
             // clear cache list
-            this.cl.Clear();
+            this.activeChildren.Clear();
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace Poker {
 				data.faceUpRoundState.ValueChanged += OnFaceUpRoundStateChanged;
 				data.NewCardDistributed += OnNewCardDistributed;
 				data.CardsOpened += OnCardsOpened;
-				data.bossPlayer.ValueChangedTo += OnDistributionStartPlayerValueChangedTo;
+				data.bossPlayer.ValueChangedTo += OnBossPlayerValueChangedTo;
 			}
 			if( WinnersData.instance != null ) {
 				WinnersData.instance.Modified += OnWinnerDataModified;
@@ -128,7 +128,7 @@ namespace Poker {
 				data.NewCardDistributed -= OnNewCardDistributed;
 				data.faceUpRoundState.ValueChanged -= OnFaceUpRoundStateChanged;
 				data.CardsOpened -= OnCardsOpened;
-				data.bossPlayer.ValueChangedTo -= OnDistributionStartPlayerValueChangedTo;
+				data.bossPlayer.ValueChangedTo -= OnBossPlayerValueChangedTo;
 			}
 			if( WinnersData.instance != null ) {
 				WinnersData.instance.Modified -= OnWinnerDataModified;
@@ -145,8 +145,8 @@ namespace Poker {
 			cardsOpened.Value = false;
 		}
 
-		private void OnDistributionStartPlayerValueChangedTo( string obj ) {
-			isBoss.Value = CompareUsername( obj );
+		private void OnBossPlayerValueChangedTo( string bossPlayer ) {
+			isBoss.Value = CompareUsername( bossPlayer );
 		}
 
 		void UpdateCards() {
