@@ -17,55 +17,55 @@ namespace QuavoRix
 
         public override void Sort(UICollectionViewBase view)
         {
-            List<BetResultItemView> nolist = new List<BetResultItemView>();
-            Dictionary<string, List<BetResultItemView>> clist = new Dictionary<string, List<BetResultItemView>>();
+            List<BetResultItemView> itemsWithoutNickname = new List<BetResultItemView>();
+            Dictionary<string, List<BetResultItemView>> nicknameGroups = new Dictionary<string, List<BetResultItemView>>();
             for (int i = 0; i < view.items.Count; i++)
             {
                 BetResultItemView item = (BetResultItemView)view.items[i].view;
                 if (string.IsNullOrEmpty(item.nickname.Value))
-                    nolist.Add(item);
+                    itemsWithoutNickname.Add(item);
                 else
                 {
-                    if (!clist.ContainsKey(item.nickname.Value))
-                        clist.Add(item.nickname.Value, new List<BetResultItemView>());
-                    clist[item.nickname.Value].Add(item);
+                    if (!nicknameGroups.ContainsKey(item.nickname.Value))
+                        nicknameGroups.Add(item.nickname.Value, new List<BetResultItemView>());
+                    nicknameGroups[item.nickname.Value].Add(item);
                 }
             }
 
-            string lnn = string.Empty;
+            string lastNickname = string.Empty;
 
-            for (int i = 0; i < nolist.Count; i++)
+            for (int i = 0; i < itemsWithoutNickname.Count; i++)
             {
-                ProcessItem(nolist[i], ref lnn);
+                ProcessItem(itemsWithoutNickname[i], ref lastNickname);
             }
 
             // Groups come out in Dictionary enumeration order, which is not guaranteed to match
             // first appearance; within a group, entries keep their view.items order.
-            foreach (var c in clist)
+            foreach (var c in nicknameGroups)
                 for (int i = 0; i < c.Value.Count; i++)
                 {
                     try
                     {
-                        ProcessItem(c.Value[i], ref lnn);
+                        ProcessItem(c.Value[i], ref lastNickname);
                     }
                     catch { }
-                    // Set after each entry so only the first of a group differs from lnn; with
+                    // Set after each entry so only the first of a group differs from lastNickname; with
                     // nicknames A,A,B the headers read on, off, on.
-                    lnn = c.Value[i].nickname.Value;
+                    lastNickname = c.Value[i].nickname.Value;
                 }
 
         }
 
-        void ProcessItem(BetResultItemView i, ref string _lnn)
+        void ProcessItem(BetResultItemView item, ref string lastNickname)
         {
             // Throws if the entry has no children, which skips SetAsLastSibling and leaves that
             // entry in place.
-            i.transform.GetChild(0).gameObject.SetActive(
-                !string.IsNullOrEmpty(i.nickname.Value) && !i.nickname.Value.Equals(_lnn)
+            item.transform.GetChild(0).gameObject.SetActive(
+                !string.IsNullOrEmpty(item.nickname.Value) && !item.nickname.Value.Equals(lastNickname)
                 );
             // Moving each processed entry to the end rebuilds the order, so entries must be
             // processed in display order.
-            i.transform.SetAsLastSibling();
+            item.transform.SetAsLastSibling();
 
         }
 

@@ -316,7 +316,7 @@ namespace QuavoRix
 		{
 			bettingCloseTime.Value 			= _bettingCloseTime;
 			unitBet.Value 					= _unitBet;
-			maxMultiplierPerCategory.Value 	= (double)_maxBetMultiplier;
+			maxMultiplierPerCategory.Value 	= _maxBetMultiplier;
 			// Per-category cap, e.g. unit 1000 × multiplier 10 = 10000.
 			maxBetPerCategory.Value 		= _unitBet * _maxBetMultiplier;
 			
@@ -386,24 +386,24 @@ namespace QuavoRix
 				// Checks run in a fixed order: minimum, then maximum units, then whole multiple.
 				// With unit 1000 and multiplier 10, 500 fails the first check, 11000 (11 units)
 				// the second and 2500 the third.
-				double sessionAmt = double.Parse(amt);
-				if(sessionAmt < unitBet.Value)
+				double enteredAmt = double.Parse(amt);
+				if(enteredAmt < unitBet.Value)
 				{
 					Toast.Show(string.Format(Localization.GetString("amount_greater_than_0", "Amount should be more than {0}"), unitBet.Value.ToFormattedString(true, false)), saveBetsButton.transform.position);
 					return;
 				}
-				else if(sessionAmt / unitBet.Value > maxMultiplierPerCategory.Value)
+				else if(enteredAmt / unitBet.Value > maxMultiplierPerCategory.Value)
 				{
 					Toast.Show(string.Format(Localization.GetString("amount_less_than_0", "Amount should be less than {0}"), (unitBet.Value * maxMultiplierPerCategory.Value).ToFormattedString(true, false)), saveBetsButton.transform.position);
 					return;
 				}
-				else if(sessionAmt % unitBet.Value != 0)
+				else if(enteredAmt % unitBet.Value != 0)
 				{
 					Toast.Show(string.Format(Localization.GetString("amount_must_multiple_0", "Amount must be in multiple of {0}"), unitBet.Value.ToFormattedString(true, false)), saveBetsButton.transform.position);
 					return;
 				}
 				
-				ValidateAndSetSelectedBet(sessionAmt);
+				ValidateAndSetSelectedBet(enteredAmt);
 				// selectedBetAvailableAmount is only current here because the double overload
 				// above ends in UpdateView.
 				if(selectedBetAvailableAmount.Value == 0)
@@ -607,8 +607,6 @@ namespace QuavoRix
 
 		public void UpdateView()
 		{
-			double maxAmt = unitBet.Value * maxMultiplierPerCategory.Value;
-			double placedAmt = GetPlacedBetAmount();
 			double selectedAmt = selectedBetAmount.Value;
 			
 			double totalBetAmt = 0;

@@ -17,7 +17,7 @@ namespace QuavoRix
 
 		public override void Test ()
 		{
-			int maxBail = 10000;
+			int maxRandom = 10000;
 			// Adds c records, one per stageId from "0" upward, with bet totals that are multiples
 			// of 6 and win totals that are multiples of 5.
 			for (int i = 0, len = c; i < len; i++)
@@ -25,8 +25,8 @@ namespace QuavoRix
 				BettingRecordItemData recordData = new BettingRecordItemData ()
 				{
 					stageId = i.ToString(),
-					totalBetAmt = Rand.GetInt(maxBail) * 6,
-					totalWinAmt = Rand.GetInt(maxBail) * 5
+					totalBetAmt = Rand.GetInt(maxRandom) * 6,
+					totalWinAmt = Rand.GetInt(maxRandom) * 5
 				};
 				target.AddItem (recordData);
 			}

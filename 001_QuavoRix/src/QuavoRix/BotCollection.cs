@@ -40,10 +40,10 @@ namespace QuavoRix
 					while ((line = sr.ReadLine()) != null){
 						// Each line is a name then a password, split on single spaces. Lines with
 						// fewer than two parts, or with a name read before, are skipped.
-						string[] temp = line.Split(' ');
-						if (temp.Length > 1 && !passwords.ContainsKey(temp[0])) {
-							availableBotNames.Add(temp[0]);
-							passwords.Add(temp[0], temp[1]);
+						string[] parts = line.Split(' ');
+						if (parts.Length > 1 && !passwords.ContainsKey(parts[0])) {
+							availableBotNames.Add(parts[0]);
+							passwords.Add(parts[0], parts[1]);
 						}
 					}
 					sr.Close();

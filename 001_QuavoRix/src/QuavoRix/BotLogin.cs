@@ -61,16 +61,16 @@ namespace QuavoRix
 		/// and rejoin under the game zone before joining the room. Every step reports its failure
 		/// to the same callback.
 		/// </summary>
-		private void Login(string email, string pass) {
+		private void Login(string username, string pass) {
 			serverConnection.Connect(
 				(s) => {
-					serverConnection.JoinZone(email, Login_Script.zone, string.Empty, string.Empty, (ss) => {
+					serverConnection.JoinZone(username, Login_Script.zone, string.Empty, string.Empty, (ss) => {
 						SFSObject dataObj = new SFSObject();
 						dataObj.PutUtfString("ip", "bot");
 						dataObj.PutUtfString("deviceType", "bot");
 						dataObj.PutUtfString("browserType", "bot");
 
-						dataObj.PutUtfString("userName", email);
+						dataObj.PutUtfString("userName", username);
 						dataObj.PutUtfString("password", pass);
 
 						serverConnection.SendMessageToServerAwaited("UserLogin", string.Empty, dataObj, OnLogin, OnLoginFail);

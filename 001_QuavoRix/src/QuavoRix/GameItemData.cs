@@ -5,7 +5,7 @@ namespace QuavoRix
         public string roomName;
         public string roomDisplayName;
         public string gameLogo;
-        public short gameType = (short) 0;
+        public short gameType = 0;
         public string moneyType;
         public double buyIn = 0D;
         public int maxPlayers = 0;

@@ -2,7 +2,6 @@ namespace QuavoRix {
     using UnityEngine;
     using UnityEngine.UI;
     using static Extensions;
-    using GameStatics = global::GameStatics;
 
     public class GameItemView : UICollectionItemViewBase {
         public string sfsRoomName;

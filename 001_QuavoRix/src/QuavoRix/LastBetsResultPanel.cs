@@ -148,7 +148,7 @@ namespace QuavoRix
 
         private string GetNicknameFromDic(BetListItemData blid)
         {
-            string temp = string.Empty;
+            string nickname = string.Empty;
             for (int i = 0; i < lastBetsCollection.GetItemsCount(); i++)
             {
                 var target = (BetListItemData)lastBetsCollection.list[i];
@@ -157,13 +157,13 @@ namespace QuavoRix
                     target.betType2 == blid.betType2 &&
                     target.betAmount == blid.betAmount)
                 {
-                    temp = target.nickname;
+                    nickname = target.nickname;
                     lastBetsCollection.RemoveItem(target);
                     break;
                 }
             }
 
-            return temp;
+            return nickname;
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace QuavoRix
 			ConnectToServer ();
 		}
 
-		int c = 0;
+		int connectCalls = 0;
 		/// <summary>
 		/// Advances one step per call: connect, leave any zone other than Tp_Zn_Quavorix, join
 		/// that zone, then join Lobby. Each server call passes this method back as its success
@@ -54,11 +54,11 @@ namespace QuavoRix
 		/// </summary>
 		void ConnectToServer() {
 			Logs.Add.InfoFormat ("LOBBY CONNECTION ConnectToServer");
-			// c counts re-entries and is reset only once the Lobby join is sent; above 10 it only
+			// connectCalls counts re-entries and is reset only once the Lobby join is sent; above 10 it only
 			// logs and never stops the chain.
-			c++;
+			connectCalls++;
 
-			if (c > 10) {
+			if (connectCalls > 10) {
 				Logs.Add.InfoFormat ("EndlessConnectToServer");
 			}
 
@@ -89,7 +89,7 @@ namespace QuavoRix
 				serverConnection.JoinRoom ("Lobby", 
 					OnConnection, e => this.StartCoroutine (OnRoomJoinFail (e)), 
 					string.Empty);
-				c = 0;
+				connectCalls = 0;
 			}
 		}
 

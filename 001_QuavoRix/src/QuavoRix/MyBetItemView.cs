@@ -22,8 +22,7 @@ namespace QuavoRix {
       gameName.Value = itemData.roomDisplayName;
       stageNo.Value = itemData.stageNo;
       totalBet.Value = itemData.userBetAmt;
-      double val = itemData.winAmt;
-      winAmt.Value = loseAmt.Value = waitingAmt.Value = val;
+      winAmt.Value = loseAmt.Value = waitingAmt.Value = itemData.winAmt;
       betView.betTypes = new BetType[] { itemData.betType1, itemData.betType2 };
       betView.betBall = itemData.betBall;
       betTime.Value = itemData.userBetTime;

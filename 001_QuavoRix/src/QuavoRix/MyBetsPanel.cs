@@ -147,9 +147,8 @@ namespace QuavoRix
 
         public void FetchStageRecord(string stageNo)
         {
-            int no = -1;
             // Text that is not a number, like a negative number, reaches the toast.
-            no = stageNo.ParseToInt(-1);
+            int no = stageNo.ParseToInt(-1);
             if (no >= 0)
             {
                 FetchStageRecord(no);

@@ -100,8 +100,7 @@ namespace QuavoRix
 
         public void FetchStageRecord(string stageNo)
         {
-            int stageId = -1;
-            stageId = stageNo.ParseToInt(-1);
+            int stageId = stageNo.ParseToInt(-1);
             if (stageId >= 0)
             {
                 FetchStageRecord(stageId);

@@ -16,51 +16,51 @@ namespace QuavoRix
 
         public override void Sort(UICollectionViewBase view)
         {
-            List<BetListItem> nolist = new List<BetListItem>();
-            Dictionary<string, List<BetListItem>> clist = new Dictionary<string, List<BetListItem>>();
+            List<BetListItem> itemsWithoutNickname = new List<BetListItem>();
+            Dictionary<string, List<BetListItem>> nicknameGroups = new Dictionary<string, List<BetListItem>>();
             for (int i = 0; i < view.items.Count; i++)
             {
                 BetListItem item = (BetListItem)view.items[i].view;
                 if (string.IsNullOrEmpty(item.nickname.Value))
-                    nolist.Add(item);
+                    itemsWithoutNickname.Add(item);
                 else
                 {
-                    if (!clist.ContainsKey(item.nickname.Value))
-                        clist.Add(item.nickname.Value, new List<BetListItem>());
-                    clist[item.nickname.Value].Add(item);
+                    if (!nicknameGroups.ContainsKey(item.nickname.Value))
+                        nicknameGroups.Add(item.nickname.Value, new List<BetListItem>());
+                    nicknameGroups[item.nickname.Value].Add(item);
                 }
             }
 
             // Empty start value, so an entry without a nickname never shows its header, and the
             // first named entry always does.
-            string lnn = string.Empty;
+            string lastNickname = string.Empty;
             
-            for (int i = 0; i < nolist.Count; i++)
+            for (int i = 0; i < itemsWithoutNickname.Count; i++)
             {
-                ProcessItem(nolist[i], ref lnn);
+                ProcessItem(itemsWithoutNickname[i], ref lastNickname);
             }
             
-            foreach (var c in clist)
+            foreach (var c in nicknameGroups)
                 for (int i = 0; i < c.Value.Count; i++)
                 {
                     try
                     {
-                        ProcessItem(c.Value[i], ref lnn);
+                        ProcessItem(c.Value[i], ref lastNickname);
                     }
                     catch { }
                     // Updated even when ProcessItem throws, so a failing entry still ends a header
                     // run.
-                    lnn = c.Value[i].nickname.Value;
+                    lastNickname = c.Value[i].nickname.Value;
                 }
 
         }
 
-        void ProcessItem(BetListItem i, ref string _lnn)
+        void ProcessItem(BetListItem item, ref string lastNickname)
         {
-            i.transform.GetChild(0).gameObject.SetActive(
-                !string.IsNullOrEmpty(i.nickname.Value) && !i.nickname.Value.Equals(_lnn)
+            item.transform.GetChild(0).gameObject.SetActive(
+                !string.IsNullOrEmpty(item.nickname.Value) && !item.nickname.Value.Equals(lastNickname)
                 );
-            i.transform.SetAsLastSibling();
+            item.transform.SetAsLastSibling();
 
         }
 
