@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Sfs2X.Entities.Data;
 using SFSHandlers;
@@ -43,7 +42,7 @@ namespace JalraVo
         public override void GetMessages()
         {
             // Requests the first page of at most 100 messages, starting at offset 0.
-            SFS.CallExtension("GetMessages", GetMessagesData.OutObject(0, 100), new Action<SFSObject>(OnGetMessages), new Action<string>(OnGetMessagesFail));
+            SFS.CallExtension("GetMessages", GetMessagesData.OutObject(0, 100), OnGetMessages, OnGetMessagesFail);
             isLoading.Value = true;
         }
 

@@ -27,8 +27,7 @@ namespace SFSHandlers
         /// </summary>
         public static SFSObject GetSignInObject()
         {
-            SFSObject dataObject = new SFSObject();
-            return dataObject;
+            return new SFSObject();
         }
 
         /// <summary>

@@ -436,9 +436,9 @@ namespace SFSHandlers
     {
         public const string Cmd = "DepositAmount";
         public int reqId;
-        public DepositAmountExtData(SFSObject getAgentInfoObj)
+        public DepositAmountExtData(SFSObject dataObject)
         {
-            reqId = getAgentInfoObj.GetIntSafe("reqId");
+            reqId = dataObject.GetIntSafe("reqId");
         }
 
         /// <summary>
@@ -463,9 +463,9 @@ namespace SFSHandlers
     {
         public const string Cmd = "Payout";
         public int reqId;
-        public PayoutExtData(SFSObject getAgentInfoObj)
+        public PayoutExtData(SFSObject dataObject)
         {
-            reqId = getAgentInfoObj.GetIntSafe("reqId");
+            reqId = dataObject.GetIntSafe("reqId");
         }
 
         /// <summary>
@@ -494,9 +494,9 @@ namespace SFSHandlers
     {
         public const string Cmd = "AgentUserUpdate";
         public bool agentUser;
-        public AgentUserUpdateData(SFSObject getAgentInfoObj)
+        public AgentUserUpdateData(SFSObject dataObject)
         {
-            agentUser = getAgentInfoObj.GetBoolSafe("agentUser");
+            agentUser = dataObject.GetBoolSafe("agentUser");
         }
     }
 
