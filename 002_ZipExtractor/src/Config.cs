@@ -1,7 +1,5 @@
 using System.Drawing;
 
-using Color = System.Drawing.Color;
-
 public class Config
 {
     public static Color progressBarColor = Color.FromArgb(255, 0, 72);
